@@ -1,0 +1,8 @@
+// Stand-in for Rhino's appearance settings (RhinoCommon Rhino.ApplicationSettings.AppearanceSettings).
+namespace Rhino.ApplicationSettings
+{
+  public static class AppearanceSettings
+  {
+    public static bool MenuVisible { get; set; } = true;
+  }
+}
