@@ -1,7 +1,6 @@
 using Grasshopper.Kernel;
 using System;
 using System.Drawing;
-using BrivoLin;
 
 namespace ArtisanGrasshopper.Components.DefaultValues
 {

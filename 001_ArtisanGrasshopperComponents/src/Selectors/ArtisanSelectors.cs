@@ -1,16 +1,10 @@
 using System.Collections.Generic;
 using Grasshopper.Kernel;
 using ArtisanGrasshopper.Properties;
-using Grasshopper.Kernel.Attributes;
 using System.Windows.Forms;
 using Grasshopper.GUI.Canvas;
 using Rhino.Geometry;
-using ShapesKernel.Gems;
 using Grasshopper.Kernel.Types;
-using ShapesKernel.Enums;
-using ArtisanGrasshopper.Components.Params;
-using Grasshopper.Documentation;
-using ShapesKernel.Models;
 
 namespace ArtisanGrasshopper.Components.Selectors
 {

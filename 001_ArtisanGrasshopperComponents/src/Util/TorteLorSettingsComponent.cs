@@ -1,6 +1,5 @@
 using Grasshopper.Kernel;
 using System;
-using ArtisanGrasshopper.Services;
 using ArtisanGrasshopper.Properties;
 using System.Drawing;
 

@@ -122,6 +122,7 @@ namespace ArtisanGrasshopper.Properties {
         internal static global::System.Drawing.Bitmap SHANK_GRADUATED { get { return GetBitmap("SHANK_GRADUATED"); } }
         internal static global::System.Drawing.Bitmap SHANK_SPLIT { get { return GetBitmap("SHANK_SPLIT"); } }
         internal static global::System.Drawing.Bitmap SHANK_SCOOP { get { return GetBitmap("SHANK_SCOOP"); } }
+        internal static global::System.Drawing.Bitmap SHANK_RING_EXTRUDE { get { return GetBitmap("SHANK_RING_EXTRUDE"); } }
         internal static global::System.Drawing.Bitmap SHANK_SIGNET_ADVANCED { get { return GetBitmap("SHANK_SIGNET_ADVANCED"); } }
         internal static global::System.Drawing.Bitmap SHANK_SILHOUETTE_RING { get { return GetBitmap("SHANK_SILHOUETTE_RING"); } }
         internal static global::System.Drawing.Bitmap RELIEF_TEXTURE { get { return GetBitmap("RELIEF_TEXTURE"); } }

@@ -1,0 +1,57 @@
+// Stands in for Rhino.Geometry.GeometryBase and Mesh: a mesh is a real vertex and face list.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Rhino.Geometry
+{
+  public abstract class GeometryBase
+  {
+    public abstract GeometryBase Duplicate();
+    public abstract bool Transform(Transform xform);
+    /// <summary>The box of the geometry; exact for vertex-based geometry either way.</summary>
+    public abstract BoundingBox GetBoundingBox(bool accurate);
+  }
+
+  public class Mesh : GeometryBase
+  {
+    public MeshVertexList Vertices { get; } = new MeshVertexList();
+    public MeshFaceList Faces { get; } = new MeshFaceList();
+
+    public override GeometryBase Duplicate()
+    {
+      var m = new Mesh();
+      m.Vertices.AddRange(Vertices);
+      m.Faces.AddRange(Faces);
+      return m;
+    }
+
+    public override bool Transform(Transform xform)
+    {
+      for (int i = 0; i < Vertices.Count; i++)
+      {
+        var p = xform * new Point3d(Vertices[i].X, Vertices[i].Y, Vertices[i].Z);
+        Vertices[i] = new Point3f((float)p.X, (float)p.Y, (float)p.Z);
+      }
+      return true;
+    }
+
+    public override BoundingBox GetBoundingBox(bool accurate)
+    {
+      var box = BoundingBox.Empty;
+      foreach (var v in Vertices) box.Union(new Point3d(v.X, v.Y, v.Z));
+      return box;
+    }
+
+    public override string ToString() => $"Mesh (V:{Vertices.Count} F:{Faces.Count})";
+  }
+
+  public class MeshVertexList : List<Point3f>
+  {
+    public int Add(double x, double y, double z) { Add(new Point3f((float)x, (float)y, (float)z)); return Count - 1; }
+  }
+
+  public class MeshFaceList : List<int[]>
+  {
+    public int AddFace(int a, int b, int c, int d) { Add(new[] { a, b, c, d }); return Count - 1; }
+  }
+}
