@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
+using Grasshopper.Kernel.Special;
 using Newtonsoft.Json.Linq;
 using Rhino.Geometry;
 using Xunit;
@@ -50,6 +51,93 @@ namespace Artisan.Tests.Grasshopper
       string run = Gh.RunHost(false, Gh.RepoFile("examples/ring_size.json"));
       Assert.Equal(2, run.Split('\n').Count(l => l.StartsWith("  Error: The TorteLor plugin is not loaded")));
       Assert.Contains("  Ring Sizes - Europe: 17.2", run);
+    }
+
+    [Fact]
+    public void Job3_DefaultValues_RingSizeDiameter_ValueLists()
+    {
+      var lists = Gh.Loader.Proxies.Where(p => !p.BuiltIn && typeof(GH_ValueList).IsAssignableFrom(p.Type)).Select(p => p.Type.Name).ToList();
+      var r = Gh.Solve("{components:[" + string.Concat(lists.Select(l => $"{{id:'{l}',type:'{l}'}},")) +
+        "{id:'size',type:'Ring Sizes - British',value:'N 1/2'}," +
+        "{id:'wired',type:'Default Value Double',inputs:{Double:'@size.Value','Default Double':12}}," +
+        "{id:'unwired',type:'Default Value Int',inputs:{'Default Int':9}}," +
+        "{id:'text',type:'Default Value String',inputs:{String:'@RingSystemChinaValueList.x','Default String':'none'}}]}");
+      Assert.Equal(17.13, r["wired"]["Double"].Single());
+      Assert.Equal(9, r["unwired"]["Int"].Single());
+      Assert.Equal("17.75", r["text"]["String"].Single());
+      Assert.Equal(25, lists.Count);
+      Assert.All(lists, l => Assert.Single(r[l].Outputs.Single().Value));
+      Assert.Equal(19, lists.Count(l => r[l].Outputs.Single().Value.Single() is double d && d > 11 && d < 26));
+      Assert.Equal("DIAMOND", r["CompoundValueList"].Outputs.Single().Value.Single());
+      Assert.Equal("GEM_SHAPE", r["SelectorTypeValueList"].Outputs.Single().Value.Single());
+    }
+
+    private const string Selector = "{{id:'{0}',type:'Selector',inputs:{{type:'{0}',name:'N',ui_index:{1},page_index:0,Panel:['v1,S1,One','bad line']}}}},";
+
+    [Fact]
+    public void Job4_SelectorHubJson_UiIndexChecked_SkuCombinerWritesFile()
+    {
+      string Hub(int a, int b) => "{components:[" + string.Format(Selector, "GEM", a) + string.Format(Selector, "METAL", b) +
+        "{id:'hub',type:'Selector Hub',inputs:{S1:'@GEM.Selector','Selector 2':'@METAL.Selector'}}]}";
+      var json = JObject.Parse((string)Gh.Solve(Hub(-1, 1))["hub"]["JSON"].Single());
+      Assert.Equal(new[] { 0, 1 }, json["selectors"].Select(s => (int)s["ui_index"]));
+      Assert.Equal(new[] { 0, 1 }, json["selectors"].Select(s => (int)s["sku_index"]));
+      Assert.Equal("S1", (string)json["selectors"][0]["items"].Single()["sku"]);
+      foreach (var (a, b, found) in new[] { (0, 2, 2), (1, 1, 1) })
+      {
+        var hub = Gh.Solve(Hub(a, b))["hub"];
+        Assert.Empty(hub["JSON"]);
+        Assert.Contains($"Expected index {(found == 2 ? 1 : 0)} but found {found}", hub.Messages.Single().Value);
+      }
+
+      string dir = Path.Combine(Path.GetTempPath(), "skus" + System.Guid.NewGuid().ToString("N"));
+      var sku = Gh.Solve("{components:[{id:'c',type:'SKU Combiner',inputs:{Enabled:true,Prefix:'RIN',Path:'" + dir +
+        "','SKU Geometric':['G1','G2'],M1:['gold,Y,Gold','white,W,White'],G1:['dia,D,Diamond']}}]}")["c"];
+      Assert.Equal(new object[] { "RIN-00001", "RIN-00002", "RIN-00003", "RIN-00004" }, sku["SKU"]);
+      Assert.Equal(4, sku["Max"].Single());
+      Assert.Equal("G2-W-D", (string)JArray.Parse((string)sku["JSON"].Single())[3]["variant_code"]);
+      Assert.Equal(sku["JSON"].Single(), File.ReadAllText(Path.Combine(dir, "RIN_skus.json")));
+      Assert.Equal("4 SKUs", sku.Message);
+      Directory.Delete(dir, true);
+    }
+
+    [Fact]
+    public void Job5_DictionaryQuery_StringInList_Counter_GhPathAndFileName()
+    {
+      var r = Gh.Solve("{components:[{id:'d',type:'Dictionary Query',inputs:{Dictionary:{a:1,b:'x'},Key:'b'}}," +
+        "{id:'miss',type:'Dictionary Query',inputs:{Dictionary:{a:1},Key:'z'}}," +
+        "{id:'s',type:'String In List',inputs:{Text:'Round',List:['ROUND','Round']}}," +
+        "{id:'n',type:'Counter',inputs:{Run:true,Max:3,Interval:5}}," +
+        "{id:'p',type:'GH Path',inputs:{'Custom Path':'/no/such/dir'}},{id:'f',type:'Resolve GH File Name'}]}", "/defs/rings/ring.json");
+      Assert.Equal("x", r["d"]["Value"].Single());
+      Assert.Equal(new object[] { "a", "b" }, r["d"]["Keys"]);
+      Assert.Equal("Key 'z' not found in Dictionary.", r["miss"].Messages.Single().Value);
+      Assert.Equal(true, r["s"]["Exists"].Single());
+      Assert.Equal(3, r["n"]["Count"].Single());
+      Assert.Equal("/defs/rings", r["p"]["Resolved Path"].Single());
+      Assert.Equal("ring", r["f"]["Name"].Single());
+      Assert.Equal("/defs/rings", r["f"]["Folder"].Single());
+    }
+
+    [Fact]
+    public void Job6_PlaneTranslate_Magnets_ProgressBar_DistributeAndCopies()
+    {
+      var r = Gh.Solve("{components:[{id:'t',type:'Plane Translate',inputs:{Plane:{origin:[1,0,0],xaxis:[0,1,0],yaxis:[-1,0,0]},X:2,Z:1}}," +
+        "{id:'m',type:'Magnets',inputs:{Geometry:[{box:[[0,0,0],[4,2,6]]}]}}," +
+        "{id:'b',type:'Progress Bar',inputs:{Current:1,Max:3}}," +
+        "{id:'d',type:'Distribute',inputs:{Pieces:[{box:[[2,3,1],[7,8,4]]},{box:[[0,0,0],[1,1,1]]}]}}," +
+        "{id:'c',type:'Copies',inputs:{Piece:[{box:[[0,0,0],[1,4,1]]}],Copies:2,Gap:1}}]}");
+      Assert.Equal("1,2,1", ((Plane)r["t"]["Plane"].Single()).Origin.ToString());
+      Assert.Equal("2,1,6", ((Plane)r["m"]["Top"].Single()).Origin.ToString());
+      Assert.Equal("4,1,3", ((Plane)r["m"]["East"].Single()).Origin.ToString());
+      Assert.Equal(new object[] { 4.0, 2.0, 6.0 }, new[] { "Width", "Depth", "Height" }.Select(o => r["m"][o].Single()));
+      Assert.Equal(33.3, r["b"]["Percentage"].Single());
+      Assert.EndsWith("33.3%  (1/3)", r["b"].Message);
+      string Box(object g) => ((Mesh)g).GetBoundingBox(true).ToString();
+      Assert.Equal(new[] { "(0,-5,0)-(5,0,3)", "(5.5,-1,0)-(6.5,0,1)" }, r["d"]["Pieces"].Select(Box));
+      Assert.Equal(Transform.Translation(-2, -8, -1).ToString(), r["d"]["Transforms"][0].ToString());
+      Assert.Equal(new[] { "(0,0,0)-(1,4,1)", "(0,-5,0)-(1,-1,1)", "(0,-10,0)-(1,-6,1)" }, r["c"]["Copies"].Select(Box));
+      Assert.Equal(3, r["c"]["Transforms"].Count);
     }
   }
 }
