@@ -139,5 +139,15 @@ namespace Artisan.Tests.Grasshopper
       Assert.Equal(new[] { "(0,0,0)-(1,4,1)", "(0,-5,0)-(1,-1,1)", "(0,-10,0)-(1,-6,1)" }, r["c"]["Copies"].Select(Box));
       Assert.Equal(3, r["c"]["Transforms"].Count);
     }
+
+    [Fact]
+    public void Loader_RefusesObjectsWhoseComponentGuidIsTaken()
+    {
+      var loader = new GrasshopperHost.GhaLoader();
+      loader.Load(GrasshopperHost.GhaLoader.FindGha());
+      loader.Load(GrasshopperHost.GhaLoader.FindGha());
+      Assert.Equal(43, loader.Log.Count(l => l.StartsWith("Refused ")));
+      Assert.Equal(44, loader.Proxies.Count);
+    }
   }
 }
