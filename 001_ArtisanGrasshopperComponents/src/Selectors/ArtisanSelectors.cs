@@ -4,7 +4,10 @@ using ArtisanGrasshopper.Properties;
 using System.Windows.Forms;
 using Grasshopper.GUI.Canvas;
 using Rhino.Geometry;
+using ShapesKernel.Gems;
 using Grasshopper.Kernel.Types;
+using ShapesKernel.Enums;
+using ShapesKernel.Models;
 
 namespace ArtisanGrasshopper.Components.Selectors
 {
