@@ -5,7 +5,7 @@ using Grasshopper.GUI.Canvas;
 
 namespace Grasshopper
 {
-  public static class Instances
+  public static partial class Instances
   {
     public static GH_DocumentEditor DocumentEditor { get; internal set; }
     public static GH_Canvas ActiveCanvas { get; internal set; }

@@ -3,7 +3,7 @@ using System;
 
 namespace Rhino
 {
-  public static class RhinoApp
+  public static partial class RhinoApp
   {
     public static void WriteLine(string message) { Console.WriteLine(message); }
   }

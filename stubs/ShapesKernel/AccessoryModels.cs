@@ -4,7 +4,7 @@ namespace ShapesKernel.Models
     public enum ReliefMode { Embossed, Engraved }
     public enum PlateMode { Off, On, Rectangular }
 
-    public class Bead
+    public partial class Bead
     {
         public string Profile { get; set; } = "ROUND";
         public double Height { get; set; } = 4;
@@ -14,14 +14,14 @@ namespace ShapesKernel.Models
         public double HoleDiameter { get; set; } = 1;
     }
 
-    public class BailProfile
+    public partial class BailProfile
     {
         public Asset Profile { get; set; } = new Asset();
         public double Height { get; set; } = 1;
         public double Width { get; set; } = 1.5;
     }
 
-    public class Bail
+    public partial class Bail
     {
         public double DiameterTop { get; set; } = 4;
         public BailProfile TopProfile { get; set; } = new BailProfile();
@@ -30,7 +30,7 @@ namespace ShapesKernel.Models
         public double Distance { get; set; } = 2;
     }
 
-    public class Charm
+    public partial class Charm
     {
         public Asset CharmCurve { get; set; } = new Asset();
         public double Height { get; set; } = 15;
@@ -41,7 +41,7 @@ namespace ShapesKernel.Models
         public double BottomThickness { get; set; } = 0.8;
     }
 
-    public class BangleTopProfile
+    public partial class BangleTopProfile
     {
         public Asset TopProfile { get; set; } = new Asset();
         public double TopHeight { get; set; } = 2;
@@ -51,7 +51,7 @@ namespace ShapesKernel.Models
         public double Thickness { get; set; } = 1;
     }
 
-    public class BangleBottomProfile
+    public partial class BangleBottomProfile
     {
         public Asset BottomProfile { get; set; } = new Asset();
         public double BottomHeight { get; set; } = 2;
@@ -61,7 +61,7 @@ namespace ShapesKernel.Models
         public double Thickness { get; set; } = 1;
     }
 
-    public class BangleMidProfile
+    public partial class BangleMidProfile
     {
         public bool MidEnable { get; set; }
         public Asset MidProfile { get; set; } = new Asset();
@@ -69,7 +69,7 @@ namespace ShapesKernel.Models
         public double MidWidth { get; set; } = 5;
     }
 
-    public class Bangle
+    public partial class Bangle
     {
         public string BangleType { get; set; } = "CLOSE";
         public double Height { get; set; } = 50;
@@ -80,7 +80,7 @@ namespace ShapesKernel.Models
         public BangleMidProfile MidProfile { get; set; } = new BangleMidProfile();
     }
 
-    public class NamedPendant
+    public partial class NamedPendant
     {
         public string Texte { get; set; } = "Name";
         public ReliefMode ReliefMode { get; set; } = ReliefMode.Embossed;
@@ -92,18 +92,18 @@ namespace ShapesKernel.Models
         public double PlateThickness { get; set; } = 0.8;
     }
 
-    public class SmartProfiles
+    public partial class SmartProfiles
     {
         public SectionProfile[] SectionProfile { get; set; } = new SectionProfile[0];
     }
 
-    public class Milgrain
+    public partial class Milgrain
     {
         public double Diameter { get; set; } = 0.6;
         public double Overlapping { get; set; } = 0.1;
     }
 
-    public class Rope
+    public partial class Rope
     {
         public double Diameter { get; set; } = 2;
         public double Width { get; set; } = 1;
@@ -111,21 +111,21 @@ namespace ShapesKernel.Models
         public int Turns { get; set; } = 10;
     }
 
-    public class Voronoi
+    public partial class Voronoi
     {
         public int Points { get; set; } = 50;
         public double Thickness { get; set; } = 0.5;
         public double Height { get; set; } = 1;
     }
 
-    public class HoneyComb
+    public partial class HoneyComb
     {
         public double Diameter { get; set; } = 2;
         public double Thickness { get; set; } = 0.4;
         public double Height { get; set; } = 1;
     }
 
-    public class Texture3D
+    public partial class Texture3D
     {
         public string TextureName { get; set; }
         public double Height { get; set; } = 0.3;

@@ -1,13 +1,13 @@
 // Stands in for the maker's jewelry geometry kernel (no registry serves it): a catalog asset, its 2D profile as points.
 namespace ShapesKernel.Models
 {
-    public class Point2DShape
+    public partial class Point2DShape
     {
         public double X { get; set; }
         public double Y { get; set; }
     }
 
-    public class Asset
+    public partial class Asset
     {
         public int Id { get; set; }
         public string Name { get; set; }
@@ -24,7 +24,7 @@ namespace ShapesKernel.Models
         public Point2DShape[] RightHalfPoints() => ParametersRight != null && ParametersRight.Length > 0 ? ParametersRight : null;
     }
 
-    public class FingerSize
+    public partial class FingerSize
     {
         public FingerSize() { }
         public FingerSize(FingerSize other) { RegionId = other.RegionId; Size = other.Size; Diameter = other.Diameter; Length = other.Length; }

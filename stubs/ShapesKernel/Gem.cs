@@ -5,7 +5,7 @@ using ShapesKernel.Enums;
 
 namespace ShapesKernel.Gems
 {
-    public class Gem
+    public partial class Gem
     {
         public GemShape Shape { get; set; }
         public GemCompound Compound { get; set; }
@@ -78,7 +78,7 @@ namespace ShapesKernel.Gems
         public static Gem GetDefaultProportion(GemShape shape, GemCompound compound) => GetGemProportionByX(shape, compound, 1);
     }
 
-    public class GemsListItem
+    public partial class GemsListItem
     {
         public int Quantity { get; set; } = 1;
         public GemShape Shape { get; set; }
@@ -89,7 +89,7 @@ namespace ShapesKernel.Gems
         public double Carats { get; set; }
     }
 
-    public class GemsList
+    public partial class GemsList
     {
         public List<GemsListItem> Items { get; set; } = new List<GemsListItem>();
         public GemsListItem[] GetList() => Items?.ToArray();

@@ -13,7 +13,7 @@ namespace ShapesKernel.Models
     public enum CabochonType { Cabochon, FlatTipSingleBevel, FlatTipDoubleBevel, BuffedTipSingleBevel, BuffedTipDoubleBevel }
     public enum CabochonShape { Round, Oval, Rectangular, Heart, Pear, Marquise, Diamond }
 
-    public class BezelParameters
+    public partial class BezelParameters
     {
         public Asset Profile { get; set; } = new Asset();
         public double Height { get; set; } = 2;
@@ -30,7 +30,7 @@ namespace ShapesKernel.Models
     }
 
     // The airgaps and the cutters of a bezel.
-    public class BezelOpenings
+    public partial class BezelOpenings
     {
         public bool Enable { get; set; }
         public Asset Profile { get; set; } = new Asset();
@@ -43,14 +43,14 @@ namespace ShapesKernel.Models
         public double MoveInVertical { get; set; }
     }
 
-    public class Bezel
+    public partial class Bezel
     {
         public BezelParameters Parameters { get; set; } = new BezelParameters();
         public BezelOpenings AirGaps { get; set; } = new BezelOpenings();
         public BezelOpenings Cutters { get; set; } = new BezelOpenings();
     }
 
-    public class BasketProng
+    public partial class BasketProng
     {
         public int Number { get; set; } = 4;
         public Asset Profile { get; set; } = new Asset();
@@ -62,7 +62,7 @@ namespace ShapesKernel.Models
         public double DiameterBottom { get; set; } = 0.8;
     }
 
-    public class BasketRail
+    public partial class BasketRail
     {
         public bool Enable { get; set; } = true;
         public Asset Profile { get; set; } = new Asset();
@@ -70,14 +70,14 @@ namespace ShapesKernel.Models
         public bool HasGems { get; set; }
     }
 
-    public class Basket
+    public partial class Basket
     {
         public BasketProng Prong { get; set; } = new BasketProng();
         public BasketRail BaseRail { get; set; } = new BasketRail();
         public BasketRail UpperRail { get; set; } = new BasketRail { Enable = false };
     }
 
-    public class MartiniProng
+    public partial class MartiniProng
     {
         public Asset Profile { get; set; } = new Asset();
         public BasketProngMode Mode { get; set; } = BasketProngMode.Round;
@@ -86,7 +86,7 @@ namespace ShapesKernel.Models
         public double Height { get; set; } = 4;
     }
 
-    public class MartiniUpperRail
+    public partial class MartiniUpperRail
     {
         public bool Enable { get; set; }
         public Asset Profile { get; set; } = new Asset();
@@ -94,7 +94,7 @@ namespace ShapesKernel.Models
         public double DiameterPercentage { get; set; } = 80;
     }
 
-    public class MartiniSideBezel
+    public partial class MartiniSideBezel
     {
         public bool Enable { get; set; }
         public GemShape GemShape { get; set; } = GemShape.Round;
@@ -102,14 +102,14 @@ namespace ShapesKernel.Models
         public double Width { get; set; } = 0.5;
     }
 
-    public class Martini
+    public partial class Martini
     {
         public MartiniProng Prong { get; set; } = new MartiniProng();
         public MartiniUpperRail UpperRail { get; set; } = new MartiniUpperRail();
         public MartiniSideBezel SideBezel { get; set; } = new MartiniSideBezel();
     }
 
-    public class TulipProng
+    public partial class TulipProng
     {
         public int Number { get; set; } = 4;
         public TulipProngMode Mode { get; set; } = TulipProngMode.Round;
@@ -119,7 +119,7 @@ namespace ShapesKernel.Models
         public double DepthBulge { get; set; } = 0.5;
     }
 
-    public class TulipOrnament
+    public partial class TulipOrnament
     {
         public TulipOrnamentType Type { get; set; } = TulipOrnamentType.None;
         public TulipOrnamentPlacement Placement { get; set; } = TulipOrnamentPlacement.Both;
@@ -127,18 +127,18 @@ namespace ShapesKernel.Models
         public double Length { get; set; } = 2;
     }
 
-    public class Tulip
+    public partial class Tulip
     {
         public TulipProng Prong { get; set; } = new TulipProng();
         public TulipOrnament Ornament { get; set; } = new TulipOrnament();
     }
 
-    public class TrellisGemset
+    public partial class TrellisGemset
     {
         public enum TrellisProngMode { Round, Claw }
         public enum TrellisRailMode { Round, Custom }
 
-        public class TrellisProngs
+        public partial class TrellisProngs
         {
             public TrellisProngMode ProngMode { get; set; } = TrellisProngMode.Round;
             public double ProngsDiameter { get; set; } = 1;
@@ -148,7 +148,7 @@ namespace ShapesKernel.Models
             public double CrossHeight { get; set; } = 2;
         }
 
-        public class TrellisUpperRail
+        public partial class TrellisUpperRail
         {
             public bool Enable { get; set; }
             public Asset Profile { get; set; } = new Asset();
@@ -161,7 +161,7 @@ namespace ShapesKernel.Models
         public bool Rotate90 { get; set; }
     }
 
-    public class HiddenHaloProng
+    public partial class HiddenHaloProng
     {
         public int Number { get; set; } = 4;
         public bool SteppedProng { get; set; }
@@ -170,7 +170,7 @@ namespace ShapesKernel.Models
         public BasketProngMode Mode { get; set; } = BasketProngMode.Round;
     }
 
-    public class HaloChannel
+    public partial class HaloChannel
     {
         public bool Enable { get; set; } = true;
         public Asset Profile { get; set; } = new Asset();
@@ -180,19 +180,19 @@ namespace ShapesKernel.Models
         public double PositionZ { get; set; }
     }
 
-    public class HiddenHaloGems
+    public partial class HiddenHaloGems
     {
         public GemShape Shape { get; set; } = GemShape.Round;
         public double GemSize { get; set; } = 1.2;
         public string TypeProng { get; set; } = "SHARED";
     }
 
-    public class HiddenHaloInfo
+    public partial class HiddenHaloInfo
     {
         public int GemsNum { get; set; }
     }
 
-    public class HaloProngs
+    public partial class HaloProngs
     {
         public int NumberOfProngs { get; set; } = 4;
         public Asset Profile { get; set; } = new Asset();
@@ -203,7 +203,7 @@ namespace ShapesKernel.Models
         public bool ExtendToBridge { get; set; }
     }
 
-    public class HiddenHalo
+    public partial class HiddenHalo
     {
         public string RailShape { get; set; } = "circle";
         public HiddenHaloProng Prong { get; set; } = new HiddenHaloProng();
@@ -216,20 +216,20 @@ namespace ShapesKernel.Models
         public bool HasSecondChannel() => SecondChannel != null && SecondChannel.Enable;
     }
 
-    public class HaloGems
+    public partial class HaloGems
     {
         public double GemSize { get; set; } = 1.2;
         public string TypeProng { get; set; } = "SHARED";
     }
 
-    public class Halo
+    public partial class Halo
     {
         public HaloProngs Prongs { get; set; } = new HaloProngs();
         public HaloChannel Channel { get; set; } = new HaloChannel();
         public HaloGems Gems { get; set; } = new HaloGems();
     }
 
-    public class PegheadParameters
+    public partial class PegheadParameters
     {
         public int NumberOfProngs { get; set; } = 4;
         public Asset Profile { get; set; } = new Asset();
@@ -238,23 +238,23 @@ namespace ShapesKernel.Models
         public double Thickness { get; set; } = 0.8;
     }
 
-    public class Peghead
+    public partial class Peghead
     {
         public PegheadParameters Parameters { get; set; } = new PegheadParameters();
     }
 
-    public class ClusterGems
+    public partial class ClusterGems
     {
         public double GemSize { get; set; } = 1.5;
         public double Rotation { get; set; }
     }
 
-    public class ClusterGemsRail
+    public partial class ClusterGemsRail
     {
         public bool Enable2 { get; set; }
     }
 
-    public class ClusterProngs
+    public partial class ClusterProngs
     {
         public int Number { get; set; } = 4;
         public double ExtDiameter { get; set; } = 0.8;
@@ -262,14 +262,14 @@ namespace ShapesKernel.Models
         public double CentralDiameter { get; set; } = 0.8;
     }
 
-    public class ClusterGemBase
+    public partial class ClusterGemBase
     {
         public double Width { get; set; } = 1;
         public double Height { get; set; } = 1;
         public double ThreadDiameter { get; set; } = 0.5;
     }
 
-    public class Cluster
+    public partial class Cluster
     {
         public ClusterGems Gems { get; set; } = new ClusterGems();
         public ClusterGemsRail GemsRail { get; set; } = new ClusterGemsRail();
@@ -277,12 +277,12 @@ namespace ShapesKernel.Models
         public ClusterGemBase GemBase { get; set; } = new ClusterGemBase();
     }
 
-    public class GemByCurve
+    public partial class GemByCurve
     {
         public enum ProngType { Individual, Shared }
         public enum AlignmentVertical { OnTop, OnGirdle }
 
-        public class GemByCurveGems
+        public partial class GemByCurveGems
         {
             public GemShape Shape { get; set; } = GemShape.Round;
             public GemCompound Compound { get; set; } = GemCompound.Diamond;
@@ -294,7 +294,7 @@ namespace ShapesKernel.Models
             public AlignmentVertical AlignmentVertical { get; set; } = AlignmentVertical.OnGirdle;
         }
 
-        public class GemByCurveProngs
+        public partial class GemByCurveProngs
         {
             public bool ProngEnabled { get; set; } = true;
             public ProngType ProngType { get; set; } = ProngType.Shared;
@@ -305,7 +305,7 @@ namespace ShapesKernel.Models
         public GemByCurveProngs Prongs { get; set; } = new GemByCurveProngs();
     }
 
-    public class Cabochon
+    public partial class Cabochon
     {
         public CabochonType Type { get; set; } = CabochonType.Cabochon;
         public CabochonShape Shape { get; set; } = CabochonShape.Round;
@@ -315,7 +315,7 @@ namespace ShapesKernel.Models
         public double Angle { get; set; }
     }
 
-    public class Pearl
+    public partial class Pearl
     {
         public double PearlSize { get; set; } = 8;
     }

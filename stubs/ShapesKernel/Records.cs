@@ -9,7 +9,7 @@ using ShapesKernel.Models;
 
 namespace ShapesKernel.Serializers.Backend
 {
-    public static class ModelRecord
+    public static partial class ModelRecord
     {
         // prefix + snake_case property path -> value; an Asset gives its name and, under "_asset", its JSON.
         public static Dictionary<string, object> Flatten(object model, string prefix)
@@ -59,7 +59,7 @@ namespace ShapesKernel.Serializers.Backend
         }
     }
 
-    public static class AssetRecord
+    public static partial class AssetRecord
     {
         // Legacy ids of the catalog's curated profiles, per kind: id -> curated name.
         public static readonly IReadOnlyDictionary<int, string> RingProfiles = new Dictionary<int, string>

@@ -10,7 +10,7 @@ namespace ShapesKernel.Models
     public enum WeddingRingGemsShape { Round, Princess }
     public enum WeddingRingGemsDistribution { Full, Half, Quarter, Custom }
 
-    public class ClassicProfile
+    public partial class ClassicProfile
     {
         public Asset Profile { get; set; } = new Asset();
         public bool Enable { get; set; } = true;
@@ -24,7 +24,7 @@ namespace ShapesKernel.Models
     }
 
     // The band section of the twisted and anniversary shanks.
-    public class BandProfile
+    public partial class BandProfile
     {
         public Asset Profile { get; set; } = new Asset();
         public double Width { get; set; } = 2.5;
@@ -33,7 +33,7 @@ namespace ShapesKernel.Models
         public double Comfort { get; set; } = 0.3;
     }
 
-    public class ClassicExternalProfile
+    public partial class ClassicExternalProfile
     {
         public bool Enable { get; set; }
         public Asset Profile { get; set; } = new Asset();
@@ -42,7 +42,7 @@ namespace ShapesKernel.Models
         public double Bot { get; set; } = 1;
     }
 
-    public class ClassicAdvanced
+    public partial class ClassicAdvanced
     {
         public string OpeningType { get; set; } = "NONE";
         public double CutLength { get; set; } = 5;
@@ -53,7 +53,7 @@ namespace ShapesKernel.Models
         public double StrangleBaseZ { get; set; } = 1;
     }
 
-    public class GemCutters
+    public partial class GemCutters
     {
         public bool Enable { get; set; }
         public double StartHeight { get; set; } = 0.5;
@@ -63,7 +63,7 @@ namespace ShapesKernel.Models
         public double Length { get; set; } = 1;
     }
 
-    public class ClassicGems
+    public partial class ClassicGems
     {
         public bool Enable { get; set; }
         public string GemShape { get; set; } = "ROUND";
@@ -76,7 +76,7 @@ namespace ShapesKernel.Models
         public double BrightCut { get; set; }
     }
 
-    public class Classic
+    public partial class Classic
     {
         public FingerSize FingerSize { get; set; } = new FingerSize();
         public ClassicProfile TopProfile { get; set; } = new ClassicProfile();
@@ -88,7 +88,7 @@ namespace ShapesKernel.Models
     }
 
     // Gems of the cathedral shanks.
-    public class ShankGems
+    public partial class ShankGems
     {
         public bool Enable { get; set; }
         public string GemShape { get; set; } = "ROUND";
@@ -97,27 +97,27 @@ namespace ShapesKernel.Models
         public string TypeProng { get; set; } = "SHARED";
     }
 
-    public class CathedralShank
+    public partial class CathedralShank
     {
         public Asset Profile { get; set; } = new Asset();
         public bool BridgeEnable { get; set; } = true;
     }
 
-    public class Cathedral
+    public partial class Cathedral
     {
         public FingerSize FingerSize { get; set; } = new FingerSize();
         public CathedralShank Shank { get; set; } = new CathedralShank();
         public ShankGems Gems { get; set; } = new ShankGems();
     }
 
-    public class AdvancedCathedralStation
+    public partial class AdvancedCathedralStation
     {
         public Asset Profile { get; set; } = new Asset();
         public double Width { get; set; } = 2.5;
         public double Height { get; set; } = 1.6;
     }
 
-    public class AdvancedCathedralShank
+    public partial class AdvancedCathedralShank
     {
         public FingerSize FingerSize { get; set; } = new FingerSize();
         public List<AdvancedCathedralStation> Stations { get; set; } = new List<AdvancedCathedralStation>();
@@ -128,7 +128,7 @@ namespace ShapesKernel.Models
         public bool BridgeEnable { get; set; } = true;
     }
 
-    public class BypassShank
+    public partial class BypassShank
     {
         public Asset Profile { get; set; } = new Asset();
         public double TopWidth { get; set; } = 2.5;
@@ -144,7 +144,7 @@ namespace ShapesKernel.Models
         public double BridgeThickness { get; set; } = 1;
     }
 
-    public class BypassGems
+    public partial class BypassGems
     {
         public bool Enable { get; set; }
         public string GemShape { get; set; } = "ROUND";
@@ -157,14 +157,14 @@ namespace ShapesKernel.Models
         public double BrightCut { get; set; }
     }
 
-    public class Bypass
+    public partial class Bypass
     {
         public FingerSize FingerSize { get; set; } = new FingerSize();
         public BypassShank Shank { get; set; } = new BypassShank();
         public BypassGems Gems { get; set; } = new BypassGems();
     }
 
-    public class GraduatedShank
+    public partial class GraduatedShank
     {
         public ClassicProfile TopProfile { get; set; } = new ClassicProfile();
         public ClassicProfile BottomProfile { get; set; } = new ClassicProfile { Enable = false };
@@ -177,7 +177,7 @@ namespace ShapesKernel.Models
         public double BridgeFillet { get; set; }
     }
 
-    public class GraduatedGems
+    public partial class GraduatedGems
     {
         public bool Enable { get; set; } = true;
         public string GemShape { get; set; } = "ROUND";
@@ -227,19 +227,19 @@ namespace ShapesKernel.Models
         public double ExtensionForManufacturing { get; set; }
     }
 
-    public class Graduated
+    public partial class Graduated
     {
         public FingerSize FingerSize { get; set; } = new FingerSize();
         public GraduatedShank Shank { get; set; } = new GraduatedShank();
         public GraduatedGems Gems { get; set; } = new GraduatedGems();
     }
 
-    public class ShankProng
+    public partial class ShankProng
     {
         public double ExternalDiameter { get; set; } = 0.8;
     }
 
-    public class TwoRowsRail
+    public partial class TwoRowsRail
     {
         public double RowSpacing { get; set; } = 0.3;
         public string LayoutMode { get; set; } = "AUTO";
@@ -247,7 +247,7 @@ namespace ShapesKernel.Models
         public string RailMode { get; set; }
     }
 
-    public class TwoRowsShank
+    public partial class TwoRowsShank
     {
         public FingerSize FingerSize { get; set; } = new FingerSize();
         public Classic Classic { get; set; } = new Classic();
@@ -258,7 +258,7 @@ namespace ShapesKernel.Models
         public bool CuttersEnabled { get; set; }
     }
 
-    public class MultiRowRows
+    public partial class MultiRowRows
     {
         public int Count { get; set; } = 3;
         public double Distance { get; set; } = 0.2;
@@ -267,7 +267,7 @@ namespace ShapesKernel.Models
         public double TopAngle { get; set; } = 90;
     }
 
-    public class MultiRowShank
+    public partial class MultiRowShank
     {
         public FingerSize FingerSize { get; set; } = new FingerSize();
         public Classic Classic { get; set; } = new Classic();
@@ -278,7 +278,7 @@ namespace ShapesKernel.Models
         public bool CuttersEnabled { get; set; }
     }
 
-    public class SplitShankCurve
+    public partial class SplitShankCurve
     {
         public double OpeningLength { get; set; } = 2;
         public double ArmHeight { get; set; } = 1;
@@ -290,7 +290,7 @@ namespace ShapesKernel.Models
         public double LateralInclination { get; set; }
     }
 
-    public class SplitShankGems
+    public partial class SplitShankGems
     {
         public bool Enable { get; set; }
         public string Shape { get; set; } = "ROUND";
@@ -320,14 +320,14 @@ namespace ShapesKernel.Models
         public bool VCutters { get; set; }
     }
 
-    public class SplitShank
+    public partial class SplitShank
     {
         public FingerSize FingerSize { get; set; } = new FingerSize();
         public SplitShankCurve Curve { get; set; } = new SplitShankCurve();
         public SplitShankGems Gems { get; set; } = new SplitShankGems();
     }
 
-    public class TwistedShankTwist
+    public partial class TwistedShankTwist
     {
         public bool Enable { get; set; } = true;
         public double StartAngle { get; set; } = 30;
@@ -339,7 +339,7 @@ namespace ShapesKernel.Models
         public bool InteriorSmooth { get; set; } = true;
     }
 
-    public class TwistedShankOpening
+    public partial class TwistedShankOpening
     {
         public string OpeningType { get; set; } = "NONE";
         public double CutLength { get; set; } = 5;
@@ -350,7 +350,7 @@ namespace ShapesKernel.Models
         public double StrangleBaseZ { get; set; } = 1;
     }
 
-    public class TwistedShank
+    public partial class TwistedShank
     {
         public FingerSize FingerSize { get; set; } = new FingerSize();
         public BandProfile TopProfile { get; set; } = new BandProfile { Width = 3, Height = 2 };
@@ -359,7 +359,7 @@ namespace ShapesKernel.Models
         public TwistedShankOpening Opening { get; set; } = new TwistedShankOpening();
     }
 
-    public class AnniversaryStones
+    public partial class AnniversaryStones
     {
         public EternityGemsDistribution Distribution { get; set; } = EternityGemsDistribution.Half;
         public GemShape Shape { get; set; } = GemShape.Round;
@@ -373,13 +373,13 @@ namespace ShapesKernel.Models
         public bool Drill { get; set; }
     }
 
-    public class AnniversaryBezels
+    public partial class AnniversaryBezels
     {
         public Asset Profile { get; set; } = new Asset();
         public double GemInside { get; set; } = 0.1;
     }
 
-    public class Anniversary
+    public partial class Anniversary
     {
         public FingerSize FingerSize { get; set; } = new FingerSize();
         public AnniversaryStones Stones { get; set; } = new AnniversaryStones();
@@ -388,7 +388,7 @@ namespace ShapesKernel.Models
         public BandProfile BottomProfile { get; set; } = new BandProfile();
     }
 
-    public class SignetParameters
+    public partial class SignetParameters
     {
         public Asset Profile { get; set; } = new Asset();
         public SignetShapeMode ShapeMode { get; set; } = SignetShapeMode.Profile;
@@ -399,20 +399,20 @@ namespace ShapesKernel.Models
         public double InnerHeight { get; set; } = 0.5;
     }
 
-    public class SignetRing
+    public partial class SignetRing
     {
         public FingerSize FingerSize { get; set; } = new FingerSize();
         public SignetParameters SignetParameters { get; set; } = new SignetParameters();
     }
 
-    public class Eternity
+    public partial class Eternity
     {
         public enum EternityProngMode { Curved, Straight }
         public enum EternityProngDistribution { Individual, Shared }
         public enum EternityBezelRailMode { Single, Double }
         public enum EternityBezelShape { Round, Square }
 
-        public class EternityGems
+        public partial class EternityGems
         {
             public GemShape Shape { get; set; } = GemShape.Round;
             public GemCompound Compound { get; set; } = GemCompound.Diamond;
@@ -421,26 +421,26 @@ namespace ShapesKernel.Models
             public EternityGemsDistribution Distribution { get; set; } = EternityGemsDistribution.Full;
         }
 
-        public class EternityProngs
+        public partial class EternityProngs
         {
             public EternityProngMode ProngMode { get; set; } = EternityProngMode.Curved;
             public EternityProngDistribution ProngsDistribution { get; set; } = EternityProngDistribution.Shared;
         }
 
-        public class EternityBezels
+        public partial class EternityBezels
         {
             public EternityBezelRailMode BezelRailMode { get; set; } = EternityBezelRailMode.Single;
             public EternityBezelShape Shape { get; set; } = EternityBezelShape.Round;
         }
 
-        public class EternityShankParams
+        public partial class EternityShankParams
         {
             public string ProfileType { get; set; } = "ROUND";
             public double Width { get; set; } = 2;
             public double Height { get; set; } = 1.5;
         }
 
-        public class EternityShank
+        public partial class EternityShank
         {
             public EternityShankParams UpperParams { get; set; } = new EternityShankParams();
             public EternityShankParams LowerParams { get; set; } = new EternityShankParams();
@@ -453,7 +453,7 @@ namespace ShapesKernel.Models
         public EternityShank Shank { get; set; } = new EternityShank();
     }
 
-    public class RingCurveParameters
+    public partial class RingCurveParameters
     {
         public string Type { get; set; } = "CLOSE";
         public double OpeningLength { get; set; } = 5;
@@ -465,25 +465,25 @@ namespace ShapesKernel.Models
         public double ShapeHeight { get; set; } = 8;
     }
 
-    public class RingCurve
+    public partial class RingCurve
     {
         public FingerSize FingerSize { get; set; } = new FingerSize();
         public RingCurveParameters Parameters { get; set; } = new RingCurveParameters();
     }
 
-    public class SectionProfile
+    public partial class SectionProfile
     {
         public Asset Profile { get; set; } = new Asset();
         public double Width { get; set; } = 2.5;
         public double Height { get; set; } = 1.6;
     }
 
-    public class RingBySectionGlobal
+    public partial class RingBySectionGlobal
     {
         public bool ArmEnable { get; set; }
     }
 
-    public class RingBySection
+    public partial class RingBySection
     {
         public FingerSize FingerSize { get; set; } = new FingerSize();
         public RingCurve RingCurve { get; set; } = new RingCurve();
@@ -491,14 +491,14 @@ namespace ShapesKernel.Models
         public RingBySectionGlobal RingBySectionGlobal { get; set; } = new RingBySectionGlobal();
     }
 
-    public class WeddingRingProfile
+    public partial class WeddingRingProfile
     {
         public Asset Profile { get; set; } = new Asset();
         public double Width { get; set; } = 4;
         public double Height { get; set; } = 1.8;
     }
 
-    public class WeddingRingGems
+    public partial class WeddingRingGems
     {
         public bool Enable { get; set; }
         public WeddingRingGemsShape Shape { get; set; } = WeddingRingGemsShape.Round;
@@ -507,7 +507,7 @@ namespace ShapesKernel.Models
         public int NumberOfGems { get; set; } = 5;
     }
 
-    public class WeddingRing
+    public partial class WeddingRing
     {
         public Metal Metal { get; set; } = Metal.WhiteGold18K;
         public FingerSize FingerSize { get; set; } = new FingerSize();
@@ -515,7 +515,7 @@ namespace ShapesKernel.Models
         public WeddingRingGems Gems { get; set; } = new WeddingRingGems();
     }
 
-    public class WeddingRings
+    public partial class WeddingRings
     {
         public WeddingRing WeddingRing1 { get; set; } = new WeddingRing();
         public WeddingRing WeddingRing2 { get; set; } = new WeddingRing();

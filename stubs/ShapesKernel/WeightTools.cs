@@ -3,7 +3,7 @@ using ShapesKernel.Enums;
 
 namespace ShapesKernel.Tools
 {
-    public static class WeightTools
+    public static partial class WeightTools
     {
         // g/cm3 of the alloy; 0 for a metal not chosen yet.
         public static double GetDensity(Metal metal)

@@ -9,7 +9,7 @@ using Grasshopper.GUI.Ribbon;
 
 namespace Grasshopper.GUI
 {
-  public class GH_DocumentEditor : Form
+  public partial class GH_DocumentEditor : Form
   {
     public GH_DocumentEditor(IEnumerable<string> tabNames)
     {
@@ -29,18 +29,18 @@ namespace Grasshopper.GUI
 
 namespace Grasshopper.GUI.Canvas
 {
-  public class GH_Canvas : Control { }
+  public partial class GH_Canvas : Control { }
 }
 
 namespace Grasshopper.GUI.Ribbon
 {
-  public class GH_Ribbon : Control
+  public partial class GH_Ribbon : Control
   {
     public List<GH_RibbonTab> Tabs { get; } = new List<GH_RibbonTab>();
     public void LayoutRibbon() => Invalidate();
   }
 
-  public class GH_RibbonTab
+  public partial class GH_RibbonTab
   {
     public GH_RibbonTab(string name) { NameFull = name; }
     public string NameFull { get; }

@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace Grasshopper.Kernel
 {
-  public abstract class GH_AssemblyInfo
+  public abstract partial class GH_AssemblyInfo
   {
     public virtual string Name => GetType().Assembly.GetName().Name;
     public virtual Bitmap Icon => null;
@@ -17,7 +17,7 @@ namespace Grasshopper.Kernel
 
   public enum GH_LoadingInstruction { Proceed, Abort }
 
-  public abstract class GH_AssemblyPriority
+  public abstract partial class GH_AssemblyPriority
   {
     public abstract GH_LoadingInstruction PriorityLoad();
   }

@@ -7,7 +7,7 @@ using Rhino.Geometry;
 
 namespace Grasshopper.Kernel
 {
-  public abstract class GH_Component : GH_ActiveObject
+  public abstract partial class GH_Component : GH_ActiveObject
   {
     protected GH_Component(string name, string nickname, string description, string category, string subCategory)
       : base(name, nickname, description, category, subCategory)
@@ -42,7 +42,7 @@ namespace Grasshopper.Kernel
       new GH_DataAccess(this).Run();
     }
 
-    public class GH_InputParamManager
+    public partial class GH_InputParamManager
     {
       private readonly GH_Component _owner;
       internal GH_InputParamManager(GH_Component owner) { _owner = owner; }
@@ -68,7 +68,7 @@ namespace Grasshopper.Kernel
       public int AddGeometryParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_Geometry(), n, nn, d, a, new object[0]);
     }
 
-    public class GH_OutputParamManager
+    public partial class GH_OutputParamManager
     {
       private readonly GH_Component _owner;
       internal GH_OutputParamManager(GH_Component owner) { _owner = owner; }
@@ -91,7 +91,7 @@ namespace Grasshopper.Kernel
     }
   }
 
-  public class GH_ComponentParamServer
+  public partial class GH_ComponentParamServer
   {
     private readonly GH_Component _owner;
     internal GH_ComponentParamServer(GH_Component owner) { _owner = owner; }

@@ -8,7 +8,7 @@ using System.Threading;
 
 namespace Grasshopper.Kernel
 {
-  public class GH_Document
+  public partial class GH_Document
   {
     public delegate void GH_ScheduleDelegate(GH_Document doc);
 

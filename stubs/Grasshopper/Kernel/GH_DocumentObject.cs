@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace Grasshopper.Kernel
 {
-  public abstract class GH_DocumentObject
+  public abstract partial class GH_DocumentObject
   {
     protected GH_DocumentObject() { }
 
@@ -38,7 +38,7 @@ namespace Grasshopper.Kernel
     }
   }
 
-  public abstract class GH_ActiveObject : GH_DocumentObject
+  public abstract partial class GH_ActiveObject : GH_DocumentObject
   {
     private readonly List<(GH_RuntimeMessageLevel Level, string Text)> _messages = new List<(GH_RuntimeMessageLevel, string)>();
 

@@ -31,7 +31,7 @@ namespace Grasshopper.Kernel
     void CollectData();
   }
 
-  public class GH_Param<T> : GH_ActiveObject, IGH_Param, IGH_ParamData where T : class, IGH_Goo
+  public partial class GH_Param<T> : GH_ActiveObject, IGH_Param, IGH_ParamData where T : class, IGH_Goo
   {
     private readonly List<T> _persistent = new List<T>();
 

@@ -1,7 +1,7 @@
 // Stand-in for Rhino's appearance settings (RhinoCommon Rhino.ApplicationSettings.AppearanceSettings).
 namespace Rhino.ApplicationSettings
 {
-  public static class AppearanceSettings
+  public static partial class AppearanceSettings
   {
     public static bool MenuVisible { get; set; } = true;
   }

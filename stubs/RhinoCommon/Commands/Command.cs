@@ -5,7 +5,7 @@ namespace Rhino.Commands
 
   public enum RunMode { Interactive, Scripted }
 
-  public abstract class Command
+  public abstract partial class Command
   {
     public abstract string EnglishName { get; }
 

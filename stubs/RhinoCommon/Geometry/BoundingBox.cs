@@ -3,7 +3,7 @@ using System;
 
 namespace Rhino.Geometry
 {
-  public struct BoundingBox
+  public partial struct BoundingBox
   {
     public Point3d Min { get; set; }
     public Point3d Max { get; set; }

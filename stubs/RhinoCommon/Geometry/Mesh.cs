@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace Rhino.Geometry
 {
-  public abstract class GeometryBase
+  public abstract partial class GeometryBase
   {
     public abstract GeometryBase Duplicate();
     public abstract bool Transform(Transform xform);
@@ -12,7 +12,7 @@ namespace Rhino.Geometry
     public abstract BoundingBox GetBoundingBox(bool accurate);
   }
 
-  public class Mesh : GeometryBase
+  public partial class Mesh : GeometryBase
   {
     public MeshVertexList Vertices { get; } = new MeshVertexList();
     public MeshFaceList Faces { get; } = new MeshFaceList();
@@ -45,12 +45,12 @@ namespace Rhino.Geometry
     public override string ToString() => $"Mesh (V:{Vertices.Count} F:{Faces.Count})";
   }
 
-  public class MeshVertexList : List<Point3f>
+  public partial class MeshVertexList : List<Point3f>
   {
     public int Add(double x, double y, double z) { Add(new Point3f((float)x, (float)y, (float)z)); return Count - 1; }
   }
 
-  public class MeshFaceList : List<int[]>
+  public partial class MeshFaceList : List<int[]>
   {
     public int AddFace(int a, int b, int c, int d) { Add(new[] { a, b, c, d }); return Count - 1; }
   }

@@ -3,7 +3,7 @@ using System;
 
 namespace Rhino.Geometry
 {
-  public struct Plane
+  public partial struct Plane
   {
     public Point3d Origin { get; set; }
     public Vector3d XAxis { get; set; }

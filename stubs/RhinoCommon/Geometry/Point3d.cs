@@ -3,7 +3,7 @@ using System;
 
 namespace Rhino.Geometry
 {
-  public struct Point3d
+  public partial struct Point3d
   {
     public double X, Y, Z;
     public Point3d(double x, double y, double z) { X = x; Y = y; Z = z; }
@@ -14,13 +14,13 @@ namespace Rhino.Geometry
     public override string ToString() => FormattableString.Invariant($"{X:0.###},{Y:0.###},{Z:0.###}");
   }
 
-  public struct Point3f
+  public partial struct Point3f
   {
     public float X, Y, Z;
     public Point3f(float x, float y, float z) { X = x; Y = y; Z = z; }
   }
 
-  public struct Vector3d
+  public partial struct Vector3d
   {
     public double X, Y, Z;
     public Vector3d(double x, double y, double z) { X = x; Y = y; Z = z; }

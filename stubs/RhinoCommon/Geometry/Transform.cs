@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace Rhino.Geometry
 {
-  public struct Transform
+  public partial struct Transform
   {
     private double[] _m; // row-major 4x4, null = identity
 

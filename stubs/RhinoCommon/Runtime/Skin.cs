@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace Rhino.Runtime
 {
-  public abstract class Skin
+  public abstract partial class Skin
   {
     protected virtual string ApplicationName => "Rhinoceros";
 

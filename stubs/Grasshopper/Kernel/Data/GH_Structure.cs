@@ -7,7 +7,7 @@ using Grasshopper.Kernel.Types;
 
 namespace Grasshopper.Kernel.Data
 {
-  public class GH_Path
+  public partial class GH_Path
   {
     public GH_Path(params int[] indices) { Indices = indices.Length == 0 ? new[] { 0 } : indices; }
     public int[] Indices { get; }
@@ -24,7 +24,7 @@ namespace Grasshopper.Kernel.Data
     IEnumerable<IGH_Goo> AllData(bool skipNulls);
   }
 
-  public class GH_Structure<T> : IGH_Structure where T : IGH_Goo
+  public partial class GH_Structure<T> : IGH_Structure where T : IGH_Goo
   {
     private readonly List<GH_Path> _paths = new List<GH_Path>();
     private readonly List<List<T>> _branches = new List<List<T>>();

@@ -11,7 +11,7 @@ namespace Grasshopper.Kernel.Special
 {
   public enum GH_ValueListMode { CheckList, DropDown, Sequence, Cycle }
 
-  public class GH_ValueListItem
+  public partial class GH_ValueListItem
   {
     public GH_ValueListItem(string name, string expression) { Name = name; Expression = expression; }
     public string Name { get; set; }
@@ -31,7 +31,7 @@ namespace Grasshopper.Kernel.Special
     }
   }
 
-  public class GH_ValueList : GH_Param<IGH_Goo>
+  public partial class GH_ValueList : GH_Param<IGH_Goo>
   {
     public GH_ValueList()
       : base("Value List", "List", "Provides a list of preset values to choose from", "Params", "Input", GH_ParamAccess.list) { }

@@ -16,7 +16,7 @@ namespace Grasshopper.Kernel.Types
     object ScriptVariable();
   }
 
-  public abstract class GH_Goo<T> : IGH_Goo
+  public abstract partial class GH_Goo<T> : IGH_Goo
   {
     protected GH_Goo() { }
     protected GH_Goo(T value) { Value = value; }
@@ -54,15 +54,15 @@ namespace Grasshopper.Kernel.Types
     public override string ToString() => System.Convert.ToString(Value, CultureInfo.InvariantCulture) ?? "<null>";
   }
 
-  public class GH_Integer : GH_Goo<int> { public GH_Integer() { } public GH_Integer(int v) : base(v) { } }
-  public class GH_Number : GH_Goo<double> { public GH_Number() { } public GH_Number(double v) : base(v) { } }
-  public class GH_String : GH_Goo<string> { public GH_String() { } public GH_String(string v) : base(v) { } }
-  public class GH_Boolean : GH_Goo<bool> { public GH_Boolean() { } public GH_Boolean(bool v) : base(v) { } }
-  public class GH_Plane : GH_Goo<Plane> { public GH_Plane() { } public GH_Plane(Plane v) : base(v) { } }
-  public class GH_Transform : GH_Goo<Transform> { public GH_Transform() { } public GH_Transform(Transform v) : base(v) { } }
+  public partial class GH_Integer : GH_Goo<int> { public GH_Integer() { } public GH_Integer(int v) : base(v) { } }
+  public partial class GH_Number : GH_Goo<double> { public GH_Number() { } public GH_Number(double v) : base(v) { } }
+  public partial class GH_String : GH_Goo<string> { public GH_String() { } public GH_String(string v) : base(v) { } }
+  public partial class GH_Boolean : GH_Goo<bool> { public GH_Boolean() { } public GH_Boolean(bool v) : base(v) { } }
+  public partial class GH_Plane : GH_Goo<Plane> { public GH_Plane() { } public GH_Plane(Plane v) : base(v) { } }
+  public partial class GH_Transform : GH_Goo<Transform> { public GH_Transform() { } public GH_Transform(Transform v) : base(v) { } }
 
   /// <summary>Carries any object through generic parameters unchanged.</summary>
-  public class GH_ObjectWrapper : GH_Goo<object>
+  public partial class GH_ObjectWrapper : GH_Goo<object>
   {
     public GH_ObjectWrapper() { }
     public GH_ObjectWrapper(object value) : base(value) { }
@@ -75,7 +75,7 @@ namespace Grasshopper.Kernel.Types
     IGH_GeometricGoo Transform(Transform xform);
   }
 
-  public abstract class GH_GeometricGoo<T> : GH_Goo<T>, IGH_GeometricGoo where T : GeometryBase
+  public abstract partial class GH_GeometricGoo<T> : GH_Goo<T>, IGH_GeometricGoo where T : GeometryBase
   {
     protected GH_GeometricGoo() { }
     protected GH_GeometricGoo(T value) : base(value) { }
@@ -97,14 +97,14 @@ namespace Grasshopper.Kernel.Types
     public override string ToString() => $"{Value} box {Boundingbox}";
   }
 
-  public class GH_Mesh : GH_GeometricGoo<Mesh> { public GH_Mesh() { } public GH_Mesh(Mesh m) : base(m) { } }
+  public partial class GH_Mesh : GH_GeometricGoo<Mesh> { public GH_Mesh() { } public GH_Mesh(Mesh m) : base(m) { } }
 }
 
 namespace Grasshopper.Kernel
 {
   using Grasshopper.Kernel.Types;
 
-  public static class GH_Convert
+  public static partial class GH_Convert
   {
     public static GeometryBase ToGeometryBase(object data) =>
       (data is IGH_Goo goo ? goo.ScriptVariable() : data) as GeometryBase;

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace Rhino.Input.Custom
 {
-  public class GetOption
+  public partial class GetOption
   {
     private readonly List<KeyValuePair<string, OptionToggle>> _toggles = new List<KeyValuePair<string, OptionToggle>>();
     private string _prompt = string.Empty;

@@ -1,7 +1,7 @@
 // Stand-in for Rhino's two-valued command option (RhinoCommon Rhino.Input.Custom.OptionToggle).
 namespace Rhino.Input.Custom
 {
-  public class OptionToggle
+  public partial class OptionToggle
   {
     public OptionToggle(bool initialValue, string offValue, string onValue)
     {
