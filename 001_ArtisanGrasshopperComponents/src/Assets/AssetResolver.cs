@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ArtisanGrasshopper.Services;
 using Grasshopper.Kernel;
 using ShapesKernel.Models;
 using ShapesKernel.Serializers.Backend;

@@ -1,6 +1,5 @@
 using System;
 using ArtisanGrasshopper.Properties;
-using ArtisanGrasshopper.Services;
 using Grasshopper.Kernel;
 using ShapesKernel.Models;
 

@@ -1,6 +1,6 @@
 using System;
 using Grasshopper.Kernel;
-using ShapesKernel.Serializers;
+using Backend = ShapesKernel.Serializers.Backend;
 
 namespace ArtisanGrasshopper.Components.Assets;
 

@@ -1,5 +1,4 @@
 using Grasshopper.Kernel;
-using BrivoLin;
 using System;
 using System.Drawing;
 using ArtisanGrasshopper.Components.Assets;

@@ -39,6 +39,7 @@ namespace Grasshopper.Kernel
           AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, $"Input parameter {p.NickName} failed to collect data");
           return;
         }
+      BeforeSolveInstance();
       new GH_DataAccess(this).Run();
     }
 

@@ -22,7 +22,9 @@ namespace Grasshopper.Kernel
     public virtual string Category { get; set; }
     public virtual string SubCategory { get; set; }
     public abstract Guid ComponentGuid { get; }
-    public Guid InstanceGuid { get; } = Guid.NewGuid();
+    public Guid InstanceGuid { get; private set; } = Guid.NewGuid();
+    public void NewInstanceGuid() => InstanceGuid = Guid.NewGuid();
+    public void NewInstanceGuid(Guid id) => InstanceGuid = id;
     protected virtual Bitmap Icon => null;
     public Bitmap Icon_24x24 => Icon;
     public virtual GH_Exposure Exposure => GH_Exposure.primary;

@@ -21,6 +21,13 @@ namespace Grasshopper.Kernel
     void AddSource(IGH_Param source);
     IGH_Structure VolatileData { get; }
     void SetPersistentData(params object[] values);
+    Guid InstanceGuid { get; }
+    void NewInstanceGuid();
+    void NewInstanceGuid(Guid id);
+    bool Read(GH_IO.Serialization.GH_IReader reader);
+    GH_DataMapping DataMapping { get; set; }
+    bool Simplify { get; set; }
+    bool Reverse { get; set; }
   }
 
   internal interface IGH_ParamData
@@ -72,18 +79,23 @@ namespace Grasshopper.Kernel
     public void CollectData()
     {
       Data.Clear();
-      if (Sources.Count == 0)
-      {
-        if (_persistent.Count > 0) Data.EnsurePath(new GH_Path(0)).AddRange(_persistent.Select(g => (IGH_Goo)g.Duplicate()));
-        return;
-      }
+      if (Sources.Count == 0) CollectVolatileData_Custom();
       foreach (var source in Sources.OfType<IGH_Param>())
       {
         var tree = (GH_Structure<IGH_Goo>)source.VolatileData;
         for (int i = 0; i < tree.PathCount; i++)
           Data.EnsurePath(tree.Paths[i]).AddRange(tree.Branches[i].Select(g => (IGH_Goo)Cast(g)));
       }
+      OnVolatileDataCollected();
     }
+
+    /// <summary>With no sources: the persistent data.</summary>
+    protected virtual void CollectVolatileData_Custom()
+    {
+      if (_persistent.Count > 0) Data.EnsurePath(new GH_Path(0)).AddRange(_persistent.Select(g => (IGH_Goo)g.Duplicate()));
+    }
+
+    protected virtual void OnVolatileDataCollected() { }
 
     public override void ComputeData() => CollectData();
   }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ArtisanGrasshopper.Engine.IO;
 
 namespace ArtisanGrasshopper.Components.Readers.Primary;
 

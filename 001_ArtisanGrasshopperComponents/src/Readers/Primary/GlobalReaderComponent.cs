@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Grasshopper.Kernel;
 using Newtonsoft.Json.Linq;
-using ArtisanGrasshopper.Utilities;
 
 namespace ArtisanGrasshopper.Components.Readers.Primary
 {

@@ -4,7 +4,6 @@ using Grasshopper.Kernel;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Rhino;
-using ArtisanGrasshopper.Utilities;
 
 namespace ArtisanGrasshopper.Components.Readers.Primary
 {

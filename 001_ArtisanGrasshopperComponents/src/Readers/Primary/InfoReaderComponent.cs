@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Grasshopper.Kernel;
 using Newtonsoft.Json.Linq;
-using ArtisanGrasshopper.Utilities;
 
 namespace ArtisanGrasshopper.Components.Readers.Primary
 {

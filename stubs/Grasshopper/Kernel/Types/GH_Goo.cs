@@ -35,12 +35,16 @@ namespace Grasshopper.Kernel.Types
       return true;
     }
 
-    public virtual bool CastTo<Q>(out Q target)
+    bool IGH_Goo.CastTo<Q>(out Q target) { target = default; return CastTo(ref target); }
+
+    public virtual bool CastTo<Q>(ref Q target)
     {
       object v = Convert(Value, typeof(Q));
-      target = v is Q q ? q : default;
+      if (v is Q q) target = q;
       return v is Q;
     }
+
+    public virtual string TypeDescription => TypeName;
 
     internal static object Convert(object v, Type to)
     {
