@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Linq;
+using Grasshopper.Kernel;
+using Xunit;
+
+using Artisan.Tests.Grasshopper;
+
+namespace Artisan.Tests.SharedCore
+{
+  public class SharedCoreTests
+  {
+    [Fact]
+    public void Job1_GlobalReader_FlagsModeAndManufacturer()
+    {
+      var r = Gh.Solve(@"{ ""components"": [ { ""id"": ""g"", ""type"": ""Global Reader"", ""inputs"": { ""JSON"":
+        ""{\""generate_glb\"": false, \""generate_stl\"": true, \""generate_taxonomy\"": false, \""computation_mode\"": \""MANUFACTURING\"", \""manufacturer_id\"": \""M7\""}"" } } ] }")["g"];
+      Assert.Equal(new object[] { false, false, true, false, true, false, false, "M7", false, "MANUFACTURING" },
+        r.Outputs.Take(10).Select(o => o.Value.Single()).ToArray());
+      Assert.Equal(false, ((Dictionary<string, object>)r["Scheme"].Single())["generate_taxonomy"]);
+    }
+
+    [Fact]
+    public void Job2_BezelReader_KeysMaterialPartIdDefaults_BadJsonErrors()
+    {
+      var r = Gh.Solve(@"{ ""components"": [
+        { ""id"": ""b"", ""type"": ""Bezel Reader"", ""inputs"": { ""JSON"": ""{\""material\"": \""GOLD_ROSE_18\"", \""bezel_height\"": 1.5, \""halo_x\"": 1}"",
+          ""Defaults"": ""{\""bezel_width\"": 0.8, \""bezel_height\"": 9}"" } },
+        { ""id"": ""x"", ""type"": ""Gemset Reader"", ""inputs"": { ""JSON"": ""{not json"" } } ] }");
+      var json = (Dictionary<string, object>)r["b"]["JSON"].Single();
+      Assert.Equal(new[] { "bezel_height=1.5", "bezel_width=0.8" }, json.Select(kv => kv.Key + "=" + kv.Value).OrderBy(s => s));
+      Assert.Equal("GOLD_ROSE_18", r["b"]["Material"].Single());
+      Assert.Equal("gemset", r["b"]["Part ID"].Single());
+      Assert.Contains(r["x"].Messages, m => m.Key == GH_RuntimeMessageLevel.Error);
+    }
+  }
+}
