@@ -15,6 +15,9 @@ namespace Artisan.Tests
     public int Port { get; }
     public string Url => "http://127.0.0.1:" + Port + "/mcp";
     public int Requests;
+    /// <summary>Files served on GET and received on PUT, by path; the last request's headers.</summary>
+    public readonly System.Collections.Concurrent.ConcurrentDictionary<string, byte[]> Files = new System.Collections.Concurrent.ConcurrentDictionary<string, byte[]>();
+    public System.Collections.Specialized.NameValueCollection Headers;
 
     public TestServer(Func<string, (int status, string body)> handler, int port = 0)
     {
@@ -27,6 +30,18 @@ namespace Artisan.Tests
         {
           HttpListenerContext ctx;
           try { ctx = _listener.GetContext(); } catch { return; }
+          Headers = ctx.Request.Headers;
+          if (ctx.Request.HttpMethod == "GET" || ctx.Request.HttpMethod == "PUT")
+          {
+            string path = ctx.Request.Url.AbsolutePath;
+            var stored = new MemoryStream();
+            ctx.Request.InputStream.CopyTo(stored);
+            if (ctx.Request.HttpMethod == "PUT") Files[path] = stored.ToArray();
+            else if (Files.TryGetValue(path, out byte[] file)) ctx.Response.OutputStream.Write(file, 0, file.Length);
+            else ctx.Response.StatusCode = 404;
+            ctx.Response.Close();
+            continue;
+          }
           string request = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
           Interlocked.Increment(ref Requests);
           var (status, body) = handler(request);

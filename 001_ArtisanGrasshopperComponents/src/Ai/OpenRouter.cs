@@ -75,7 +75,7 @@ namespace ArtisanGrasshopper.Components.Ai
                 return;
             }
 
-            string url = "https://openrouter.ai/api/v1/chat/completions";
+            string url = (Environment.GetEnvironmentVariable("OPENROUTER_BASE_URL") ?? "https://openrouter.ai/api/v1") + "/chat/completions";
 
             try
             {

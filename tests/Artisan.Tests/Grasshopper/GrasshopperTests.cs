@@ -37,7 +37,7 @@ namespace Artisan.Tests.Grasshopper
         ["id"] = p.Type.Name, ["type"] = p.Type.Name,
         ["inputs"] = new JObject(((GH_Component)System.Activator.CreateInstance(p.Type)).Params.Input.Select(i => new JProperty(i.Name, literal[i.GetType()]))),
       }).ToList();
-      Assert.Equal(18, components.Count);
+      Assert.Equal(19, components.Count);
 
       Gh.Licence(false);
       var results = new GrasshopperHost.DefinitionSolver(Gh.Loader).Solve(new JObject { ["components"] = new JArray(components) }.ToString());
@@ -146,8 +146,8 @@ namespace Artisan.Tests.Grasshopper
       var loader = new GrasshopperHost.GhaLoader();
       loader.Load(GrasshopperHost.GhaLoader.FindGha());
       loader.Load(GrasshopperHost.GhaLoader.FindGha());
-      Assert.Equal(43, loader.Log.Count(l => l.StartsWith("Refused ")));
-      Assert.Equal(44, loader.Proxies.Count);
+      Assert.Equal(44, loader.Log.Count(l => l.StartsWith("Refused ")));
+      Assert.Equal(45, loader.Proxies.Count);
     }
   }
 }
