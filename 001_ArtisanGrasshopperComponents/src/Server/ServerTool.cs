@@ -173,7 +173,7 @@ public static class ServerTool
         // TryParse also accepts numeric text such as "7", so IsDefined refuses numbers that name
         // no member. Spaces become underscores, so "gold white 18" parses as GOLD_WHITE_18,
         // ignoring case.
-        if (!Enum.TryParse(name.Trim().Replace(' ', '_'), true, out Metal result) || !Enum.IsDefined(result))
+        if (!Enum.TryParse(name.Trim().Replace(' ', '_'), true, out Metal result) || !Enum.IsDefined(typeof(Metal), result))
             throw new ServerToolException("Option \"metal\" is not a known alloy: " + name + ".", false);
         return result;
     }

@@ -50,8 +50,8 @@ namespace Rhino.Geometry
     public int Add(double x, double y, double z) { Add(new Point3f((float)x, (float)y, (float)z)); return Count - 1; }
   }
 
-  public partial class MeshFaceList : List<int[]>
+  public partial class MeshFaceList : List<MeshFace>
   {
-    public int AddFace(int a, int b, int c, int d) { Add(new[] { a, b, c, d }); return Count - 1; }
+    public int AddFace(int a, int b, int c, int d) { Add(new MeshFace(a, b, c, d)); return Count - 1; }
   }
 }

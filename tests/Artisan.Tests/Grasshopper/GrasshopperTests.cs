@@ -37,14 +37,15 @@ namespace Artisan.Tests.Grasshopper
         ["id"] = p.Type.Name, ["type"] = p.Type.Name,
         ["inputs"] = new JObject(((GH_Component)System.Activator.CreateInstance(p.Type)).Params.Input.Select(i => new JProperty(i.Name, literal[i.GetType()]))),
       }).ToList();
-      Assert.Equal(19, components.Count);
+      Assert.Equal(21, components.Count);
 
       Gh.Licence(false);
       var results = new GrasshopperHost.DefinitionSolver(Gh.Loader).Solve(new JObject { ["components"] = new JArray(components) }.ToString());
       foreach (var r in results.Where(r => r.Type != "TorteLorSettingsComponent"))
       {
         Assert.Contains(r.Messages, m => m.Key == GH_RuntimeMessageLevel.Error && m.Value.StartsWith("The TorteLor plugin is not loaded"));
-        Assert.All(r.Outputs, o => Assert.Empty(o.Value));
+        // Server tools put the licence message in their report (issue 17); the others output nothing.
+        Assert.All(r.Outputs, o => Assert.True(o.Value.Count == 0 || ((string)o.Value[0] == "" || ((string)o.Value[0]).Contains("TorteLor plugin is not loaded")) && r.Type.EndsWith("ServerComponent")));
       }
       Assert.Equal("TorteLor license: not found or invalid", results.Single(r => r.Type == "TorteLorSettingsComponent")["License Type"].Single());
 
@@ -146,8 +147,8 @@ namespace Artisan.Tests.Grasshopper
       var loader = new GrasshopperHost.GhaLoader();
       loader.Load(GrasshopperHost.GhaLoader.FindGha());
       loader.Load(GrasshopperHost.GhaLoader.FindGha());
-      Assert.Equal(44, loader.Log.Count(l => l.StartsWith("Refused ")));
-      Assert.Equal(45, loader.Proxies.Count);
+      Assert.Equal(46, loader.Log.Count(l => l.StartsWith("Refused ")));
+      Assert.Equal(47, loader.Proxies.Count);
     }
   }
 }
