@@ -44,7 +44,8 @@ namespace Artisan.Tests.Grasshopper
       foreach (var r in results.Where(r => r.Type != "TorteLorSettingsComponent"))
       {
         Assert.Contains(r.Messages, m => m.Key == GH_RuntimeMessageLevel.Error && m.Value.StartsWith("The TorteLor plugin is not loaded"));
-        Assert.All(r.Outputs, o => Assert.Empty(o.Value));
+        // Server tools put the licence message in their report (issue 17); the others output nothing.
+        Assert.All(r.Outputs, o => Assert.True(o.Value.Count == 0 || ((string)o.Value[0] == "" || ((string)o.Value[0]).Contains("TorteLor plugin is not loaded")) && r.Type.EndsWith("ServerComponent")));
       }
       Assert.Equal("TorteLor license: not found or invalid", results.Single(r => r.Type == "TorteLorSettingsComponent")["License Type"].Single());
 
