@@ -45,7 +45,11 @@ namespace ShapesKernel.Enums
         Trillion, Triangle, Calf, Baguette, BAGUETTE = Baguette, BaguetteTapered, Coffin,
         CushionBrilliant, HeartBaguette, OvalBaguette, SquareEmerald, TrapezoidBrilliant
     }
+}
 
+// Callers take GemCompound from ShapesKernel.Gems (Part.cs imports only that namespace).
+namespace ShapesKernel.Gems
+{
     // Diamond is 0 (the default compound); the EnumMember values are the backend tokens.
     public enum GemCompound
     {

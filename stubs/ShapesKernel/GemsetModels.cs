@@ -1,5 +1,6 @@
 // Stands in for the maker's jewelry geometry kernel (no registry serves it): gemset and gem design models (plain data).
 using ShapesKernel.Enums;
+using ShapesKernel.Gems;
 
 namespace ShapesKernel.Models
 {

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using ShapesKernel.Enums;
+using ShapesKernel.Gems;
 
 namespace ShapesKernel.Models
 {

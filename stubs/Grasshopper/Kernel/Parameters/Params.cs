@@ -10,10 +10,21 @@ namespace Grasshopper.Kernel.Parameters
   public partial class Param_Plane : GH_Param<GH_Plane> { }
   public partial class Param_Transform : GH_Param<GH_Transform> { }
 
-  /// <summary>Keeps goo as it comes; wraps any other object.</summary>
+  /// <summary>Keeps goo as it comes; text, numbers and booleans become their goo (as GH_Convert.ToGoo
+  /// does); wraps any other object.</summary>
   public partial class Param_GenericObject : GH_Param<IGH_Goo>
   {
-    public override IGH_Goo Cast(object value) => value == null ? null : value as IGH_Goo ?? new GH_ObjectWrapper(value);
+    public override IGH_Goo Cast(object value) => value switch
+    {
+      null => null,
+      IGH_Goo goo => goo,
+      string s => new GH_String(s),
+      bool b => new GH_Boolean(b),
+      int i => new GH_Integer(i),
+      long l when l >= int.MinValue && l <= int.MaxValue => new GH_Integer((int)l),
+      double d => new GH_Number(d),
+      _ => new GH_ObjectWrapper(value),
+    };
   }
 
   public partial class Param_Geometry : GH_Param<IGH_GeometricGoo>

@@ -79,22 +79,23 @@ namespace Grasshopper.Kernel.Types
     IGH_GeometricGoo Transform(Transform xform);
   }
 
-  public abstract partial class GH_GeometricGoo<T> : GH_Goo<T>, IGH_GeometricGoo where T : GeometryBase
+  /// <summary>Geometry goo; T is Rhino geometry or a plug-in's own placed type (which overrides these).</summary>
+  public abstract partial class GH_GeometricGoo<T> : GH_Goo<T>, IGH_GeometricGoo
   {
     protected GH_GeometricGoo() { }
     protected GH_GeometricGoo(T value) : base(value) { }
-    public virtual BoundingBox Boundingbox => Value?.GetBoundingBox(true) ?? BoundingBox.Empty;
+    public virtual BoundingBox Boundingbox => (Value as GeometryBase)?.GetBoundingBox(true) ?? BoundingBox.Empty;
 
     public virtual IGH_GeometricGoo DuplicateGeometry()
     {
       var copy = (GH_GeometricGoo<T>)MemberwiseClone();
-      copy.Value = (T)Value?.Duplicate();
+      if (Value is GeometryBase g) copy.Value = (T)(object)g.Duplicate();
       return copy;
     }
 
     public virtual IGH_GeometricGoo Transform(Transform xform)
     {
-      Value?.Transform(xform);
+      (Value as GeometryBase)?.Transform(xform);
       return this;
     }
 
