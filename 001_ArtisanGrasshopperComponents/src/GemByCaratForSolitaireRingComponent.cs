@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ArtisanGrasshopper.Gems;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using ShapesKernel.Enums;
-using ShapesKernel.Gems.CornerFacetDatas;
 using ShapesKernel.Gems;
 using ShapesKernel.Objects;
 

@@ -38,5 +38,26 @@ namespace Artisan.Tests.Gems
       Assert.Contains(r["c"].Messages, m => m.Key == GH_RuntimeMessageLevel.Warning && m.Value.Contains("blob"));
       Assert.Equal(GemShape.Round, ((GemObject)r["c"]["Gem"].Single()).Gem.Shape);
     }
+  
+    [Fact]
+    public void Job2_GemByWidth_GemByXYZ_SolitaireOnTheFingerCircle()
+    {
+      var r = Gh.Solve(@"{ ""components"": [
+        { ""id"": ""w"", ""type"": ""Gem"", ""inputs"": { ""Width"": 5.0, ""Shape"": ""EMERALD"" } },
+        { ""id"": ""x"", ""type"": ""Gem by XYZ"", ""inputs"": { ""Shape"": 2, ""Width"": 4.0, ""Height"": 6.0, ""Depth"": 3.0 } },
+        { ""id"": ""s"", ""type"": ""Gem by Carat for Solitaire Rings"", ""inputs"": { ""Diameter"": 16.92, ""Distance"": 0.5, ""Carat"": 0.5 } },
+        { ""id"": ""bad"", ""type"": ""Gem"", ""inputs"": { ""Width"": 0.05 } } ] }");
+      var w = ((GemObject)r["w"]["Gem"].Single()).Gem;
+      Assert.Equal((GemShape.Emerald, 5.0, 7.0), (w.Shape, w.SizeX, Math.Round(w.SizeY, 9)));
+      var x = (GemObject)r["x"]["Gem"].Single();
+      Assert.Equal((GemShape.Pear, 4.0, 6.0, 3.0), (x.Gem.Shape, x.Gem.SizeX, x.Gem.SizeY, x.Gem.SizeZ));
+      var box = ((Mesh)r["x"]["Gem Mesh"].Single()).GetBoundingBox(true);
+      Assert.Equal((4.0, 6.0, 3.0), (Math.Round(box.Diagonal.X, 6), Math.Round(box.Diagonal.Y, 6), Math.Round(box.Diagonal.Z, 6)));
+      var solitaire = ((Mesh)r["s"]["Gem Mesh"].Single()).GetBoundingBox(true);
+      Assert.Equal(8.96, solitaire.Min.Z, 6);
+      Assert.Equal(0.5, ((GemObject)r["s"]["Gem"].Single()).Gem.Carat, 9);
+      Assert.Contains(r["bad"].Messages, m => m.Key == GH_RuntimeMessageLevel.Error);
+      Assert.Empty(r["bad"]["Gem"]);
+    }
   }
 }
