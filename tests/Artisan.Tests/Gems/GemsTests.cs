@@ -59,5 +59,32 @@ namespace Artisan.Tests.Gems
       Assert.Contains(r["bad"].Messages, m => m.Key == GH_RuntimeMessageLevel.Error);
       Assert.Empty(r["bad"]["Gem"]);
     }
+  
+    [Fact]
+    public void Job3_CenterStone_FedByCenterStoneReader_GemWidthGirdleRecordSchemeParts()
+    {
+      var r = Gh.Solve(@"{ ""components"": [
+        { ""id"": ""rd"", ""type"": ""Center Stone Reader"", ""inputs"": { ""JSON"":
+          ""{\""material\"": \""RUBY\"", \""shape\"": \""OVAL\"", \""size_ct\"": 1.5, \""move_in_z\"": 0.2, \""rotate_90\"": true, \""color\"": \""D\""}"" } },
+        { ""id"": ""cs"", ""type"": ""Center Stone"", ""inputs"": { ""JSON"": ""@rd.JSON"", ""Material"": ""@rd.Material"" } },
+        { ""id"": ""sol"", ""type"": ""Center Stone for Solitaire Rings"", ""inputs"": { ""JSON"": ""@rd.JSON"", ""Part ID"": ""@rd.Part ID"",
+          ""Distance"": 0.3, ""Setting"": ""bezel"" } } ] }");
+      Assert.Equal(new object[] { "RUBY", "OVAL", "center_stone" }, new[] { "Material", "Shape", "Part ID" }.Select(o => r["rd"][o].Single()));
+      var gem = ((GemObject)r["cs"]["Gem"].Single()).Gem;
+      Assert.Equal((GemShape.Oval, GemCompound.Ruby, 1.5), (gem.Shape, gem.Compound, Math.Round(gem.Carat, 9)));
+      var placed = (GemObject)r["cs"]["Gem"].Single();
+      Assert.Equal(0.2, placed.Plane.Origin.Z, 9);
+      Assert.Equal(1, placed.Plane.XAxis.IsParallelTo(Vector3d.YAxis));
+      var sol = r["sol"];
+      Assert.Equal(gem.SizeY, (double)sol["Width"].Single(), 6);
+      Assert.Equal(gem.SizeX, (double)sol["Gem Size X"].Single(), 9);
+      Assert.Equal(0.3 + 0.75 * gem.SizeZ + 0.2, (double)sol["Girdle Distance"].Single(), 6);
+      var record = (Dictionary<string, object>)sol["JSON"].Single();
+      Assert.Equal(("RUBY", "D", true), (record["material"], record["color"], record["rotate_90"]));
+      Assert.Contains("center_stone.size_ct", (string)sol["Scheme"].Single());
+      var part = sol["Parts"].Single();
+      var described = (Dictionary<string, object>)part.GetType().GetMethod("Describe").Invoke(part, null);
+      Assert.Equal(new object[] { "center_stone", "BEZEL", 1.5, "RUBY" }, new[] { "part", "setting", "carat", "material" }.Select(k => described[k]));
+    }
   }
 }
