@@ -86,5 +86,27 @@ namespace Artisan.Tests.Gems
       var described = (Dictionary<string, object>)part.GetType().GetMethod("Describe").Invoke(part, null);
       Assert.Equal(new object[] { "center_stone", "BEZEL", 1.5, "RUBY" }, new[] { "part", "setting", "carat", "material" }.Select(k => described[k]));
     }
+  
+    [Fact]
+    public void Job4_BaguetteMesh_CabochonBrep_ThreeStonesAndToiEtMoiAroundTheRing()
+    {
+      var r = Gh.Solve(@"{ ""components"": [
+        { ""id"": ""b"", ""type"": ""Baguette"", ""inputs"": { ""Length"": 6.0, ""Top Width"": 3.0, ""Bottom Width"": 2.0, ""Angle"": 90.0 } },
+        { ""id"": ""c"", ""type"": ""Cabochon"", ""inputs"": { ""Shape"": ""oval"", ""X"": 10.0, ""Y"": 8.0, ""Z"": 3.0 } },
+        { ""id"": ""t"", ""type"": ""Three Stones"", ""inputs"": { } },
+        { ""id"": ""m"", ""type"": ""Toi et Moi"", ""inputs"": { ""Stone B Shape"": ""PEAR"" } } ] }");
+      var baguette = ((Mesh)r["b"]["Mesh"].Single()).GetBoundingBox(true);
+      Assert.Equal((6.0, 3.0), (Math.Round(baguette.Diagonal.X, 6), Math.Round(baguette.Diagonal.Y, 6)));
+      Assert.Equal("6 x 3/2", r["b"].Message);
+      var cabochon = ((Brep)r["c"]["Brep"].Single()).GetBoundingBox(true);
+      Assert.Equal((10.0, 8.0, 3.5), (Math.Round(cabochon.Diagonal.X, 6), Math.Round(cabochon.Diagonal.Y, 6), Math.Round(cabochon.Diagonal.Z, 6)));
+      var three = r["t"]["Gems"].Cast<GemObject>().Select(g => g.Plane.Origin).ToList();
+      Assert.Equal(12.5, three[0].Z, 9);
+      Assert.Equal((5.493, 10.330, -5.493), (Math.Round(three[1].X, 3), Math.Round(three[1].Z, 3), Math.Round(three[2].X, 3)));
+      Assert.Equal(3, r["t"]["Gem Meshes"].Count);
+      Assert.Equal(17.0, Width(r["t"]["Finger Circle"].Single()), 6);
+      var pair = r["m"]["Gems"].Cast<GemObject>().ToList();
+      Assert.Equal((2.873, -2.873, GemShape.Pear), (Math.Round(pair[0].Plane.Origin.X, 3), Math.Round(pair[1].Plane.Origin.X, 3), pair[1].Gem.Shape));
+    }
   }
 }
