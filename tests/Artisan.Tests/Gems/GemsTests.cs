@@ -108,5 +108,35 @@ namespace Artisan.Tests.Gems
       var pair = r["m"]["Gems"].Cast<GemObject>().ToList();
       Assert.Equal((2.873, -2.873, GemShape.Pear), (Math.Round(pair[0].Plane.Origin.X, 3), Math.Round(pair[1].Plane.Origin.X, 3), pair[1].Gem.Shape));
     }
+  
+    [Fact]
+    public void Job5_GemUtilities_CollisionsCurveCentreOffsetFlipRotateColour()
+    {
+      string Gem(string id, double x, double y, double width, string shape = "ROUND") =>
+        $@"{{ ""id"": ""{id}"", ""type"": ""Gem"", ""inputs"": {{ ""Width"": {width}, ""Shape"": ""{shape}"", ""Plane"": {{ ""origin"": [{x}, {y}, 0] }} }} }},";
+      var r = Gh.Solve(@"{ ""components"": [" + Gem("a", 0, 0, 2) + Gem("b", 2.2, 0, 2) + Gem("c", 1.1, 1.9053, 2) + Gem("o", 1, 0, 2)
+        + Gem("v", 0, 0, 2, "OVAL") + Gem("s", 0, 5, 0.85) + @"
+        { ""id"": ""col"", ""type"": ""Gem Collisions"", ""inputs"": { ""Gems"": [""@a.Gem"", ""@b.Gem"", ""@o.Gem""] } },
+        { ""id"": ""crv"", ""type"": ""Curve From Gems"", ""inputs"": { ""Gems"": [""@a.Gem"", ""@b.Gem"", ""@c.Gem""] } },
+        { ""id"": ""mid"", ""type"": ""Center Between Gems"", ""inputs"": { ""Gems"": [""@a.Gem"", ""@b.Gem"", ""@c.Gem""] } },
+        { ""id"": ""off"", ""type"": ""Gem Offset"", ""inputs"": { ""Gems"": ""@a.Gem"", ""Offset"": 0.3 } },
+        { ""id"": ""flip"", ""type"": ""Gems Flip"", ""inputs"": { ""Gems"": ""@a.Gem"" } },
+        { ""id"": ""rot"", ""type"": ""Rotate Gems"", ""inputs"": { ""Gems"": ""@v.Gem"", ""Angle"": 90.0 } },
+        { ""id"": ""clr"", ""type"": ""Gems Color By Size"", ""inputs"": { ""Gems"": [""@a.Gem"", ""@s.Gem""] } } ] }");
+      Assert.Equal(new object[] { true, true, true, 0, 1, 2, 2 }, r["col"]["Collides"].Concat(r["col"]["Pairs A"]).Concat(r["col"]["Pairs B"]));
+      Assert.Equal("2 collisions", r["col"].Message);
+      var curve = (Curve)r["crv"]["Curve"].Single();
+      foreach (Point3d centre in r["crv"]["Centers"])
+        Assert.True(curve.ClosestPoint(centre, out double t) && curve.PointAt(t).DistanceTo(centre) < 1e-6);
+      var circle = (Circle)r["mid"]["Circles"].Single();
+      Assert.Equal((1.1, 0.63, 0.27), (Math.Round(circle.Center.X, 2), Math.Round(circle.Center.Y, 2), Math.Round(circle.Radius, 2)));
+      Assert.InRange(Width(r["off"]["Curves"].Single()), 2.59, 2.62);
+      var flipped = (GemObject)r["flip"]["Gems"].Single();
+      Assert.Equal(0.75 * flipped.Gem.SizeZ, ((Mesh)r["flip"]["Meshes"].Single()).GetBoundingBox(true).Max.Z, 6);
+      var rotated = (GemObject)r["rot"]["Gems"].Single();
+      Assert.Equal(rotated.Gem.SizeY, Width(r["rot"]["Meshes"].Single()), 6);
+      Assert.Equal(new[] { 2.0, 0.85 }, r["clr"]["Sizes"].Select(v => Math.Round((double)v, 9)));
+      Assert.Equal(new[] { System.Drawing.Color.FromArgb(0xEE, 0x82, 0xEE), System.Drawing.Color.FromArgb(255, 0, 0) }, r["clr"]["Colors"].Cast<System.Drawing.Color>());
+    }
   }
 }

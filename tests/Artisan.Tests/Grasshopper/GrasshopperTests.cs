@@ -35,14 +35,18 @@ namespace Artisan.Tests.Grasshopper
       var components = Gh.Loader.Proxies.Where(p => typeof(GH_Component).IsAssignableFrom(p.Type)).Select(p => new JObject
       {
         ["id"] = p.Type.Name, ["type"] = p.Type.Name,
-        ["inputs"] = new JObject(((GH_Component)System.Activator.CreateInstance(p.Type)).Params.Input.Select(i => new JProperty(i.Name, literal[i.GetType()]))),
+        ["inputs"] = new JObject(((GH_Component)System.Activator.CreateInstance(p.Type)).Params.Input.Where(i => literal.ContainsKey(i.GetType())).Select(i => new JProperty(i.Name, literal[i.GetType()]))),
       }).ToList();
+      // Inputs no literal can give (gem objects) stay empty: those components don't solve and output nothing.
+      var unfed = Gh.Loader.Proxies.Where(p => typeof(GH_Component).IsAssignableFrom(p.Type)
+        && ((GH_Component)System.Activator.CreateInstance(p.Type)).Params.Input.Any(i => !i.Optional && !literal.ContainsKey(i.GetType()))).Select(p => p.Type.Name).ToList();
       Assert.Equal(Gh.Loader.Proxies.Count(p => !p.BuiltIn && typeof(GH_Component).IsAssignableFrom(p.Type)), components.Count);
 
       Gh.Licence(false);
       var results = new GrasshopperHost.DefinitionSolver(Gh.Loader).Solve(new JObject { ["components"] = new JArray(components) }.ToString());
       foreach (var r in results.Where(r => r.Type != "TorteLorSettingsComponent"))
       {
+        if (unfed.Contains(r.Type)) { Assert.All(r.Outputs, o => Assert.Empty(o.Value)); continue; }
         Assert.Contains(r.Messages, m => m.Key == GH_RuntimeMessageLevel.Error && m.Value.StartsWith("The TorteLor plugin is not loaded"));
         // Server tools put the licence message in their report (issue 17); the others output nothing.
         Assert.All(r.Outputs, o => Assert.True(o.Value.Count == 0 || ((string)o.Value[0] == "" || ((string)o.Value[0]).Contains("TorteLor plugin is not loaded")) && r.Type.EndsWith("ServerComponent")));
