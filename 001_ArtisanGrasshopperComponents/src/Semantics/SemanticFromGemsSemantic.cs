@@ -14,7 +14,7 @@ using ShapesKernel.Models;
 using System.Linq;
 
 
-namespace ArtisanGrasshopper.Components.Semantics
+namespace ArtisanGrasshopper.Components
 {
     /// <summary>
     /// A component that turns a list of gems into one text description.

@@ -138,5 +138,14 @@ namespace Artisan.Tests.Gems
       Assert.Equal(new[] { 2.0, 0.85 }, r["clr"]["Sizes"].Select(v => Math.Round((double)v, 9)));
       Assert.Equal(new[] { System.Drawing.Color.FromArgb(0xEE, 0x82, 0xEE), System.Drawing.Color.FromArgb(255, 0, 0) }, r["clr"]["Colors"].Cast<System.Drawing.Color>());
     }
+  
+    [Fact]
+    public void Job6_SemanticFromGems_ListsSizesInMm()
+    {
+      var r = Gh.Solve(@"{ ""components"": [
+        { ""id"": ""t"", ""type"": ""Three Stones"", ""inputs"": { ""Side Shape"": ""OVAL"" } },
+        { ""id"": ""s"", ""type"": ""Semantic From Gems"", ""inputs"": { ""Gems"": ""@t.Gems"" } } ] }");
+      Assert.Equal("1 Diamond Round gem of 6.45 mm, 2 Diamond Oval gems of 4.58 x 6.41 mm", r["s"]["Semantic"].Single());
+    }
   }
 }
