@@ -87,13 +87,13 @@ namespace ShapesKernel
             return Loft(new[] { Lift(o, z0), Lift(o, z1), Lift(outline, z1), Lift(outline, z0) }, true);
         }
 
-        /// <summary>A closed profile (X outwards from the circle, Y along its axis) swept around a circle of the radius on the plane.</summary>
+        /// <summary>A closed profile (X outwards from the circle, Y along its axis; anticlockwise gives outward faces) swept around a circle of the radius on the plane.</summary>
         public static Mesh Ring(IList<Point3d> profile, Plane plane, double radius, int segments = 64)
         {
             var rings = new List<IList<Point3d>>();
             for (int k = 0; k < segments; k++)
             {
-                double a = 2 * Math.PI * k / segments;
+                double a = -2 * Math.PI * k / segments;
                 var radial = plane.XAxis * Math.Cos(a) + plane.YAxis * Math.Sin(a);
                 rings.Add(profile.Select(p => plane.Origin + radial * (radius + p.X) + plane.ZAxis * p.Y).ToList());
             }
