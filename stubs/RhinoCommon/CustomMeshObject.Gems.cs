@@ -10,7 +10,6 @@ namespace Rhino.DocObjects.Custom
   {
     protected CustomMeshObject() { Geometry = new Mesh(); }
     protected CustomMeshObject(Mesh mesh) { Geometry = mesh; }
-    public Mesh MeshGeometry => (Mesh)Geometry;
   }
 }
 

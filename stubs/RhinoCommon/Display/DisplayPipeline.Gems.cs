@@ -4,12 +4,7 @@ using Rhino.Geometry;
 
 namespace Rhino.Display
 {
-  public partial class DisplayMaterial
-  {
-    public DisplayMaterial() { }
-    public DisplayMaterial(Color diffuse) { Diffuse = diffuse; }
-    public Color Diffuse { get; set; }
-  }
+  public partial class DisplayMaterial { }
 
   public partial class DisplayPipeline
   {

@@ -11,7 +11,6 @@ namespace Rhino.Geometry
     public Plane Plane { get; set; }
     public double Radius { get; set; }
     public Point3d Center => Plane.Origin;
-    public double Diameter => 2 * Radius;
     public bool IsValid => Radius > 0 && !double.IsNaN(Radius) && Plane.IsValid;
     public static Circle Unset => new Circle(Plane.Unset, RhinoMath.UnsetValue);
 

@@ -13,7 +13,6 @@ namespace Rhino.Geometry
   {
     public Interval Domain => new Interval(0, GetLength());
     public bool IsClosed => Points.Count > 2 && Points[0].DistanceTo(Points[Points.Count - 1]) < 1e-9;
-    public Point3d PointAtStart => Points.Count == 0 ? Point3d.Origin : Points[0];
 
     public bool ClosestPoint(Point3d testPoint, out double t)
     {

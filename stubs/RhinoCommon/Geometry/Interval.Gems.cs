@@ -7,6 +7,5 @@ namespace Rhino.Geometry
     public double T0 { get; set; }
     public double T1 { get; set; }
     public double Mid => (T0 + T1) / 2;
-    public double Length => T1 - T0;
   }
 }

@@ -6,7 +6,6 @@ namespace Rhino.Geometry
     public Line(Point3d from, Point3d to) { From = from; To = to; }
     public Point3d From { get; set; }
     public Point3d To { get; set; }
-    public double Length => From.DistanceTo(To);
     public NurbsCurve ToNurbsCurve() => new NurbsCurve(new[] { From, To });
   }
 }

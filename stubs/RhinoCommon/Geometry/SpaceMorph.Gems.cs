@@ -1,8 +1,5 @@
 // Stands in for Rhino.Geometry.SpaceMorph: a free-form deformation of space, point by point.
 namespace Rhino.Geometry
 {
-  public abstract partial class SpaceMorph
-  {
-    public abstract Point3d MorphPoint(Point3d point);
-  }
+  public abstract partial class SpaceMorph { }
 }
