@@ -147,5 +147,18 @@ namespace Artisan.Tests.Gems
         { ""id"": ""s"", ""type"": ""Semantic From Gems"", ""inputs"": { ""Gems"": ""@t.Gems"" } } ] }");
       Assert.Equal("1 Diamond Round gem of 6.45 mm, 2 Diamond Oval gems of 4.58 x 6.41 mm", r["s"]["Semantic"].Single());
     }
+  
+    [Fact]
+    public void CenterStone_MeasuredSizeOfAColouredStoneWinsOverCarat_ThreeStonesRefusesNoDiameter()
+    {
+      var r = Gh.Solve(@"{ ""components"": [
+        { ""id"": ""cs"", ""type"": ""Center Stone"", ""inputs"": { ""JSON"":
+          ""{\""material\"": \""RUBY\"", \""size_ct\"": 1.2, \""size_x\"": 6, \""size_y\"": 6, \""size_z\"": 4}"" } },
+        { ""id"": ""t"", ""type"": ""Three Stones"", ""inputs"": { ""Ring Diameter"": 0.0 } } ] }");
+      var gem = ((GemObject)r["cs"]["Gem"].Single()).Gem;
+      Assert.Equal((GemCompound.Ruby, 6.0, 4.0), (gem.Compound, gem.SizeX, gem.SizeZ));
+      Assert.Contains(r["t"].Messages, m => m.Key == GH_RuntimeMessageLevel.Error && m.Value.Contains("Ring Diameter"));
+      Assert.Empty(r["t"]["Gems"]);
+    }
   }
 }
