@@ -1,0 +1,27 @@
+// Stands in for GH_Component's param managers: the curve, point, interval, colour, brep and mesh parameters.
+using System.Drawing;
+using Grasshopper.Kernel.Parameters;
+using Rhino.Geometry;
+
+namespace Grasshopper.Kernel
+{
+  public abstract partial class GH_Component
+  {
+    public partial class GH_InputParamManager
+    {
+      public int AddCurveParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_Curve(), n, nn, d, a, new object[0]);
+      public int AddPointParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_Point(), n, nn, d, a, new object[0]);
+      public int AddPointParameter(string n, string nn, string d, GH_ParamAccess a, Point3d def) => Add(new Param_Point(), n, nn, d, a, new object[] { def });
+      public int AddIntervalParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_Interval(), n, nn, d, a, new object[0]);
+      public int AddColourParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_Colour(), n, nn, d, a, new object[0]);
+    }
+
+    public partial class GH_OutputParamManager
+    {
+      public int AddCurveParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_Curve(), n, nn, d, a);
+      public int AddPointParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_Point(), n, nn, d, a);
+      public int AddBrepParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_Brep(), n, nn, d, a);
+      public int AddMeshParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_Mesh(), n, nn, d, a);
+    }
+  }
+}
