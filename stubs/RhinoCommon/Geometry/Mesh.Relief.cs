@@ -1,4 +1,4 @@
-// Stands in for Rhino.Geometry.Mesh.VertexColors: one colour per vertex.
+// Stands in for Rhino.Geometry.Mesh.VertexColors (one colour per vertex) and adding a vertex from a Point3d.
 using System.Drawing;
 
 namespace Rhino.Geometry
@@ -7,6 +7,11 @@ namespace Rhino.Geometry
   {
     private MeshVertexColorList _colors;
     public MeshVertexColorList VertexColors => _colors ??= new MeshVertexColorList(this);
+  }
+
+  public partial class MeshVertexList
+  {
+    public int Add(Point3d vertex) => Add(vertex.X, vertex.Y, vertex.Z);
   }
 
   public partial class MeshVertexColorList : System.Collections.Generic.List<Color>

@@ -61,5 +61,46 @@ namespace Artisan.Tests.Artistic
       Assert.Equal("3 curves", r["v"].Message);
       Assert.Equal(new object[] { 20.0, 0.3 }, new[] { r["d"]["Pixels Per Unit"].Single(), r["d"]["Threshold"].Single() });
     }
+  
+    private static string Square(double x0, double y0, double x1, double y1) =>
+      $"{{ \"polyline\": [[{x0},{y0},0],[{x1},{y0},0],[{x1},{y1},0],[{x0},{y1},0],[{x0},{y0},0]] }}";
+
+    /// <summary>The highest vertex of the mesh at (x, y).</summary>
+    private static double At(Mesh m, double x, double y) =>
+      m.Vertices.Where(v => System.Math.Abs(v.X - x) < 1e-4 && System.Math.Abs(v.Y - y) < 1e-4).Max(v => v.Z);
+
+    [Fact]
+    public void Job4_Relief_OperationsIntoReliefProject_HeightsFollowTheOperations()
+    {
+      string half = Image("half.png", 8, 8, g => g.FillRectangle(Brushes.Black, 4, 0, 4, 8));
+      string white = Image("white.png", 4, 4, g => { });
+      string project = @"""Width"": 20, ""Height"": 20, ""Resolution"": 41";
+      var r = Gh.Solve(@"{ ""components"": [
+        { ""id"": ""e1"", ""type"": ""Relief Extrude"", ""inputs"": { ""Curves"": " + Square(-4, -4, 4, 4) + @", ""Height"": 2 } },
+        { ""id"": ""e2"", ""type"": ""Relief Extrude"", ""inputs"": { ""Curves"": " + Square(-1, -1, 1, 1) + @", ""Height"": 0.5, ""Mode"": ""subtract"" } },
+        { ""id"": ""m"", ""type"": ""Relief Extrude"", ""inputs"": { ""Curves"": " + Square(6, -1, 8, 1) + @", ""Mirror"": 1 } },
+        { ""id"": ""p"", ""type"": ""Relief Profile"", ""inputs"": { ""Curves"": " + Square(-9, -9, -5, -5) + @", ""Profile"": ""chamfer"", ""Height"": 2 } },
+        { ""id"": ""i"", ""type"": ""Relief Image"", ""inputs"": { ""Image"": """ + half + @""", ""Curves"": " + Square(5, 5, 9, 9) + @" } },
+        { ""id"": ""t"", ""type"": ""Relief Texture"", ""inputs"": { ""Texture"": """ + white + @""", ""Curves"": " + Square(-9, 5, -5, 9) + @", ""Height"": 0.5 } },
+        { ""id"": ""g"", ""type"": ""Relief Geometry"", ""inputs"": { ""Geometry"": { ""box"": [[5,-9,0],[9,-5,3]] }, ""Mode"": ""ZMax"" } },
+        { ""id"": ""s"", ""type"": ""Relief Smooth"", ""inputs"": { ""Blur Radius"": 1 } },
+        { ""id"": ""all"", ""type"": ""Relief Project"", ""inputs"": { ""Operations"": [""@e1.Operation"", ""@e2.Operation"", ""@m.Operation"", ""@p.Operation"", ""@i.Operation"", ""@t.Operation"", ""@g.Operation""],
+          ""Thickness"": true, " + project + @" } },
+        { ""id"": ""blur"", ""type"": ""Relief Project"", ""inputs"": { ""Operations"": [""@e1.Operation"", ""@s.Operation""], " + project + @" } },
+        { ""id"": ""noimage"", ""type"": ""Relief Image"", ""inputs"": { ""Image"": ""/nonexistent/a.png"" } },
+        { ""id"": ""notexture"", ""type"": ""Relief Texture"", ""inputs"": { ""Texture"": ""NOSUCH01.jpg"" } } ] }");
+      var mesh = (Mesh)r["all"]["Mesh"].Single();
+      Assert.Equal("7 ops · 41x41", r["all"].Message);
+      Assert.True(mesh.IsClosed);
+      var expected = new[] { ("add", 2, 0, 2.0), ("subtract", 0, 0, 1.5), ("mirror", 7, 0, 1), ("mirrored", -7, 0, 1), ("profile peak", -7, -7, 2),
+        ("profile slope", -6, -7, 1), ("image white", 6, 7, 1), ("image black", 8, 7, 0), ("texture", -7, 7, 0.5), ("geometry", 7, -7, 3), ("base", 0, 9, 0) };
+      Assert.Equal(expected.Select(e => e.Item1 + " " + e.Item4), expected.Select(e => e.Item1 + " " + System.Math.Round(At(mesh, e.Item2, e.Item3), 3)));
+      var blurred = (Mesh)r["blur"]["Mesh"].Single();
+      Assert.Equal(2, At(blurred, 0, 0), 3);
+      Assert.InRange(At(blurred, 4.5, 0), 0.1, 1.9);
+      Assert.Contains(r["noimage"].Messages, m => m.Key == GH_RuntimeMessageLevel.Error && m.Value.StartsWith("File not found"));
+      Assert.Contains(r["notexture"].Messages, m => m.Key == GH_RuntimeMessageLevel.Error && m.Value == "Texture not found: NOSUCH01.jpg");
+      Assert.Empty(r["notexture"]["Operation"]);
+    }
   }
 }
