@@ -52,21 +52,28 @@ namespace ShapesKernel.Relief
         }
 
         /// <summary>The field blurred by a square window of the radius (model units); with a mask only
-        /// masked nodes are averaged and changed.</summary>
+        /// masked nodes are averaged and changed. Window sums come from summed-area tables.</summary>
         public float[] Blur(float[] field, double radius, bool[] mask)
         {
-            int rx = (int)Math.Round(radius / CellX), ry = (int)Math.Round(radius / CellY), gw = GridWidth, gh = GridHeight;
+            int rx = (int)Math.Round(radius / CellX), ry = (int)Math.Round(radius / CellY), gw = GridWidth, gh = GridHeight, w = gw + 1;
+            var sum = new double[w * (gh + 1)];
+            var count = new double[w * (gh + 1)];
+            for (int j = 0; j < gh; j++)
+                for (int i = 0; i < gw; i++)
+                {
+                    int k = i + j * gw, s = i + 1 + (j + 1) * w;
+                    double m = mask == null || mask[k] ? 1 : 0;
+                    sum[s] = field[k] * m + sum[s - 1] + sum[s - w] - sum[s - w - 1];
+                    count[s] = m + count[s - 1] + count[s - w] - count[s - w - 1];
+                }
+            double Box(double[] t, int a0, int b0, int a1, int b1) => t[a1 + 1 + (b1 + 1) * w] - t[a0 + (b1 + 1) * w] - t[a1 + 1 + b0 * w] + t[a0 + b0 * w];
             var result = (float[])field.Clone();
             for (int j = 0; j < gh; j++)
                 for (int i = 0; i < gw; i++)
                 {
                     if (mask != null && !mask[i + j * gw]) continue;
-                    double sum = 0;
-                    int count = 0;
-                    for (int b = Math.Max(0, j - ry); b <= Math.Min(gh - 1, j + ry); b++)
-                        for (int a = Math.Max(0, i - rx); a <= Math.Min(gw - 1, i + rx); a++)
-                            if (mask == null || mask[a + b * gw]) { sum += field[a + b * gw]; count++; }
-                    result[i + j * gw] = (float)(sum / count);
+                    int a0 = Math.Max(0, i - rx), a1 = Math.Min(gw - 1, i + rx), b0 = Math.Max(0, j - ry), b1 = Math.Min(gh - 1, j + ry);
+                    result[i + j * gw] = (float)(Box(sum, a0, b0, a1, b1) / Box(count, a0, b0, a1, b1));
                 }
             return result;
         }
