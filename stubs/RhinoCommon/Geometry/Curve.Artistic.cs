@@ -17,7 +17,7 @@ namespace Rhino.Geometry
     /// <summary>The vertices of the polyline underneath (tolerances are not needed: it is one already).</summary>
     public PolylineCurve ToPolyline(double tolerance, double angleTolerance, double minimumLength, double maximumLength) => new PolylineCurve(Points);
 
-    /// <summary>A Bezier through the control points (degree = count - 1), sampled into a polyline.</summary>
+    /// <summary>The Bezier curve of the control points (degree = count - 1), sampled into a polyline.</summary>
     public static Curve CreateControlPointCurve(IEnumerable<Point3d> points, int degree)
     {
       var cps = points.ToList();
