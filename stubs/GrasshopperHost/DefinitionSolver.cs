@@ -86,13 +86,18 @@ namespace GrasshopperHost
         ?? throw new ArgumentException($"{parts[0]} has no output '{name}'");
     }
 
-    /// <summary>A JSON literal as data: {"box":[min,max]} a box mesh, {"origin":..,"xaxis":..,"yaxis":..}
+    /// <summary>A JSON literal as data: {"box":[min,max]} a box mesh, {"mesh":[points],"faces":[[i,j,k(,l)]]} a mesh, {"origin":..,"xaxis":..,"yaxis":..}
     /// a plane, another object a Dictionary, an array a list.</summary>
     public static object ToObject(JToken t)
     {
       switch (t)
       {
         case JObject o when o["box"] != null: return BoxMesh(Point(o["box"][0]), Point(o["box"][1]));
+        case JObject o when o["mesh"] != null:
+          var mesh = new Mesh();
+          foreach (var p in o["mesh"]) mesh.Vertices.Add(Point(p));
+          foreach (var f in o["faces"]) mesh.Faces.Add(f.Select(i => (int)i).Concat(f.Count() == 3 ? new[] { (int)f[2] } : new int[0]).ToArray());
+          return mesh;
         case JObject o when o["origin"] != null:
           return new Plane(Point(o["origin"]), Vector(o["xaxis"] ?? new JArray(1, 0, 0)), Vector(o["yaxis"] ?? new JArray(0, 1, 0)));
         case JObject o: return o.Properties().ToDictionary(p => p.Name, p => ToObject(p.Value));

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Linq;
-using ArtisanGrasshopper.Objects;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using ShapesKernel.Models;

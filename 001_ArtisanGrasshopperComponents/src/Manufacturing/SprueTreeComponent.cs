@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using ArtisanGrasshopper.Objects;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using ShapesKernel.Models;

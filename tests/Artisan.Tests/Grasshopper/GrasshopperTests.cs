@@ -31,13 +31,14 @@ namespace Artisan.Tests.Grasshopper
         [typeof(Param_Integer)] = 1, [typeof(Param_Number)] = 1.0, [typeof(Param_String)] = "a",
         [typeof(Param_Boolean)] = true, [typeof(Param_GenericObject)] = "a",
         [typeof(Param_Plane)] = JObject.Parse("{origin:[0,0,0]}"), [typeof(Param_Geometry)] = JObject.Parse("{box:[[0,0,0],[1,1,1]]}"),
+        [typeof(Param_Mesh)] = JObject.Parse("{box:[[0,0,0],[1,1,1]]}"), [typeof(Param_Point)] = "0,0,0", [typeof(Param_Curve)] = JValue.CreateNull(),
       };
       var components = Gh.Loader.Proxies.Where(p => typeof(GH_Component).IsAssignableFrom(p.Type)).Select(p => new JObject
       {
         ["id"] = p.Type.Name, ["type"] = p.Type.Name,
         ["inputs"] = new JObject(((GH_Component)System.Activator.CreateInstance(p.Type)).Params.Input.Select(i => new JProperty(i.Name, literal[i.GetType()]))),
       }).ToList();
-      Assert.Equal(18, components.Count);
+      Assert.Equal(31, components.Count);
 
       Gh.Licence(false);
       var results = new GrasshopperHost.DefinitionSolver(Gh.Loader).Solve(new JObject { ["components"] = new JArray(components) }.ToString());
@@ -146,8 +147,8 @@ namespace Artisan.Tests.Grasshopper
       var loader = new GrasshopperHost.GhaLoader();
       loader.Load(GrasshopperHost.GhaLoader.FindGha());
       loader.Load(GrasshopperHost.GhaLoader.FindGha());
-      Assert.Equal(43, loader.Log.Count(l => l.StartsWith("Refused ")));
-      Assert.Equal(44, loader.Proxies.Count);
+      Assert.Equal(56, loader.Log.Count(l => l.StartsWith("Refused ")));
+      Assert.Equal(57, loader.Proxies.Count);
     }
   }
 }

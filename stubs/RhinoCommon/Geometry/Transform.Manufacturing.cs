@@ -1,0 +1,16 @@
+// Stands in for Rhino.Geometry.Transform (RhinoCommon): uniform and per-axis scaling about a point.
+namespace Rhino.Geometry
+{
+  public partial struct Transform
+  {
+    public static Transform Scale(Point3d anchor, double factor) => Scale(new Plane(anchor, Vector3d.XAxis, Vector3d.YAxis), factor, factor, factor);
+
+    public static Transform Scale(Plane plane, double x, double y, double z)
+    {
+      var m = new double[16];
+      m[0] = x; m[5] = y; m[10] = z; m[15] = 1;
+      var toWorld = PlaneToPlane(Plane.WorldXY, plane);
+      return toWorld * new Transform { _m = m } * PlaneToPlane(plane, Plane.WorldXY);
+    }
+  }
+}

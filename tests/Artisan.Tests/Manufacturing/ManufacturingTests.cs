@@ -1,0 +1,42 @@
+using System.Linq;
+using Grasshopper.Kernel;
+using Rhino.Geometry;
+using Xunit;
+
+namespace Artisan.Tests.Manufacturing
+{
+  public class ManufacturingTests
+  {
+    private static BoundingBox Box(object mesh) => ((Mesh)mesh).GetBoundingBox(true);
+
+    [Fact]
+    public void Job1_SprueSingle_InnerTree_InnerBranch_MultipleCopies_ExternalTree()
+    {
+      var r = Artisan.Tests.Grasshopper.Gh.Solve(@"{components:[
+        {id:'single', type:'Sprue Single', inputs:{Enable:true, 'Base Point':'1,2,0', Height:4}},
+        {id:'tree', type:'Sprue Inner Tree', inputs:{Enable:true, 'Base Point':'0,0,0', 'Contact Points':['3,2,12'], Symmetry:' quad '}},
+        {id:'branch', type:'Sprue Inner Branch', inputs:{Enable:true, 'Base Point':'0,0,0', 'Contact Points':['2,1,0','0,3,0'], Symmetry:'X'}},
+        {id:'copies', type:'Sprue Multiple Copies', inputs:{Enable:true, Pieces:{box:[[0,0,0],[10,4,2]]}, Pt1:'0,2,-5', Pt2:'10,2,-5', Contacts:['2,2,0','8,2,0']}},
+        {id:'external', type:'Sprue External Tree', inputs:{Enable:true, Contacts:['0,0,30','5,0,30']}}]}");
+      var single = Box(r["single"]["Sprue Mesh"].Single());
+      Assert.Equal(4.2, single.Max.Z - single.Min.Z, 3);
+      Assert.Equal(new Point3d(1, 2, 0), new Point3d(single.Center.X, single.Center.Y, single.Min.Z));
+      Assert.Equal("5 meshes", r["tree"].Message);      // trunk + the contact mirrored to four
+      Assert.Equal(10, Box(r["tree"]["Meshes"][0]).Max.Z, 3);  // the trunk rises Height
+      Assert.Equal("4 meshes", r["branch"].Message);    // hub + 2,1,0 and its mirror + 0,3,0 on the mirror plane
+      Assert.Equal("3 meshes", r["copies"].Message);
+      Assert.Equal(-7.5, Box(r["copies"]["Meshes"][0]).Min.Z, 3);  // trunk at z -5, bottom diameter 5
+      Assert.Equal("3 meshes", r["external"].Message);  // no base point: the first contact is the base
+      Assert.Equal(50, Box(r["external"]["Meshes"][0]).Max.Z, 1);
+    }
+
+    [Fact]
+    public void MultipleCopies_ContactOffThePieces_Warns()
+    {
+      var r = Artisan.Tests.Grasshopper.Gh.Solve(@"{components:[
+        {id:'copies', type:'Sprue Multiple Copies', inputs:{Enable:true, Pieces:{box:[[0,0,0],[10,4,2]]}, Pt1:'0,2,-5', Pt2:'10,2,-5', Contacts:['2,2,0','30,2,0']}}]}");
+      Assert.Contains(r["copies"].Messages, m => m.Key == GH_RuntimeMessageLevel.Warning && m.Value.Contains("contact points lie on the pieces"));
+      Assert.Empty(r["copies"]["Meshes"]);
+    }
+  }
+}
