@@ -31,6 +31,21 @@ namespace Artisan.Tests.Manufacturing
     }
 
     [Fact]
+    public void Job2_SprueExternalFrame_SprueCurve()
+    {
+      var r = Artisan.Tests.Grasshopper.Gh.Solve(@"{components:[
+        {id:'frame', type:'Sprue External Frame', inputs:{Enable:true, Pieces:[{box:[[0,0,0],[10,4,2]]},{box:[[12,0,0],[20,4,2]]}]}},
+        {id:'curve', type:'Sprue Curve', inputs:{Enable:true, Piece:{box:[[0,0,0],[10,4,2]]}, Conns:3}}]}");
+      Assert.Equal("7 meshes", r["frame"].Message);  // frame + one connector per piece on each long side + two ends
+      var frame = ((Curve)r["frame"]["Perimeter"].Single()).GetBoundingBox(true);
+      Assert.Equal(new Point3d(-3, -3, 1), frame.Min);  // the pieces' box grown by the margin, at mid height
+      Assert.Equal(new Point3d(23, 7, 1), frame.Max);
+      Assert.Equal(5, r["curve"]["Meshes"].Count);   // frame + 3 connections + injection pipe
+      var perimeter = ((Curve)r["curve"]["Perimeter"].Single()).GetBoundingBox(true);
+      Assert.Equal(new Point3d(-2, -2, 1), perimeter.Min);
+    }
+
+    [Fact]
     public void MultipleCopies_ContactOffThePieces_Warns()
     {
       var r = Artisan.Tests.Grasshopper.Gh.Solve(@"{components:[
