@@ -46,6 +46,27 @@ namespace Artisan.Tests.Manufacturing
     }
 
     [Fact]
+    public void Job3_SprueHelix_Spiral_ClusterTree_Tree_PlacePiecesAndCountCollisions()
+    {
+      const string piece = "{box:[[0,0,0],[2,2,2]]}";
+      var r = Artisan.Tests.Grasshopper.Gh.Solve(@"{components:[
+        {id:'helix', type:'Sprue Helix', inputs:{Enable:true, Piece:" + piece + @", Copies:5}},
+        {id:'spiral', type:'Sprue Spiral', inputs:{Enable:true, Piece:" + piece + @", Copies:3}},
+        {id:'cluster', type:'Sprue Cluster Tree', inputs:{Enable:true, Pieces:[" + piece + @"], Copies:[4]}},
+        {id:'tree', type:'Sprue Tree', inputs:{Enable:true, Pieces:[" + piece + "," + piece + @"], Copies:[3,2], Floors:1, PerFloor:4, ConnL:0}}]}");
+      Assert.Equal(5, r["helix"]["Pieces"].Count);
+      Assert.Equal(0, r["helix"]["Collisions"].Single());
+      Assert.Equal("5 copies", r["helix"].Message);
+      Assert.Equal("3 copies", r["spiral"].Message);
+      Assert.Equal(4, r["cluster"]["Pieces"].Count);
+      Assert.Equal(4, r["cluster"]["Pieces"].Select(m => Box(m).Center).Distinct().Count());  // one per cell
+      // Five copies asked, four slots on the one floor; no connector length, so all four meet at the trunk.
+      Assert.Equal(4, r["tree"]["Pieces"].Count);
+      Assert.Equal(4, r["tree"]["Collisions"].Single());
+      Assert.Equal("4 copies · 4 collide", r["tree"].Message);
+    }
+
+    [Fact]
     public void MultipleCopies_ContactOffThePieces_Warns()
     {
       var r = Artisan.Tests.Grasshopper.Gh.Solve(@"{components:[
