@@ -9,6 +9,9 @@ namespace Artisan.Tests.Manufacturing
   {
     private static BoundingBox Box(object mesh) => ((Mesh)mesh).GetBoundingBox(true);
 
+    // A unit cube without its top face: a mesh with a hole.
+    private const string OpenBox = "{mesh:[[0,0,0],[1,0,0],[0,1,0],[1,1,0],[0,0,1],[1,0,1],[0,1,1],[1,1,1]], faces:[[0,2,3,1],[0,1,5,4],[2,6,7,3],[0,4,6,2],[1,3,7,5]]}";
+
     [Fact]
     public void Job1_SprueSingle_InnerTree_InnerBranch_MultipleCopies_ExternalTree()
     {
@@ -64,6 +67,48 @@ namespace Artisan.Tests.Manufacturing
       Assert.Equal(4, r["tree"]["Pieces"].Count);
       Assert.Equal(4, r["tree"]["Collisions"].Single());
       Assert.Equal("4 copies · 4 collide", r["tree"].Message);
+    }
+
+    [Fact]
+    public void Job4_RingResizer_OneRingPerDiameter_WithIdsAndSprues()
+    {
+      var r = Artisan.Tests.Grasshopper.Gh.Solve(@"{components:[
+        {id:'resize', type:'Ring Resizer', inputs:{Enable:true, Ring:{box:[[-9,-1,-9],[9,1,9]]}, From:16, To:[17,18], Names:['N',''], Id:true, Sprue:true}}]}");
+      var rings = r["resize"]["Rings"].Select(Box).ToList();
+      Assert.Equal(18 * 17 / 16.0, rings[0].Diagonal.X, 3);
+      Assert.Equal(18 * 18 / 16.0, rings[1].Diagonal.X, 3);
+      Assert.Equal(new[] { 30.0, 60.0 }, rings.Select(b => b.Center.Y));  // laid along Y by the spacing
+      Assert.Equal(new object[] { "N", "18" }, r["resize"]["Names"]);
+      Assert.Equal(2, r["resize"]["Identifiers"].Count);
+      Assert.Equal(rings[1].Min.Z, Box(r["resize"]["Sprues"][1]).Max.Z - 0.2, 3);  // the sprue enters the ring
+    }
+
+    [Fact]
+    public void RingResizer_OpenMesh_Warns()
+    {
+      var r = Artisan.Tests.Grasshopper.Gh.Solve("{components:[{id:'resize', type:'Ring Resizer', inputs:{Enable:true, Ring:" + OpenBox + ", From:16, To:[17]}}]}");
+      Assert.Contains(r["resize"].Messages, m => m.Value.Contains("The mesh must be a closed ring"));
+      Assert.Empty(r["resize"]["Rings"]);
+    }
+
+    [Fact]
+    public void Job5_AutomaticRepair_ClosesAHole()
+    {
+      var r = Artisan.Tests.Grasshopper.Gh.Solve("{components:[{id:'repair', type:'Automatic Repair', inputs:{Enable:true, Geometry:[" + OpenBox + "]}}]}");
+      Assert.True(((Mesh)r["repair"]["Mesh"].Single()).IsClosed);
+      Assert.Equal(new object[] { true, 1, 0 }, new[] { "Closed", "Shells", "Naked Edges" }.Select(o => r["repair"][o].Single()));
+      Assert.Equal("closed", r["repair"].Message);
+    }
+
+    [Fact]
+    public void AutomaticRepair_WithoutFillHoles_CountsNakedEdges_AndNothingGivesAMessage()
+    {
+      var r = Artisan.Tests.Grasshopper.Gh.Solve("{components:[{id:'open', type:'Automatic Repair', inputs:{Enable:true, Geometry:[" + OpenBox + "], FillHoles:false}}," +
+        "{id:'empty', type:'Automatic Repair', inputs:{Enable:true}}]}");
+      Assert.Equal(new object[] { false, 1, 4 }, new[] { "Closed", "Shells", "Naked Edges" }.Select(o => r["open"][o].Single()));
+      Assert.Equal("4 naked edges", r["open"].Message);
+      Assert.Contains(r["empty"].Messages, m => m.Key == GH_RuntimeMessageLevel.Warning);
+      Assert.Empty(r["empty"]["Mesh"]);
     }
 
     [Fact]
