@@ -96,7 +96,7 @@ namespace GrasshopperHost
         case JObject o when o["mesh"] != null:
           var mesh = new Mesh();
           foreach (var p in o["mesh"]) mesh.Vertices.Add(Point(p));
-          foreach (var f in o["faces"]) mesh.Faces.Add(f.Select(i => (int)i).Concat(f.Count() == 3 ? new[] { (int)f[2] } : new int[0]).ToArray());
+          foreach (var f in o["faces"]) mesh.Faces.AddFace((int)f[0], (int)f[1], (int)f[2], (int)f[f.Count() - 1]);
           return mesh;
         case JObject o when o["origin"] != null:
           return new Plane(Point(o["origin"]), Vector(o["xaxis"] ?? new JArray(1, 0, 0)), Vector(o["yaxis"] ?? new JArray(0, 1, 0)));

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using ArtisanGrasshopper.Objects;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using ShapesKernel.Models;

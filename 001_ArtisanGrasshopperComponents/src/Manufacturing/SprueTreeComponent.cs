@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using ArtisanGrasshopper.Objects;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using ShapesKernel.Models;

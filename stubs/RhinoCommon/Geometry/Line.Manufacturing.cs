@@ -1,5 +1,4 @@
 // Stands in for Rhino.Geometry.Line (RhinoCommon): two points.
-// Minimal for the manufacturing sprues (issue 14); to be reconciled with the shared core's curve types.
 namespace Rhino.Geometry
 {
   public partial struct Line

@@ -1,10 +1,8 @@
-// Stands in for Rhino.Geometry.Transform (RhinoCommon): uniform and per-axis scaling about a point.
+// Stands in for Rhino.Geometry.Transform (RhinoCommon): per-axis scaling in a plane.
 namespace Rhino.Geometry
 {
   public partial struct Transform
   {
-    public static Transform Scale(Point3d anchor, double factor) => Scale(new Plane(anchor, Vector3d.XAxis, Vector3d.YAxis), factor, factor, factor);
-
     public static Transform Scale(Plane plane, double x, double y, double z)
     {
       var m = new double[16];

@@ -35,8 +35,8 @@ namespace ShapesKernel.Objects
             {
                 int j = (i + 1) % Around;
                 m.Faces.AddFace(i, j, Around + j, Around + i);
-                m.AddFace(ca, j, i);
-                m.AddFace(cb, Around + i, Around + j);
+                m.Faces.AddFace(ca, j, i);
+                m.Faces.AddFace(cb, Around + i, Around + j);
             }
             return m;
         }
