@@ -46,6 +46,14 @@ namespace GrasshopperHost
           if (index < 0) throw new ArgumentException($"{c["id"]}: no item '{c["value"]}'");
           list.SelectItem(index);
         }
+        if (obj is GH_NumberSlider slider)
+        {
+          slider.Slider.Minimum = (decimal?)c["min"] ?? slider.Slider.Minimum;
+          slider.Slider.Maximum = (decimal?)c["max"] ?? slider.Slider.Maximum;
+          slider.SetSliderValue((decimal?)c["value"] ?? slider.Slider.Value);
+        }
+        if (obj is GH_BooleanToggle toggle) toggle.Value = (bool?)c["value"] ?? toggle.Value;
+        if (obj is GH_Panel panel) panel.UserText = (string)c["value"] ?? panel.UserText;
         foreach (var input in (c["inputs"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
         {
           var param = Input((GH_Component)obj, input.Name) ?? throw new ArgumentException($"{c["id"]}: no input '{input.Name}'");

@@ -26,7 +26,10 @@ namespace GrasshopperHost
     public GH_AssemblyInfo Info { get; private set; }
     public int IconCount { get; private set; }
 
-    public GhaLoader() { Register(typeof(GH_ValueList), true); }
+    public GhaLoader()
+    {
+      foreach (var t in new[] { typeof(GH_ValueList), typeof(GH_NumberSlider), typeof(GH_BooleanToggle), typeof(GH_Panel) }) Register(t, true);
+    }
 
     /// <summary>ArtisanGrasshopper.gha beside this program, else in the plug-in's build folder.</summary>
     public static string FindGha()

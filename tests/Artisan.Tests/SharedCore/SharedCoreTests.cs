@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Grasshopper.Kernel;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 using Artisan.Tests.Grasshopper;
@@ -31,6 +33,24 @@ namespace Artisan.Tests.SharedCore
       Assert.Equal("GOLD_ROSE_18", r["b"]["Material"].Single());
       Assert.Equal("gemset", r["b"]["Part ID"].Single());
       Assert.Contains(r["x"].Messages, m => m.Key == GH_RuntimeMessageLevel.Error);
+    }
+
+    [Fact]
+    public void Job4_CustomReader_SliderToggleValueList()
+    {
+      var r = Gh.Solve(@"{ ""components"": [
+        { ""id"": ""s"", ""type"": ""Number Slider"", ""min"": 1, ""max"": 5, ""value"": 2.5 },
+        { ""id"": ""t"", ""type"": ""Boolean Toggle"", ""value"": true },
+        { ""id"": ""l"", ""type"": ""ComputationModeValueList"", ""value"": ""Manufacturing"" },
+        { ""id"": ""c"", ""type"": ""Custom Reader"", ""inputs"": { ""JSON"": ""{\""custom\"": {\""value\"": 9}}"",
+          ""value"": ""@s"", ""value_2"": ""@t"", ""value_3"": ""@l"" } } ] }")["c"];
+      Assert.Equal(new object[] { 5.0, true, "MANUFACTURING" }, new[] { "value", "value_2", "value_3" }.Select(k => r[k].Single()).ToArray());
+      Assert.Contains(r.Messages, m => m.Key == GH_RuntimeMessageLevel.Warning && m.Value.Contains("outside 1..5"));
+      var scheme = JObject.Parse((string)r["Scheme"].Single());
+      Assert.Equal(new[] { "string", "double", "boolean", "string" }, scheme.Properties().Select(p => (string)p.Value));
+      var fields = JObject.Parse((string)r["Configurator"].Single())["fields"];
+      Assert.Equal(@"{""type"":""double"",""default"":2.5,""min"":1.0,""max"":5.0,""step"":0.001}", fields["custom.value"].ToString(Formatting.None));
+      Assert.Equal(new[] { "RENDER", "MANUFACTURING" }, fields["custom.value_3"]["options"].Select(o => (string)o));
     }
   }
 }
