@@ -56,7 +56,7 @@ namespace GrasshopperHost
         if (obj is GH_Panel panel) panel.UserText = (string)c["value"] ?? panel.UserText;
         foreach (var input in (c["inputs"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
         {
-          var param = Input((GH_Component)obj, input.Name) ?? throw new ArgumentException($"{c["id"]}: no input '{input.Name}'");
+          var param = obj as IGH_Param ?? Input((GH_Component)obj, input.Name) ?? throw new ArgumentException($"{c["id"]}: no input '{input.Name}'");
           var values = input.Value is JArray a ? a.ToList() : new List<JToken> { input.Value };
           var wires = values.Where(v => v.Type == JTokenType.String && ((string)v).StartsWith("@")).ToList();
           foreach (var w in wires) param.AddSource(Output(byId, ((string)w).Substring(1)));

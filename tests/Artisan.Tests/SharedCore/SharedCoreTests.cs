@@ -52,5 +52,19 @@ namespace Artisan.Tests.SharedCore
       Assert.Equal(@"{""type"":""double"",""default"":2.5,""min"":1.0,""max"":5.0,""step"":0.001}", fields["custom.value"].ToString(Formatting.None));
       Assert.Equal(new[] { "RENDER", "MANUFACTURING" }, fields["custom.value_3"]["options"].Select(o => (string)o));
     }
+
+    [Fact]
+    public void Job5_InfoRoundTrip_CapsuleInputNests_ComputationMode()
+    {
+      var r = Gh.Solve(@"{ ""components"": [
+        { ""id"": ""i"", ""type"": ""Info"", ""inputs"": { ""Name"": ""Solitaire"", ""Tags"": [""ring"", ""gold""], ""Date"": "" 2024-05-01 "" } },
+        { ""id"": ""ir"", ""type"": ""Info Reader"", ""inputs"": { ""JSON"": ""@i.JSON"" } },
+        { ""id"": ""p"", ""type"": ""Panel"", ""value"": ""{\""shank.width\"": 2, \""shank\"": {\""style.name\"": \""flat\""}}"" },
+        { ""id"": ""ci"", ""type"": ""Capsule Input"", ""inputs"": { ""Record"": ""@p"" } },
+        { ""id"": ""m"", ""type"": ""Computation Mode"", ""inputs"": { ""Computation Mode"": "" manufacturing"" } } ] }");
+      Assert.Equal(new object[] { "Solitaire", "ring", "gold", "2024-05-01" }, r["ir"]["Name"].Concat(r["ir"]["Tags"]).Concat(r["ir"]["Date"]));
+      Assert.Equal(@"{""shank"":{""width"":2,""style"":{""name"":""flat""}}}", r["ci"].Outputs.Single().Value.Single());
+      Assert.Equal(new object[] { false, true }, r["m"].Outputs.Select(o => o.Value.Single()));
+    }
   }
 }
