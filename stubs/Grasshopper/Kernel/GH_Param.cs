@@ -64,6 +64,7 @@ namespace Grasshopper.Kernel
     public virtual T Cast(object value)
     {
       if (value == null || value is T) return value as T;
+      if (value is IGH_Goo source && source.CastTo(out T cast) && cast != null) return cast;
       if (typeof(T).IsAbstract || typeof(T).IsInterface) return null;
       var goo = (T)Activator.CreateInstance(typeof(T));
       return goo.CastFrom(value) ? goo : null;

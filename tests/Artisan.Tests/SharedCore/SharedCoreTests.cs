@@ -3,6 +3,7 @@ using System.Linq;
 using Grasshopper.Kernel;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using ShapesKernel.Models;
 using Xunit;
 
 using Artisan.Tests.Grasshopper;
@@ -65,6 +66,18 @@ namespace Artisan.Tests.SharedCore
       Assert.Equal(new object[] { "Solitaire", "ring", "gold", "2024-05-01" }, r["ir"]["Name"].Concat(r["ir"]["Tags"]).Concat(r["ir"]["Date"]));
       Assert.Equal(@"{""shank"":{""width"":2,""style"":{""name"":""flat""}}}", r["ci"].Outputs.Single().Value.Single());
       Assert.Equal(new object[] { false, true }, r["m"].Outputs.Select(o => o.Value.Single()));
+    }
+
+    [Fact]
+    public void Job7_SemanticsOfAModel_ParamsDictionaryShownAsJson()
+    {
+      var bezel = new Bezel { Parameters = { Height = 1.5, Profile = { Semantic = "a rounded top" } }, Cutters = { Enable = true, Profile = { Semantic = "a drop" } } };
+      Assert.Equal("Bezel with a height of 1.50mm, a base 0.60mm wide, a wall at 0 degrees and a seat 0.20mm wide, with a profile of a rounded top,"
+        + " with cutters with a profile of a drop, with no airgaps", ArtisanGrasshopper.Semantics.GetSemantics(bezel));
+      var r = Gh.Solve(@"{ ""components"": [ { ""id"": ""t"", ""type"": ""Boolean Toggle"", ""value"": true },
+        { ""id"": ""c"", ""type"": ""Custom Reader"", ""inputs"": { ""value"": ""@t"" } },
+        { ""id"": ""p"", ""type"": ""Panel"", ""inputs"": { ""Text"": ""@c.JSON"" } } ] }");
+      Assert.Equal("{\n  \"value\": true,\n  \"__section\": \"custom\"\n}", ((string)r["p"]["Panel"].Single()).Replace("\r", ""));
     }
   }
 }
