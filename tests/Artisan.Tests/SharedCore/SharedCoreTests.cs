@@ -79,5 +79,23 @@ namespace Artisan.Tests.SharedCore
         { ""id"": ""p"", ""type"": ""Panel"", ""inputs"": { ""Text"": ""@c.JSON"" } } ] }");
       Assert.Equal("{\n  \"value\": true,\n  \"__section\": \"custom\"\n}", ((string)r["p"]["Panel"].Single()).Replace("\r", ""));
     }
+
+    [Fact]
+    public void Job6_ProfileByName_UnknownNameWarns_AssetSelectorById()
+    {
+      var r = Gh.Solve(@"{ ""components"": [
+        { ""id"": ""ring"", ""type"": ""Ring Profile by Name"", ""inputs"": { ""Profile Name"": "" half-round"" } },
+        { ""id"": ""bezel"", ""type"": ""Bezel Profile by Name"" },
+        { ""id"": ""k"", ""type"": ""Panel"", ""value"": ""KITE"" },
+        { ""id"": ""gap"", ""type"": ""Bezel - Airgap Parameters"", ""inputs"": { ""Profile"": ""@k"" } },
+        { ""id"": ""n"", ""type"": ""Number Slider"", ""max"": 5000, ""value"": 232 },
+        { ""id"": ""sel"", ""type"": ""Asset Selector"", ""inputs"": { ""Asset ID"": ""@n"" } } ] }");
+      var assets = new[] { "ring", "bezel", "sel" }.Select(id => (Asset)r[id]["Asset"].Single()).ToList();
+      Assert.Equal(new[] { "1223 HALF_ROUND RING_PROFILE", "2302 STRAIGHT BEZEL_PROFILE", "232 SQUARE CLOSED_PROFILE" }, assets.Select(a => $"{a.Id} {a.Name} {a.Type}"));
+      Assert.All(assets, a => Assert.True(a.Parameters.Length >= 4));
+      Assert.Contains(r["gap"].Messages, m => m.Key == GH_RuntimeMessageLevel.Warning && m.Value.Contains("KITE"));
+      var folder = Gh.Loader.Proxies.First(p => !p.BuiltIn).Type.Assembly.GetType("ArtisanGrasshopper.Components.Assets.AssetsLocalService").GetField("AssetsFolder").GetValue(null);
+      Assert.Equal(Gh.RepoFile("tests/Artisan.Tests/bin/Debug/contents/Assets"), folder);
+    }
   }
 }
