@@ -46,9 +46,17 @@ namespace GrasshopperHost
           if (index < 0) throw new ArgumentException($"{c["id"]}: no item '{c["value"]}'");
           list.SelectItem(index);
         }
+        if (obj is GH_NumberSlider slider)
+        {
+          slider.Slider.Minimum = (decimal?)c["min"] ?? slider.Slider.Minimum;
+          slider.Slider.Maximum = (decimal?)c["max"] ?? slider.Slider.Maximum;
+          slider.SetSliderValue((decimal?)c["value"] ?? slider.Slider.Value);
+        }
+        if (obj is GH_BooleanToggle toggle) toggle.Value = (bool?)c["value"] ?? toggle.Value;
+        if (obj is GH_Panel panel) panel.UserText = (string)c["value"] ?? panel.UserText;
         foreach (var input in (c["inputs"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
         {
-          var param = Input((GH_Component)obj, input.Name) ?? throw new ArgumentException($"{c["id"]}: no input '{input.Name}'");
+          var param = obj as IGH_Param ?? Input((GH_Component)obj, input.Name) ?? throw new ArgumentException($"{c["id"]}: no input '{input.Name}'");
           var values = input.Value is JArray a ? a.ToList() : new List<JToken> { input.Value };
           var wires = values.Where(v => v.Type == JTokenType.String && ((string)v).StartsWith("@")).ToList();
           foreach (var w in wires) param.AddSource(Output(byId, ((string)w).Substring(1)));
@@ -86,7 +94,7 @@ namespace GrasshopperHost
         ?? throw new ArgumentException($"{parts[0]} has no output '{name}'");
     }
 
-    /// <summary>A JSON literal as data: {"box":[min,max]} a box mesh, {"polyline":[p,..]} a curve, {"origin":..,"xaxis":..,"yaxis":..}
+    /// <summary>A JSON literal as data: {"box":[min,max]} a box mesh, {"mesh":[points],"faces":[[i,j,k(,l)]]} a mesh, {"polyline":[p,..]} a curve, {"origin":..,"xaxis":..,"yaxis":..}
     /// a plane, another object a Dictionary, an array a list.</summary>
     public static object ToObject(JToken t)
     {
@@ -94,6 +102,11 @@ namespace GrasshopperHost
       {
         case JObject o when o["box"] != null: return BoxMesh(Point(o["box"][0]), Point(o["box"][1]));
         case JObject o when o["polyline"] != null: return new PolylineCurve(o["polyline"].Select(Point));
+        case JObject o when o["mesh"] != null:
+          var mesh = new Mesh();
+          foreach (var p in o["mesh"]) mesh.Vertices.Add(Point(p));
+          foreach (var f in o["faces"]) mesh.Faces.AddFace((int)f[0], (int)f[1], (int)f[2], (int)f[f.Count() - 1]);
+          return mesh;
         case JObject o when o["origin"] != null:
           return new Plane(Point(o["origin"]), Vector(o["xaxis"] ?? new JArray(1, 0, 0)), Vector(o["yaxis"] ?? new JArray(0, 1, 0)));
         case JObject o: return o.Properties().ToDictionary(p => p.Name, p => ToObject(p.Value));

@@ -1,5 +1,7 @@
 // Stands in for the kernel's automatic repair: its settings model and AutomaticRepairObject, which joins
-// the pieces as meshes and wraps them into one closed mesh through Rhino's ShrinkWrap.
+// the pieces as meshes, welds them at the precision and, when holes are to be filled, wraps them into
+// one closed mesh through Rhino's ShrinkWrap; the result reports whether it is closed, its shells and
+// naked edges.
 using System;
 using System.Linq;
 using Rhino.Geometry;
@@ -38,14 +40,18 @@ namespace ShapesKernel.Objects
         public AutomaticRepairObject(GeometryBase[] geometry, AutomaticRepair settings)
         {
             _geometry = geometry ?? throw new ArgumentException("No geometry to repair.");
-            _settings = settings;
+            _settings = settings ?? new AutomaticRepair();
         }
 
-        /// <summary>Meshes and Breps are joined and wrapped; false when nothing could be wrapped.</summary>
+        /// <summary>Meshes and Breps are joined, welded and wrapped; false when there is nothing to repair.</summary>
         public bool Compute(out Mesh mesh, out bool closed, out int shells, out int nakedEdges)
         {
-            var pieces = _geometry.Select(g => g as Mesh ?? (g as Brep)?.Mesh).Where(m => m != null);
-            mesh = Mesh.ShrinkWrap(pieces, new ShrinkWrapParameters { TargetEdgeLength = _settings.Presicion }, MeshingParameters.DefaultAnalysisMesh);
+            var joined = new Mesh();
+            foreach (var g in _geometry)
+                joined.Append(g as Mesh ?? (g as Brep)?.Mesh);
+            joined.HealNakedEdges(_settings.Presicion);
+            mesh = joined.Faces.Count == 0 ? null : !_settings.FillHoles ? joined
+                : Mesh.ShrinkWrap(new[] { joined }, new ShrinkWrapParameters { TargetEdgeLength = _settings.Presicion }, MeshingParameters.DefaultAnalysisMesh);
             closed = mesh?.IsClosed ?? false;
             shells = mesh?.DisjointMeshCount ?? 0;
             var edges = mesh?.TopologyEdges;

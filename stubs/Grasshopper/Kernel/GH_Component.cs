@@ -67,6 +67,9 @@ namespace Grasshopper.Kernel
       public int AddGenericParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_GenericObject(), n, nn, d, a, new object[0]);
       public int AddPlaneParameter(string n, string nn, string d, GH_ParamAccess a, Plane def) => Add(new Param_Plane(), n, nn, d, a, new object[] { def });
       public int AddGeometryParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_Geometry(), n, nn, d, a, new object[0]);
+      public int AddCurveParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_Curve(), n, nn, d, a, new object[0]);
+      public int AddPointParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_Point(), n, nn, d, a, new object[0]);
+      public int AddPointParameter(string n, string nn, string d, GH_ParamAccess a, Point3d def) => Add(new Param_Point(), n, nn, d, a, new object[] { def });
     }
 
     public partial class GH_OutputParamManager
@@ -89,6 +92,8 @@ namespace Grasshopper.Kernel
       public int AddPlaneParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_Plane(), n, nn, d, a);
       public int AddGeometryParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_Geometry(), n, nn, d, a);
       public int AddTransformParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_Transform(), n, nn, d, a);
+      public int AddCurveParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_Curve(), n, nn, d, a);
+      public int AddMeshParameter(string n, string nn, string d, GH_ParamAccess a) => Add(new Param_Mesh(), n, nn, d, a);
     }
   }
 

@@ -59,10 +59,4 @@ namespace Rhino.Geometry
       return joined.ToArray();
     }
   }
-
-  public partial class PolylineCurve
-  {
-    public int PointCount => Points.Count;
-    public Point3d Point(int index) => Points[index];
-  }
 }

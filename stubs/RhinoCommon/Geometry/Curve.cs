@@ -57,5 +57,10 @@ namespace Rhino.Geometry
   public partial class PolylineCurve : Curve
   {
     public PolylineCurve(IEnumerable<Point3d> points) : base(points) { }
+
+    public int PointCount => Points.Count;
+    public Point3d Point(int index) => Points[index];
+    public override GeometryBase Duplicate() => new PolylineCurve(Points);
+    public override string ToString() => $"Polyline Curve ({Points.Count} points)";
   }
 }

@@ -102,6 +102,7 @@ namespace Grasshopper.Kernel.Types
   }
 
   public partial class GH_Mesh : GH_GeometricGoo<Mesh> { public GH_Mesh() { } public GH_Mesh(Mesh m) : base(m) { } }
+  public partial class GH_Curve : GH_GeometricGoo<Curve> { public GH_Curve() { } public GH_Curve(Curve c) : base(c) { } }
 }
 
 namespace Grasshopper.Kernel
