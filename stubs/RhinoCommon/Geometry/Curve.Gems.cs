@@ -12,7 +12,6 @@ namespace Rhino.Geometry
   public partial class Curve
   {
     public Interval Domain => new Interval(0, GetLength());
-    public bool IsClosed => Points.Count > 2 && Points[0].DistanceTo(Points[Points.Count - 1]) < 1e-9;
 
     public bool ClosestPoint(Point3d testPoint, out double t)
     {
@@ -95,12 +94,6 @@ namespace Rhino.Geometry
       result.Add(p[p.Count - 1]);
       return new NurbsCurve(result);
     }
-  }
-
-  public partial class PolylineCurve
-  {
-    public int PointCount => Points.Count;
-    public Point3d Point(int index) => Points[index];
   }
 
   /// <summary>A NURBS curve is a polyline underneath here too.</summary>

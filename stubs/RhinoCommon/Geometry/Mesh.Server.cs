@@ -28,8 +28,10 @@ namespace Rhino.Geometry
     public double TargetEdgeLength { get; set; }
   }
 
+  /// <summary>How a Brep is turned into a mesh; the stand-in's Brep already carries its mesh.</summary>
   public partial class MeshingParameters
   {
+    public static MeshingParameters Default => new MeshingParameters();
     public static MeshingParameters DefaultAnalysisMesh => new MeshingParameters();
     public static MeshingParameters QualityRenderMesh => new MeshingParameters();
   }
@@ -49,6 +51,7 @@ namespace Rhino.Geometry
     public Mesh DuplicateMesh() => (Mesh)Duplicate();
     public void Append(Mesh other)
     {
+      if (other == null) return;
       int offset = Vertices.Count;
       Vertices.AddRange(other.Vertices);
       foreach (var f in other.Faces) Faces.Add(new MeshFace(f.A + offset, f.B + offset, f.C + offset, f.D + offset));
@@ -115,23 +118,6 @@ namespace Rhino.Geometry
         for (int k = 0; k < loop.Count; k++) result.Faces.AddFace(loop[(k + 1) % loop.Count], loop[k], ci);
       }
       return result.Faces.Count == 0 ? null : result;
-    }
-
-    public static Mesh CreateFromSphere(Sphere sphere, int xCount, int yCount)
-    {
-      var m = new Mesh();
-      for (int j = 0; j <= yCount; j++)
-        for (int i = 0; i < xCount; i++)
-        {
-          double u = 2 * Math.PI * i / xCount, v = Math.PI * j / yCount - Math.PI / 2;
-          m.Vertices.Add(sphere.Center.X + sphere.Radius * Math.Cos(v) * Math.Cos(u), sphere.Center.Y + sphere.Radius * Math.Cos(v) * Math.Sin(u), sphere.Center.Z + sphere.Radius * Math.Sin(v));
-        }
-      for (int j = 0; j < yCount; j++)
-        for (int i = 0; i < xCount; i++)
-          m.Faces.AddFace(j * xCount + i, j * xCount + (i + 1) % xCount, (j + 1) * xCount + (i + 1) % xCount, (j + 1) * xCount + i);
-      m.Vertices.CombineIdentical(true, true);
-      m.Faces.CullDegenerateFaces();
-      return m;
     }
 
     internal Point3d P(int i) => new Point3d(Vertices[i].X, Vertices[i].Y, Vertices[i].Z);

@@ -48,6 +48,7 @@ namespace Rhino.Geometry
   public partial class MeshVertexList : List<Point3f>
   {
     public int Add(double x, double y, double z) { Add(new Point3f((float)x, (float)y, (float)z)); return Count - 1; }
+    public int Add(Point3d vertex) => Add(vertex.X, vertex.Y, vertex.Z);
   }
 
   public partial class MeshFaceList : List<MeshFace>

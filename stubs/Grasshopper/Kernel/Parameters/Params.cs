@@ -9,6 +9,9 @@ namespace Grasshopper.Kernel.Parameters
   public partial class Param_Boolean : GH_Param<GH_Boolean> { }
   public partial class Param_Plane : GH_Param<GH_Plane> { }
   public partial class Param_Transform : GH_Param<GH_Transform> { }
+  public partial class Param_Curve : GH_Param<GH_Curve> { }
+  public partial class Param_Mesh : GH_Param<GH_Mesh> { }
+  public partial class Param_Point : GH_Param<GH_Point> { }
 
   /// <summary>Keeps goo as it comes; text, numbers and booleans become their goo (as GH_Convert.ToGoo
   /// does); wraps any other object.</summary>

@@ -1,14 +1,18 @@
-// Stands in for Rhino.Geometry.Brep, Extrusion and SubD as far as the server tools mesh them: each carries a triangle mesh.
-using System.Collections.Generic;
-
+// Stands in for Rhino.Geometry.Brep, Extrusion and SubD: each carries a triangle mesh of itself.
 namespace Rhino.Geometry
 {
   public partial class Brep : GeometryBase
   {
     public Mesh Mesh { get; set; } = new Mesh();
+
+    public static Brep CreateFromMesh(Mesh mesh, bool trimmedTriangles) =>
+      mesh == null || mesh.Faces.Count == 0 ? null : new Brep { Mesh = mesh.DuplicateMesh() };
+
+    public bool IsSolid => Mesh.IsClosed;
     public override GeometryBase Duplicate() => new Brep { Mesh = Mesh.DuplicateMesh() };
     public override bool Transform(Transform xform) => Mesh.Transform(xform);
     public override BoundingBox GetBoundingBox(bool accurate) => Mesh.GetBoundingBox(accurate);
+    public override string ToString() => $"Brep (F:{Mesh.Faces.Count})";
   }
 
   public partial class Extrusion : GeometryBase
@@ -23,6 +27,7 @@ namespace Rhino.Geometry
   public partial class SubD : GeometryBase
   {
     public Mesh Mesh { get; set; } = new Mesh();
+    public Brep ToBrep() => new Brep { Mesh = Mesh.DuplicateMesh() };
     public override GeometryBase Duplicate() => new SubD { Mesh = Mesh.DuplicateMesh() };
     public override bool Transform(Transform xform) => Mesh.Transform(xform);
     public override BoundingBox GetBoundingBox(bool accurate) => Mesh.GetBoundingBox(accurate);

@@ -1,13 +1,8 @@
-// Stands in for the Rhino.Geometry.Point3d and Vector3d members the gem components call: distances, negation, parallel test.
+// Stands in for the Rhino.Geometry.Vector3d members the gem components call: negation, subtraction, parallel test.
 using System;
 
 namespace Rhino.Geometry
 {
-  public partial struct Point3d
-  {
-    public double DistanceTo(Point3d other) => (this - other).Length;
-  }
-
   public partial struct Vector3d
   {
     public static Vector3d operator -(Vector3d v) => new Vector3d(-v.X, -v.Y, -v.Z);
