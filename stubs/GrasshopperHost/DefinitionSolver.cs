@@ -94,7 +94,7 @@ namespace GrasshopperHost
         ?? throw new ArgumentException($"{parts[0]} has no output '{name}'");
     }
 
-    /// <summary>A JSON literal as data: {"box":[min,max]} a box mesh, {"mesh":[points],"faces":[[i,j,k(,l)]]} a mesh, {"polyline":[p,..]} a curve, {"origin":..,"xaxis":..,"yaxis":..}
+    /// <summary>A JSON literal as data: {"box":[min,max]} a box mesh, {"mesh":[points],"faces":[[i,j,k(,l)]]} a mesh, {"polyline":[p,..]} a curve, {"surface":[[p,..],..]} a surface through rows of points, {"origin":..,"xaxis":..,"yaxis":..}
     /// a plane, another object a Dictionary, an array a list.</summary>
     public static object ToObject(JToken t)
     {
@@ -102,6 +102,8 @@ namespace GrasshopperHost
       {
         case JObject o when o["box"] != null: return BoxMesh(Point(o["box"][0]), Point(o["box"][1]));
         case JObject o when o["polyline"] != null: return new PolylineCurve(o["polyline"].Select(Point));
+        case JObject o when o["surface"] != null:
+          return NurbsSurface.CreateFromPoints(o["surface"].SelectMany(row => row.Select(Point)), o["surface"].Count(), o["surface"][0].Count(), 1, 1);
         case JObject o when o["mesh"] != null:
           var mesh = new Mesh();
           foreach (var p in o["mesh"]) mesh.Vertices.Add(Point(p));

@@ -28,6 +28,8 @@ namespace GrasshopperHost
 
     public GhaLoader()
     {
+      // Grasshopper runs inside Rhino, which always has a document open.
+      Rhino.RhinoDoc.ActiveDoc ??= Rhino.RhinoDoc.CreateHeadless(null);
       foreach (var t in new[] { typeof(GH_ValueList), typeof(GH_NumberSlider), typeof(GH_BooleanToggle), typeof(GH_Panel) }) Register(t, true);
     }
 

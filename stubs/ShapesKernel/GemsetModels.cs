@@ -281,9 +281,9 @@ namespace ShapesKernel.Models
     public partial class GemByCurve
     {
         public enum ProngType { Individual, Shared }
-        public enum AlignmentVertical { OnTop, OnGirdle }
+        public enum AlignmentVertical { OnTop, OnGirdle, TOP = OnTop, ON_TOP = OnTop, ON_GIRDLE = OnGirdle }
 
-        public partial class GemByCurveGems
+        public partial class GembyCurveGem
         {
             public GemShape Shape { get; set; } = GemShape.Round;
             public GemCompound Compound { get; set; } = GemCompound.Diamond;
@@ -295,15 +295,15 @@ namespace ShapesKernel.Models
             public AlignmentVertical AlignmentVertical { get; set; } = AlignmentVertical.OnGirdle;
         }
 
-        public partial class GemByCurveProngs
+        public partial class GembyCurveProng
         {
             public bool ProngEnabled { get; set; } = true;
             public ProngType ProngType { get; set; } = ProngType.Shared;
             public double Diameter { get; set; } = 0.6;
         }
 
-        public GemByCurveGems Gems { get; set; } = new GemByCurveGems();
-        public GemByCurveProngs Prongs { get; set; } = new GemByCurveProngs();
+        public GembyCurveGem Gems { get; set; } = new GembyCurveGem();
+        public GembyCurveProng Prongs { get; set; } = new GembyCurveProng();
     }
 
     public partial class Cabochon

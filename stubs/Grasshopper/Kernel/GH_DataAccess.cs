@@ -64,7 +64,8 @@ namespace Grasshopper.Kernel
       value = default;
       if (goo == null) return false;
       if (goo is T same) { value = same; return true; }
-      if (typeof(T) == typeof(GH_ObjectWrapper)) { value = (T)(object)new GH_ObjectWrapper(goo.ScriptVariable()); return true; }
+      // Grasshopper's own goo is unwrapped to its value; a plug-in's own goo travels in the wrapper as it is.
+      if (typeof(T) == typeof(GH_ObjectWrapper)) { value = (T)(object)new GH_ObjectWrapper(goo.GetType().Assembly == typeof(GH_ObjectWrapper).Assembly ? goo.ScriptVariable() : goo); return true; }
       if (typeof(IGH_Goo).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract && !typeof(T).IsInterface)
       {
         var target = (IGH_Goo)Activator.CreateInstance(typeof(T));

@@ -33,6 +33,7 @@ namespace Artisan.Tests.Grasshopper
         [typeof(Param_Plane)] = JObject.Parse("{origin:[0,0,0]}"), [typeof(Param_Geometry)] = JObject.Parse("{box:[[0,0,0],[1,1,1]]}"),
         [typeof(Param_Mesh)] = JObject.Parse("{box:[[0,0,0],[1,1,1]]}"), [typeof(Param_Point)] = "0,0,0", [typeof(Param_Curve)] = JObject.Parse("{polyline:[[0,0,0],[1,0,0]]}"),
         [typeof(Param_Interval)] = 1, [typeof(Param_Colour)] = 1,
+        [typeof(Param_Surface)] = JObject.Parse("{surface:[[[0,0,0],[1,0,0]],[[0,1,0],[1,1,0]]]}"),
       };
       var components = Gh.Loader.Proxies.Where(p => typeof(GH_Component).IsAssignableFrom(p.Type)).Select(p => new JObject
       {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using ArtisanGrasshopper.Builders;
 using ArtisanGrasshopper.Components.Readers.Primary;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
@@ -291,7 +290,7 @@ namespace ArtisanGrasshopper.Components.Gemsets.GemsByCurve
             if (dict == null) return;
 
             if (dict.ContainsKey("enabled")) cutter.Enabled = Convert.ToBoolean(dict["enabled"]);
-            if (cutter.Parameters == null) cutter.Parameters = new Cutter();
+            if (cutter.Parameters == null) cutter.Parameters = new ShapesKernel.Models.Cutter();
             if (dict.ContainsKey("heightTop")) cutter.Parameters.HeightTop = Convert.ToDouble(dict["heightTop"]);
             if (dict.ContainsKey("sizeTop")) cutter.Parameters.SizeTop = Convert.ToDouble(dict["sizeTop"]);
             if (dict.ContainsKey("heightCrown")) cutter.Parameters.HeightCrown = Convert.ToDouble(dict["heightCrown"]);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using ArtisanGrasshopper.Components.Readers.Primary;
 using ArtisanGrasshopper.Objects;
-using ArtisanGrasshopper.Plugin;
 using ArtisanGrasshopper.Properties;
 using Grasshopper.Kernel;
 using Rhino;

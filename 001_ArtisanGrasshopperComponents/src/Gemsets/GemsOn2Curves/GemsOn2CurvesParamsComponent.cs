@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using ArtisanGrasshopper.Objects;
-using ArtisanGrasshopper.Plugin;
 using ArtisanGrasshopper.Properties;
 using Grasshopper.Kernel;
 
