@@ -84,7 +84,7 @@ public class ArtisanBailComponent : GH_Component
         pManager.AddTextParameter("Scheme", "Scheme",
             "JSON describing every field a bail record takes and its type (no values): wire into Capsule Info. With a Part ID that carries an instance (bail.side) the keys move under it.",
             GH_ParamAccess.item);
-        pManager.AddParameter(new Params.Param_Part(), "Parts", "Parts",
+        pManager.AddParameter(new Param_Part(), "Parts", "Parts",
             "The bail as a part for Capsule Output (<path>).",
             GH_ParamAccess.list);
     }

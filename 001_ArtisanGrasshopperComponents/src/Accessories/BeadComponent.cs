@@ -81,7 +81,7 @@ public class BeadComponent : GH_Component
         pManager.AddTextParameter("Scheme", "Scheme",
             "JSON describing every field a bead record takes and its type (no values): wire into Capsule Info. With a Part ID that carries an instance (bead.side) the keys move under it.",
             GH_ParamAccess.item);
-        pManager.AddParameter(new Params.Param_Part(), "Parts", "Parts",
+        pManager.AddParameter(new Param_Part(), "Parts", "Parts",
             "The bead as a part for Capsule Output (<path>).",
             GH_ParamAccess.list);
     }

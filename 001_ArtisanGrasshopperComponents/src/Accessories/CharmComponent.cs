@@ -59,10 +59,10 @@ namespace ArtisanGrasshopper.Components.Accessories
         {
             // Without a licence nothing is produced, not even the scheme.
             if (!ArtisanLicense.Require(this)) return;
-            string material = null; DA.GetData(InMaterial, ref material);
+            string material = null, partId = null; DA.GetData(InMaterial, ref material); DA.GetData(InPartId, ref partId);
             // The scheme is set before any early return, so it comes out even when the charm
             // itself cannot be built.
-            DA.SetData(OutScheme, AccessorySchemes.Charm.Scheme(material));
+            DA.SetData(OutScheme, AccessorySchemes.Charm.Scheme(partId));
 
             var backendAsset = AssetsLocalService.GetDefaultAssetFor(TypeOfAssetBackend.CHARM_PROFILE);
             var position = Plane.WorldXY;
@@ -149,9 +149,7 @@ namespace ArtisanGrasshopper.Components.Accessories
             var semanticDescription = Semantics.GetSemantics(charmModel);
             DA.SetData(OutSemantic, semanticDescription);
 
-            string partId = null;
-            DA.GetData(InPartId, ref partId);
-            var parts = new PartsBuilder(this, material, AccessorySchemes.Charm.DefaultPath, partId);
+            var parts = new PartsBuilder(this, partId, AccessorySchemes.Charm.DefaultPath, material);
             // The parts take the material and the placed breps; when the build failed the brep
             // list is empty.
             parts.Metal(null, null, charms, serialized);

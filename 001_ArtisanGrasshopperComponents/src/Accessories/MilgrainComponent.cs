@@ -58,10 +58,10 @@ namespace ArtisanGrasshopper.Components.Accessories
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             if (!ArtisanLicense.Require(this)) return;
-            string material = null; DA.GetData(InMaterial, ref material);
+            string material = null, partId = null; DA.GetData(InMaterial, ref material); DA.GetData(InPartId, ref partId);
             // The scheme is set before the curve check, which is why it comes out even with no
             // curve.
-            DA.SetData(OutScheme, AccessorySchemes.Milgrain.Scheme(material));
+            DA.SetData(OutScheme, AccessorySchemes.Milgrain.Scheme(partId));
 
             Curve curve = null;
             // With a missing or null curve every output except the scheme stays empty.
@@ -130,9 +130,7 @@ namespace ArtisanGrasshopper.Components.Accessories
             var semanticDescription = Semantics.GetSemantics(milgrainModel);
             DA.SetData(OutSemantic, semanticDescription);
 
-            string partId = null;
-            DA.GetData(InPartId, ref partId);
-            var parts = new PartsBuilder(this, material, AccessorySchemes.Milgrain.DefaultPath, partId);
+            var parts = new PartsBuilder(this, partId, AccessorySchemes.Milgrain.DefaultPath, material);
             parts.Metal(null, null, milgrains, serialized);
             DA.SetDataList(OutParts, parts.Parts);
         }
