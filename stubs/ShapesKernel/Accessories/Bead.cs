@@ -35,7 +35,7 @@ namespace ShapesKernel.Objects
             OutlineKind kind = OutlineKind.Ellipse;
             if (!round && profile != "SQUARE" && !Enum.TryParse(profile, true, out kind)) { error = $"unknown profile '{b.Profile}'"; return false; }
             if (profile == "SQUARE") kind = OutlineKind.Rectangle;
-            if (b.Width <= 0 || b.Length <= 0 || b.Height <= 0 || b.HoleDiameter < 0 || b.Radius < 0) { error = "width, length and height must be positive"; return false; }
+            if (b.Width <= 0 || b.Length <= 0 || b.Height <= 0 || b.HoleDiameter < 0 || b.Radius < 0) { error = "width, length and height must be positive, the hole and the radius not negative"; return false; }
             double hole = b.HoleDiameter / 2, wall = Math.Min(b.Width, b.Length) / 2 - hole;
             if (wall < b.WallDistance) { error = $"the wall around the hole ({wall:0.###} mm) is thinner than the wall distance ({b.WallDistance:0.###} mm)"; return false; }
 
