@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using ArtisanGrasshopper.Components.Exporters;
-using ArtisanGrasshopper.Components.Readers.Custom;
 using ArtisanGrasshopper.Components.Util;
 using Grasshopper.Kernel;
 using GH_IO.Serialization;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
-using BrivoLin;
 using Rhino.Geometry;
 
 namespace ArtisanGrasshopper.Components.Exporters

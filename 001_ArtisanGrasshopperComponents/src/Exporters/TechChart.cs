@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ArtisanGrasshopper.Components.Gems;
-using BrivoLin;
 using Newtonsoft.Json;
 using Rhino.Geometry;
 using ShapesKernel.Enums;

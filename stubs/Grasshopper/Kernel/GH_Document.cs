@@ -22,6 +22,7 @@ namespace Grasshopper.Kernel
       if (Objects.Contains(obj)) return false;
       obj.Document = this;
       Objects.Add(obj);
+      obj.AddedToDocument(this);
       return true;
     }
 

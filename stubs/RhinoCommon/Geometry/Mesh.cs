@@ -32,6 +32,13 @@ namespace Rhino.Geometry
         var p = xform * new Point3d(Vertices[i].X, Vertices[i].Y, Vertices[i].Z);
         Vertices[i] = new Point3f((float)p.X, (float)p.Y, (float)p.Z);
       }
+      // Normals turn with the mesh (moved as directions, then made unit again).
+      for (int i = 0; i < Normals.Count; i++)
+      {
+        var n = xform * new Point3d(Normals[i].X, Normals[i].Y, Normals[i].Z) - xform * Point3d.Origin;
+        n.Unitize();
+        Normals[i] = new Vector3f((float)n.X, (float)n.Y, (float)n.Z);
+      }
       return true;
     }
 
@@ -47,7 +54,7 @@ namespace Rhino.Geometry
 
   public partial class MeshVertexList : List<Point3f>
   {
-    public int Add(double x, double y, double z) { Add(new Point3f((float)x, (float)y, (float)z)); return Count - 1; }
+    public int Add(double x, double y, double z) { base.Add(new Point3f((float)x, (float)y, (float)z)); return Count - 1; }
     public int Add(Point3d vertex) => Add(vertex.X, vertex.Y, vertex.Z);
   }
 
