@@ -140,5 +140,22 @@ namespace Artisan.Tests.Exporters1
       Assert.Equal(84 + 12 * 50, Convert.FromBase64String((string)cap["STL"].Single()).Length);
       Assert.Equal("", r["render"]["STL"].Single());
     }
+      [Fact]
+    public void Part_RefusesMixedGeometryAndInvalidPaths_CapsuleWithOnlyEmptyPartsStillSaysItsSemantic()
+    {
+      var r = Gh.Solve(@"{components:[
+        {id:'gem', type:'Gem by Carat', inputs:{Carat:0.5}},
+        {id:'mixed', type:'PartComponent', inputs:{'Part ID':'shank', Geometry:['@gem.Gem','@gem.Gem Mesh']}},
+        {id:'invalid', type:'PartComponent', inputs:{'Part ID':'shank..rail', Geometry:" + Triangle + @"}},
+        {id:'empty', type:'PartComponent', inputs:{'Part ID':'bail'}},
+        {id:'cap', type:'Capsule Output', inputs:{Parts:['@mixed.Part','@invalid.Part','@empty.Part'], Semantic:'A ring'}}]}");
+      Assert.Empty(r["mixed"]["Part"]);
+      Assert.Contains("received both", r["mixed"].Messages.Single().Value);
+      Assert.Empty(r["invalid"]["Part"]);
+      Assert.Contains("is not valid", r["invalid"].Messages.Single().Value);
+      Assert.Equal("A ring", r["cap"]["SEMANTIC"].Single());
+      Assert.Empty(r["cap"]["GLB"]);
+      Assert.Equal(new[] { "No parts to export.", "Skipped parts without geometry: bail." }, r["cap"].Messages.Select(m => m.Value));
+    }
   }
 }
