@@ -1,5 +1,5 @@
-// Stands in for the Rhino.Geometry.Mesh members the pave and gems-on-curve components call: welding,
-// consistent face orientation and the closest point on the mesh.
+// Stands in for the Rhino.Geometry.Mesh members the pave and gems-on-curve components call (welding is in
+// Mesh.Exporters.cs): consistent face orientation and the closest point on the mesh.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,9 +14,6 @@ namespace Rhino.Geometry
 
   public partial class Mesh
   {
-    /// <summary>Merges the vertices at one position (every angle welds here).</summary>
-    public void Weld(double angleToleranceRadians) => Vertices.CombineIdentical(true, true);
-
     /// <summary>Walks from face to face across shared edges and flips each neighbour whose edge runs the same way; returns the count flipped.</summary>
     public int UnifyNormals()
     {
