@@ -7,13 +7,10 @@ using ArtisanGrasshopper.Components.Readers;
 using ArtisanGrasshopper.Components.Readers.Primary;
 using ArtisanGrasshopper.Components.Util;
 using ArtisanGrasshopper.Objects;
-using ArtisanGrasshopper.Parameters;
-using GrasshopperHelpers.Gemsets;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Rhino.Geometry;
 using ShapesKernel.Gems;
-using ShapesKernel.MicroSettings;
 using ShapesKernel.Models;
 using ComputationMode = ShapesKernel.Objects.ComputationMode;
 using Grasshopper.Kernel;
@@ -246,7 +243,7 @@ namespace ArtisanGrasshopper.Components.Gemsets.Halo
                 // The drill cutter is created on demand, so a model from JSON without one still
                 // takes the drillCutter keys. This runs whenever gemParams exist, even if no
                 // drillCutter key is present.
-                Cutter dc = halo.Gems.DrillCutter ?? (halo.Gems.DrillCutter = new Cutter());
+                ShapesKernel.Models.Cutter dc = halo.Gems.DrillCutter ?? (halo.Gems.DrillCutter = new ShapesKernel.Models.Cutter());
                 if (gemParams.ContainsKey("drillCutterHeightTop")) dc.HeightTop = Convert.ToDouble(gemParams["drillCutterHeightTop"]);
                 if (gemParams.ContainsKey("drillCutterHeightCrown")) dc.HeightCrown = Convert.ToDouble(gemParams["drillCutterHeightCrown"]);
                 if (gemParams.ContainsKey("drillCutterHeightGirdle")) dc.HeightGirdle = Convert.ToDouble(gemParams["drillCutterHeightGirdle"]);
