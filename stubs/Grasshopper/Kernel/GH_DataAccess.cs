@@ -10,7 +10,7 @@ using Grasshopper.Kernel.Types;
 
 namespace Grasshopper.Kernel
 {
-  public interface IGH_DataAccess
+  public partial interface IGH_DataAccess
   {
     bool GetData<T>(int index, ref T destination);
     bool GetDataList<T>(int index, List<T> list);
@@ -22,7 +22,7 @@ namespace Grasshopper.Kernel
     int Iteration { get; }
   }
 
-  internal sealed class GH_DataAccess : IGH_DataAccess
+  internal sealed partial class GH_DataAccess : IGH_DataAccess
   {
     private readonly GH_Component _component;
     private readonly List<IGH_Goo>[] _branch;

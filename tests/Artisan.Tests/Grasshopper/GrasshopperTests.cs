@@ -72,7 +72,7 @@ namespace Artisan.Tests.Grasshopper
       Assert.Equal(17.13, r["wired"]["Double"].Single());
       Assert.Equal(9, r["unwired"]["Int"].Single());
       Assert.Equal("17.75", r["text"]["String"].Single());
-      Assert.Equal(25, lists.Count);
+      Assert.Equal(26, lists.Count);
       Assert.All(lists, l => Assert.Single(r[l].Outputs.Single().Value));
       Assert.Equal(19, lists.Count(l => r[l].Outputs.Single().Value.Single() is double d && d > 11 && d < 26));
       Assert.Equal("DIAMOND", r["CompoundValueList"].Outputs.Single().Value.Single());

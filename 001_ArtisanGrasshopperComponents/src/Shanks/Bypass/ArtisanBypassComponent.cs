@@ -176,12 +176,12 @@ namespace ArtisanGrasshopper.Components.Shanks.Bypass
             if (parsed != null)
             {
                 var sections = ShankBypassReaderComponent.Sections;
-                // Sections are taken by position: 0 builds the gems section and 1 the shank
+                // Sections are taken by position: 0 builds the shank section and 1 the gems
                 // section from the record. Over puts the wired section values on top, so a wired
                 // value wins and the record fills the rest.
-                gemsParameters = RecordInput.Over(sections[0].Build(parsed, this) as Dictionary<string, object>,
+                gemsParameters = RecordInput.Over(sections[1].Build(parsed, this) as Dictionary<string, object>,
                     gemsParameters);
-                shankParameters = RecordInput.Over(sections[1].Build(parsed, this) as Dictionary<string, object>,
+                shankParameters = RecordInput.Over(sections[0].Build(parsed, this) as Dictionary<string, object>,
                     shankParameters);
             }
 

@@ -143,11 +143,11 @@ namespace ArtisanGrasshopper.Components.Shanks.Cathedral
             if (obj["cathedral_gems_drill_height"] != null) DA.SetData(j, obj.Value<double>("cathedral_gems_drill_height")); j++;
             if (obj["cathedral_gems_drill_allow_intersection"] != null) DA.SetData(j, obj.Value<bool>("cathedral_gems_drill_allow_intersection")); j++;
 
-            // Outputs 40 (Connector) and 41 were skipped by the sequential pass, so j is 40 here
-            // and i is 42. Distribution, Number of gems, Remove Channel, Auto Prong Distance and
-            // Prong Distance therefore land on outputs 42 to 46, matching their registration order
+            // Output 40 (Connector) was skipped by the sequential pass, so j is 40 here and i is
+            // 41. Distribution, Number of gems, Remove Channel, Auto Prong Distance and Prong
+            // Distance therefore land on outputs 41 to 45, matching their registration order
             // after Connector.
-            int i = j + 2;
+            int i = j + 1;
             if (obj["cathedral_gems_mode"] != null) DA.SetData(i, obj.Value<string>("cathedral_gems_mode"));
             // The count is read as an int, so a fractional or non-numeric JSON value makes
             // Value<int> throw.
@@ -155,11 +155,11 @@ namespace ArtisanGrasshopper.Components.Shanks.Cathedral
             if (obj["cathedral_gems_remove_channel"] != null) DA.SetData(i + 2, obj.Value<bool>("cathedral_gems_remove_channel"));
             if (obj["cathedral_gems_prong_automatic_distance"] != null) DA.SetData(i + 3, obj.Value<bool>("cathedral_gems_prong_automatic_distance"));
             if (obj["cathedral_gems_prong_distance"] != null) DA.SetData(i + 4, obj.Value<double>("cathedral_gems_prong_distance"));
-            // Connector sits at j + 1, which is 41, directly after the forty individual outputs (0
-            // to 39, since j ends at 40 after Drill Allow Intersection). It does not sit at j.
+            // Connector sits at j, which is 40, directly after the forty individual outputs (0
+            // to 39, since j ends at 40 after Drill Allow Intersection).
             // Inserting or removing any output above shifts every index from here on.
-            DA.SetData(j + 1, BuildConnector(obj, this));
-            // Bridge Gems is index i + 5, which is 47. The count check lets the component still
+            DA.SetData(j, BuildConnector(obj, this));
+            // Bridge Gems is index i + 5, which is 46. The count check lets the component still
             // solve when its output list has fewer entries than registered here, for example after
             // being restored through ReaderIO.Read.
             if (this.Params.Output.Count > i + 5)

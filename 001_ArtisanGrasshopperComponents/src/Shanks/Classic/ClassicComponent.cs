@@ -490,8 +490,8 @@ namespace ArtisanGrasshopper.Components.Shanks.Classic
             DA.GetData(InMaterial, ref material);
             // With no Part ID the parts go under shank.main.
             var pb = new PartsBuilder(this, partId, "shank.main", material);
-            pb.Metal(caption: null, rhinogeometry: breps_list, dictionaryBackend: dict);
-            pb.Gems(key: "classic_gems", caption: null, gems: gemObjects, gemsetting: gemsetting);
+            pb.Metal(null, null, breps_list, dict);
+            pb.Gems("classic_gems", null, gemObjects, gemsetting);
             DA.SetDataList(OutParts, pb.Parts);
 
             // True only for keys in the merged gems dictionary; false for everything when there is

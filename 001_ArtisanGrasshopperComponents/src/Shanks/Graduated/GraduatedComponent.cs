@@ -1,5 +1,4 @@
 using ShapesKernel;
-using ShapesKernel.Kernel;
 using ShapesKernel.Models;
 using ShapesKernel.Objects;
 using System;

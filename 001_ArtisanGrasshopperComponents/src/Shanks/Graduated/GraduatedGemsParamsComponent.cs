@@ -2,24 +2,14 @@ using System;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
-using Grasshopper.Kernel.Parameters.Hints;
 using System.Drawing;
 using ArtisanGrasshopper.Components;
-using ArtisanGrasshopper.Components.Readers.Common;
 using Newtonsoft.Json.Linq;
 
-using ArtisanGrasshopper.Components.Params;
 using ArtisanGrasshopper.Objects;
 
 using ShapesKernel;
-using ShapesKernel.DTO;
 using ShapesKernel.Models;
-using ShapesKernel.Geometry;
-using ShapesKernel.Geometry.Gemstone;
-using ShapesKernel.Geometry.Shank;
-using ShapesKernel.Geometry.Integrations;
-using ShapesKernel.Geometry.Shanks;
-using IGeometries = ShapesKernel.Geometry.Interfaces;
 using Rhino.Geometry;
 
 namespace ArtisanGrasshopper.Components.Shanks.Graduated

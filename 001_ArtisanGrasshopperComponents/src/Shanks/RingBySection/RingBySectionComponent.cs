@@ -134,6 +134,9 @@ namespace ArtisanGrasshopper.Components.Shanks.RingBySection
 
             // Only return defined profiles
             if (DA.GetDataList(3, profilesList)) globalIndices = profilesList;
+            ShankDictionary.Apply(ds.RingBySectionGlobal, globalParams, this);
+            ShankDictionary.Apply(ds.Gems, gemsParams, this);
+            if (globalIndices.Count > 0) ds.SectionProfile = globalIndices.Select(d => { var p = new ShapesKernel.Models.SectionProfile(); ShankDictionary.Apply(p, d.Where(kv => kv.Key != "label").ToDictionary(kv => kv.Key, kv => kv.Value), this); return p; }).ToArray();
 
 
             // The computation is placed on the world XY plane, which is why the finger top below

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using Grasshopper.Kernel;
-using RhinoGH;
 using ArtisanGrasshopper.Objects;
 
 namespace ArtisanGrasshopper.Components.Shanks.RingCurve

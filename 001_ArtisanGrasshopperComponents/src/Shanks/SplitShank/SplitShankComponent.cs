@@ -182,7 +182,7 @@ namespace ArtisanGrasshopper.Components.Shanks.SplitShank
 
             if (sectionGoos.Count > 0)
             {
-                var sections = new RingBySection(dia);
+                var sections = new ShapesKernel.Models.RingBySection(dia);
                 int count = 0;
                 foreach (var sectionGoo in sectionGoos)
                 {
