@@ -431,12 +431,12 @@ namespace ShapesKernel.Models
         public partial class EternityBezels
         {
             public EternityBezelRailMode BezelRailMode { get; set; } = EternityBezelRailMode.Single;
-            public EternityBezelShape Shape { get; set; } = EternityBezelShape.Round;
+            public EternityBezelRailShape Shape { get; set; } = EternityBezelRailShape.Round;
         }
 
         public partial class EternityShankParams
         {
-            public string ProfileType { get; set; } = "ROUND";
+            public int ProfileType { get; set; }
             public double Width { get; set; } = 2;
             public double Height { get; set; } = 1.5;
         }
@@ -492,14 +492,14 @@ namespace ShapesKernel.Models
         public RingBySectionGlobal RingBySectionGlobal { get; set; } = new RingBySectionGlobal();
     }
 
-    public partial class WeddingRingProfile
+    public partial class WeddingProfile
     {
         public Asset Profile { get; set; } = new Asset();
         public double Width { get; set; } = 4;
         public double Height { get; set; } = 1.8;
     }
 
-    public partial class WeddingRingGems
+    public partial class WeddingGems
     {
         public bool Enable { get; set; }
         public WeddingRingGemsShape Shape { get; set; } = WeddingRingGemsShape.Round;
@@ -512,8 +512,8 @@ namespace ShapesKernel.Models
     {
         public Metal Metal { get; set; } = Metal.WhiteGold18K;
         public FingerSize FingerSize { get; set; } = new FingerSize();
-        public WeddingRingProfile Profile { get; set; } = new WeddingRingProfile();
-        public WeddingRingGems Gems { get; set; } = new WeddingRingGems();
+        public WeddingProfile Profile { get; set; } = new WeddingProfile();
+        public WeddingGems Gems { get; set; } = new WeddingGems();
     }
 
     public partial class WeddingRings

@@ -22,7 +22,7 @@ namespace Grasshopper.Kernel
     int Iteration { get; }
   }
 
-  internal sealed class GH_DataAccess : IGH_DataAccess
+  internal sealed partial class GH_DataAccess : IGH_DataAccess
   {
     private readonly GH_Component _component;
     private readonly List<IGH_Goo>[] _branch;

@@ -37,7 +37,7 @@ namespace Artisan.Tests.Grasshopper
       var components = Gh.Loader.Proxies.Where(p => typeof(GH_Component).IsAssignableFrom(p.Type)).Select(p => new JObject
       {
         ["id"] = p.Type.Name, ["type"] = p.Type.Name,
-        ["inputs"] = new JObject(((GH_Component)System.Activator.CreateInstance(p.Type)).Params.Input.Where(i => literal.ContainsKey(i.GetType())).Select(i => new JProperty(i.Name, literal[i.GetType()]))),
+        ["inputs"] = new JObject(((GH_Component)System.Activator.CreateInstance(p.Type)).Params.Input.Where(i => literal.ContainsKey(i.GetType())).GroupBy(i => i.Name).Select(g => g.First()).Select(i => new JProperty(i.Name, literal[i.GetType()]))),
       }).ToList();
       // Inputs no literal can give (gem objects) stay empty: those components don't solve and output nothing.
       var unfed = Gh.Loader.Proxies.Where(p => typeof(GH_Component).IsAssignableFrom(p.Type)

@@ -12,7 +12,6 @@ namespace ArtisanGrasshopper.Components.Shanks.ContourBand
     using ShapesKernel.Gems;
     using ShapesKernel.Models;
     using ShapesKernel.Objects;
-    using ShapesKernel.Services;
 
     /// <summary>
     /// Contour Band — evaluates a ContourBand parameter record (JSON, or built with the

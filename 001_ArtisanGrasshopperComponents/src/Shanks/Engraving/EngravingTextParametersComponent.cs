@@ -8,7 +8,6 @@ using Rhino.Geometry;
 using ShapesKernel.Gems;
 using ShapesKernel.Models;
 using ShapesKernel.Objects;
-using ShapesKernel.Services;
 
 namespace ArtisanGrasshopper.Components.Shanks.Engraving
 {

@@ -435,6 +435,6 @@ namespace ArtisanGrasshopper.Components.Shanks.MatchingShank
         /// This GUID identifies the component in saved definitions, so changing it breaks existing
         /// files.
         /// </summary>
-        public override Guid ComponentGuid => new Guid("E4C1A57D-9B36-4E0F-8C21-5A9D3F7B60E8");
+        public override Guid ComponentGuid => new Guid("DA0944A9-9ED8-441D-85DC-183E4644C41F");
     }
 }

@@ -87,6 +87,6 @@ namespace ArtisanGrasshopper.Components.Shanks.MatchingShank
 
         public override GH_Exposure Exposure => GH_Exposure.secondary;
         protected override Bitmap Icon => ArtisanGrasshopper.Properties.Resources.RING_MATCHING;
-        public override Guid ComponentGuid => new Guid("9A5E0C7B-3D84-4F16-A2C9-6B1F8E45D072");
+        public override Guid ComponentGuid => new Guid("819746D6-59F1-43A9-9A0E-B7D9CAEE66CD");
     }
 }

@@ -268,6 +268,6 @@ namespace ArtisanGrasshopper.Components.Shanks.MatchingShank
 
         public override GH_Exposure Exposure => GH_Exposure.secondary;
         protected override Bitmap Icon => ArtisanGrasshopper.Properties.Resources.RING_MATCHING;
-        public override Guid ComponentGuid => new Guid("C6B2F9E1-58A3-4D7C-90B4-1E6A2D83F5C7");
+        public override Guid ComponentGuid => new Guid("B9B0E9C1-326B-4F69-9F67-E5EBBFDEE456");
     }
 }

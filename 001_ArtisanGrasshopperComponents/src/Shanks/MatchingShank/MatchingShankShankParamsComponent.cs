@@ -117,6 +117,6 @@ namespace ArtisanGrasshopper.Components.Shanks.MatchingShank
 
         public override GH_Exposure Exposure => GH_Exposure.secondary;
         protected override Bitmap Icon => Properties.Resources.RING_MATCHING;
-        public override Guid ComponentGuid => new Guid("2F8D4B3A-6C1E-47A9-B5D0-84E7C29A1F63");
+        public override Guid ComponentGuid => new Guid("17BD4E49-D82B-45D6-94E0-54D4688B02F6");
     }
 }

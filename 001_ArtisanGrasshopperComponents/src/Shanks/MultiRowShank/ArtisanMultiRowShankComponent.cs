@@ -189,7 +189,7 @@ namespace ArtisanGrasshopper.Components.Shanks.MultiRowShank
             if (!Enum.TryParse(computationModeStr?.Trim(), true, out ComputationMode computationMode))
                 computationMode = ComputationMode.RENDER;
 
-            MultiRowShank shank = null;
+            ShapesKernel.Models.MultiRowShank shank = null;
             // The stored record is deserialized as a whole model first; the merged section blocks
             // are then applied onto it below, so values set in the JSON and not touched by the
             // blocks stay as stored.
@@ -197,7 +197,7 @@ namespace ArtisanGrasshopper.Components.Shanks.MultiRowShank
             {
                 try
                 {
-                    shank = JsonConvert.DeserializeObject<MultiRowShank>(json);
+                    shank = JsonConvert.DeserializeObject<ShapesKernel.Models.MultiRowShank>(json);
                 }
                 catch (Exception e)
                 {
@@ -210,7 +210,7 @@ namespace ArtisanGrasshopper.Components.Shanks.MultiRowShank
             // above; with one, the record's finger size is replaced only when a diameter was wired
             // or read from the record.
             if (shank == null)
-                shank = new MultiRowShank(fingerSize, ovalProfile, externalProfile);
+                shank = new ShapesKernel.Models.MultiRowShank(fingerSize, ovalProfile, externalProfile);
             else if (hasDiameter)
                 shank.FingerSize = fingerSize;
 

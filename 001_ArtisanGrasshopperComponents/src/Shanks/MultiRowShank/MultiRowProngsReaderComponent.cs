@@ -1,6 +1,5 @@
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
-using ShapesKernel.Kernel;
 using ShapesKernel.Models;
 using System;
 

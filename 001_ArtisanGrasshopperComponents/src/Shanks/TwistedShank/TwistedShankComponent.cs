@@ -1,7 +1,6 @@
 using ArtisanGrasshopper.Components.Assets;
 using ArtisanGrasshopper.Components.Readers.Primary;
 using ArtisanGrasshopper.Components.Util;
-using ArtisanGrasshopper.Models;
 using ArtisanGrasshopper.Objects;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;

@@ -14,7 +14,6 @@ using ArtisanGrasshopper.Components.Assets;
 using ArtisanGrasshopper.Components.Readers.Primary;
 using ArtisanGrasshopper.Components.Util;
 using ArtisanGrasshopper.Properties;
-using ArtisanGrasshopper.Serialization;
 using ArtisanGrasshopper.Objects;
 
 namespace ArtisanGrasshopper.Components.Shanks.TwoRowsShank

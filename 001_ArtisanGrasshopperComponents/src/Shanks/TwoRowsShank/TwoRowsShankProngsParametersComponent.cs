@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Grasshopper.Kernel;
 using ArtisanGrasshopper.Objects;
-using ArtisanGrasshopper.Types;
 
 namespace ArtisanGrasshopper.Components.Shanks.TwoRowsShank;
 

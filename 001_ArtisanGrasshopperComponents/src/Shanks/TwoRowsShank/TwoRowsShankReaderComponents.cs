@@ -6,7 +6,6 @@ using Newtonsoft.Json.Linq;
 using ShapesKernel.Models;
 using ArtisanGrasshopper.Components.Readers.Primary;
 using ArtisanGrasshopper.Objects;
-using ArtisanGrasshopper.Types;
 
 namespace ArtisanGrasshopper.Components.Shanks.TwoRowsShank;
 

@@ -241,6 +241,6 @@ namespace ArtisanGrasshopper.Components.Shanks.Wedding
         /// <summary>
         /// The GUID identifies the component in saved definitions and must stay the same.
         /// </summary>
-        public override Guid ComponentGuid => new Guid("B3D1F4A5-8C72-4E1B-A9F0-1DE234567890");
+        public override Guid ComponentGuid => new Guid("42CC35DE-7196-4BFB-961A-094327407CB6");
     }
 }

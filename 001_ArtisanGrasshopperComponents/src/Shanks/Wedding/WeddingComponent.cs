@@ -7,7 +7,6 @@ using Grasshopper.Kernel.Types;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Rhino.Geometry;
-using ArtisanGrasshopper.Assets;
 using ArtisanGrasshopper.Components.Assets;
 using ArtisanGrasshopper.Components.Readers.Primary;
 using ArtisanGrasshopper.Components.Util;

@@ -1,0 +1,11 @@
+// Stands in for RhinoCommon's MeshingParameters: the density and tolerance settings (a Brep here already carries its mesh).
+namespace Rhino.Geometry
+{
+  public partial class MeshingParameters
+  {
+    public MeshingParameters() { }
+    public MeshingParameters(double density) { Density = density; }
+    public double Density { get; set; }
+    public double Tolerance { get; set; }
+  }
+}

@@ -1,0 +1,76 @@
+// Stands in for the maker's jewelry geometry kernel (no registry serves it): the shank II helpers:
+// a band of the finger diameter, gems set along the finger circle, prongs beside them and drill cutters under them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Rhino.Geometry;
+using ShapesKernel.Enums;
+using ShapesKernel.Gems;
+
+namespace ShapesKernel
+{
+    internal static class ShankShapes
+    {
+        /// <summary>A band around the finger axis (frame's Y): width along the axis, height outwards from the finger circle.</summary>
+        public static Brep Band(Plane frame, double diameter, double width, double height, OutlineKind section = OutlineKind.Rectangle)
+        {
+            var profile = MeshShapes.Outline(section, height, width).Select(p => new Point3d(p.X + height / 2, p.Y, 0)).ToList();
+            return new Brep { Mesh = MeshShapes.Ring(profile, new Plane(frame.Origin, frame.ZAxis, frame.XAxis), diameter / 2) };
+        }
+
+        /// <summary>The band's outer and inner circles (closed curves) at its two edges.</summary>
+        public static Curve[] Edges(Plane frame, double diameter, double width, double height) =>
+            new[] { -width / 2, width / 2 }.SelectMany(y => new[] { diameter / 2, diameter / 2 + height }.Select(r =>
+            {
+                var pts = Enumerable.Range(0, 65).Select(k => MeshShapes.OnCircle(frame, r, 2 * Math.PI * k / 64).Origin + frame.YAxis * y);
+                return (Curve)new PolylineCurve(pts);
+            })).ToArray();
+
+        /// <summary>Gems side by side (size plus gap apart) on the circle of the radius, centred in the angle range (degrees from the top), seated on the circle.</summary>
+        public static GemObject[] Gems(Plane frame, double radius, GemShape shape, GemCompound compound, double size, double gap, double fromDeg, double toDeg, double lateral = 0, int count = -1)
+        {
+            if (size <= 0 || radius <= 0) return new GemObject[0];
+            double step = (size + Math.Max(0, gap)) / radius;
+            double span = Math.Abs(toDeg - fromDeg) * Math.PI / 180;
+            int fit = Math.Min((int)Math.Floor(span / step) + 1, (int)Math.Floor(2 * Math.PI / step));
+            int n = count < 0 ? fit : Math.Min(count, (int)Math.Floor(2 * Math.PI / step));
+            double mid = (fromDeg + toDeg) / 2 * Math.PI / 180;
+            bool full = span >= 2 * Math.PI - 1e-9;
+            var generator = new GemGenerator();
+            return Enumerable.Range(0, Math.Max(0, n)).Select(i =>
+            {
+                double a = full ? 2 * Math.PI * i / n : mid + (i - (n - 1) / 2.0) * step;
+                var gem = generator.GetGemObject(shape, compound, size);
+                var seat = MeshShapes.OnCircle(frame, radius, a);
+                seat.Origin += frame.YAxis * lateral;
+                gem.Plane = seat;
+                gem.GemTransform = Transform.PlaneToPlane(Plane.WorldXY, seat);
+                return gem;
+            }).ToArray();
+        }
+
+        /// <summary>A solid cylinder of the diameter standing on the plane from z0 to z1.</summary>
+        public static Brep Post(Plane plane, double diameter, double z0, double z1)
+        {
+            var ring = MeshShapes.Outline(OutlineKind.Ellipse, diameter, diameter, 16);
+            var mesh = MeshShapes.Loft(new IList<Point3d>[] { new[] { new Point3d(0, 0, z0) }, MeshShapes.Scale(ring, 1, 1, z0), MeshShapes.Scale(ring, 1, 1, z1), new[] { new Point3d(0, 0, z1) } });
+            return new Brep { Mesh = MeshShapes.Place(mesh, plane) };
+        }
+
+        /// <summary>Two prongs beside each gem, along the circle, rising the height above its girdle.</summary>
+        public static Brep[] Prongs(IEnumerable<GemObject> gems, double diameter, double height) =>
+            gems.SelectMany(g => new[] { -1, 1 }.Select(s =>
+            {
+                var p = g.Plane;
+                p.Origin += p.XAxis * (s * (g.Gem.SizeX + diameter) / 2);
+                return Post(p, diameter, -g.Gem.SizeZ, height);
+            })).ToArray();
+
+        /// <summary>A drill cutter under each gem: the gem's width times the scale, from the depth below up to its table.</summary>
+        public static Brep[] Cutters(IEnumerable<GemObject> gems, double scale, double depth) =>
+            gems.Select(g => Post(g.Plane, g.Gem.SizeX * scale, -depth, g.Gem.SizeZ * 0.3)).ToArray();
+
+        public static GemShape Shape(string name) =>
+            Enum.TryParse((name ?? "").Trim(), true, out GemShape s) ? s : GemShape.Round;
+    }
+}
