@@ -9,7 +9,7 @@ using ShapesKernel.Gems;
 
 namespace ShapesKernel
 {
-    internal static class ShankShapes
+    internal static partial class ShankShapes
     {
         /// <summary>A band around the frame's Y axis (the finger) of the inner diameter. section(t) gives (width along the finger,
         /// height outwards) with t = 0 at the top (frame Z) and 1 at the bottom; an opening (radians) leaves the top open.</summary>

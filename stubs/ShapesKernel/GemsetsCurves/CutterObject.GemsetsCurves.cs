@@ -1,6 +1,8 @@
 // Stands in for the maker's jewelry geometry kernel (no registry serves it): the cutter under a gem,
 // stacked outlines of the gem's girdle: widened over the crown, the girdle, narrowed to the pavilion
-// and a drill below, placed on the gem's plane.
+// and a drill below, placed on the gem's plane; for a set of gems (the pave shank), one under each.
+using System.Collections.Generic;
+using System.Linq;
 using Rhino.Geometry;
 using ShapesKernel.Gems;
 using ShapesKernel.Models;
@@ -13,7 +15,10 @@ namespace ShapesKernel.Objects
         private readonly Cutter _cutter;
         private readonly Plane _plane;
 
+        private readonly GemObject[] _gems;
+
         public CutterObject(GemObject gem, Cutter cutter, Plane plane) { _gem = gem; _cutter = cutter; _plane = plane; }
+        public CutterObject(GemObject[] gems, Cutter cutter) { _gems = gems ?? new GemObject[0]; _cutter = cutter; }
 
         public bool Compute(ComputationMode mode, ref Brep cutter)
         {
@@ -30,6 +35,14 @@ namespace ShapesKernel.Objects
                 (x, y, down + crown * c.HeightCrown / 100),
                 (x * top, y * top, down + crown * c.HeightTop / 100));
             cutter = CurveRow.Brep(mesh);
+            return true;
+        }
+
+        public bool ComputeGemObjects(ComputationMode mode, out List<Mesh> meshes, out List<Curve> curves, out List<Brep> breps)
+        {
+            breps = ShankShapes.Cutters(_gems, _cutter).ToList();
+            meshes = breps.Select(b => b.Mesh).ToList();
+            curves = _gems.Select(g => { var c = g.GetCurve(); c.Transform(g.GemTransform); return c; }).ToList();
             return true;
         }
     }

@@ -9,6 +9,7 @@ using Newtonsoft.Json.Linq;
 
 namespace ArtisanGrasshopper.Components.Readers.Primary
 {
+	using Shanks = ArtisanGrasshopper.Components.Shanks;
 	/// <summary>
 	/// Eternity JSON reader: outputs the eternity record as a dictionary, the metal, the diameter
 	/// and the Part ID.
