@@ -214,7 +214,7 @@ namespace ArtisanGrasshopper.Components.Shanks.MultiRowShank
             else if (hasDiameter)
                 shank.FingerSize = fingerSize;
 
-            Classic model = shank.Classic;
+            ShapesKernel.Models.Classic model = shank.Classic;
 
             // Each key present overrides one model value; absent keys leave the value from the
             // record. Convert throws when a value cannot be turned into a number, which aborts the
@@ -317,7 +317,7 @@ namespace ArtisanGrasshopper.Components.Shanks.MultiRowShank
             {
                 // Cutter values need a cutter object to land on, so a default one is created when
                 // the shank has none; cutters stay as the block's "enable" key sets them.
-                if (shank.Cutter == null) shank.Cutter = TwoRowsShank.CreateDefaultCutter();
+                if (shank.Cutter == null) shank.Cutter = ShapesKernel.Models.TwoRowsShank.CreateDefaultCutter();
                 if (cuttersData.ContainsKey("enable")) shank.CuttersEnabled = Convert.ToBoolean(cuttersData["enable"]);
                 if (cuttersData.ContainsKey("heightTop")) shank.Cutter.HeightTop = Convert.ToDouble(cuttersData["heightTop"]);
                 if (cuttersData.ContainsKey("sizeTop")) shank.Cutter.SizeTop = Convert.ToDouble(cuttersData["sizeTop"]);

@@ -278,7 +278,7 @@ namespace ArtisanGrasshopper.Components.Shanks.TwoRowsShank
             else if (declared)
                 model.FingerSize = fingerSize;
 
-            Classic classicObj = model.Classic;
+            ShapesKernel.Models.Classic classicObj = model.Classic;
 
             // Top Profile overrides — only safe when Classic has a non-null profile we can mutate.
             if (topDict != null && classicObj?.TopProfile != null)
@@ -554,10 +554,10 @@ namespace ArtisanGrasshopper.Components.Shanks.TwoRowsShank
             // shank.main is used when no Part ID is wired. A null material is passed through
             // unchanged.
             var builder = new PartsBuilder(this, partId, "shank.main", material);
-            builder.Metal(classKey: null, grain: null, breps: breps, stampBackend: recordOut);
+            builder.Metal(null, null, breps, recordOut);
             // The gems become a subpart under the shank path with the key two_rows_gems. The list
             // from WrapGems is not used here; the raw gem array is passed.
-            builder.Gems("two_rows_gems", classKey: null, gems: gemObjects, "CHANNEL", null);
+            builder.Gems("two_rows_gems", null, gemObjects, "CHANNEL", null);
             DA.SetDataList(OutParts, builder.Parts);
         }
 
