@@ -18,6 +18,43 @@ namespace ShapesKernel
             return new Brep { Mesh = MeshShapes.Ring(profile, new Plane(frame.Origin, frame.ZAxis, frame.XAxis), diameter / 2) };
         }
 
+        /// <summary>The band of a classic model's profiles (top, mid, bottom) on the diameter, open at the top by the
+        /// model's opening: gap is its angle (radians).</summary>
+        public static Brep ClassicBand(Plane frame, double diameter, Models.Classic c, out double gap)
+        {
+            string opening = (c.Advanced?.OpeningType ?? "NONE").Trim().ToUpperInvariant();
+            gap = opening == "CUT" ? c.Advanced.CutLength / (diameter / 2) : opening == "STRANGLE" ? c.Advanced.StrangleOpening / (diameter / 2) : 0;
+            Brep band = null; Brep[] gems = null, manufacturing = null; Curve[] curves = null; string script = null;
+            var model = new Models.Classic { FingerSize = new Models.FingerSize { Diameter = diameter }, TopProfile = c.TopProfile, MidProfile = c.MidProfile, BottomProfile = c.BottomProfile, Advanced = c.Advanced };
+            new Objects.ClassicObject(model, frame).ComputeNoBoolean(Objects.ComputationMode.Render, ref band, ref gems, ref manufacturing, ref curves, ref script);
+            return band;
+        }
+
+        /// <summary>The angle range (degrees from the top) a row layout covers: SIDE_ANGLE from the start to the end angle,
+        /// TOP_ANGLE the top angle centred on the top, otherwise (FULL, the default) all around.</summary>
+        public static (double from, double to) Layout(string mode, double start, double end, double top)
+        {
+            switch ((mode ?? string.Empty).Trim().ToUpperInvariant())
+            {
+                case "SIDE_ANGLE": return (start, end);
+                case "TOP_ANGLE": return (-top / 2, top / 2);
+                default: return (-180, 180);
+            }
+        }
+
+        /// <summary>The gems clear of an opening of the angle (radians) at the top of the frame's finger circle.</summary>
+        public static GemObject[] Clear(IEnumerable<GemObject> gems, Plane frame, double gap) =>
+            gems.Where(g =>
+            {
+                var v = g.Plane.Origin - frame.Origin;
+                double r = Math.Sqrt(Math.Pow(v * frame.ZAxis, 2) + Math.Pow(v * frame.XAxis, 2));
+                return gap <= 0 || Math.Abs(Math.Atan2(v * frame.XAxis, v * frame.ZAxis)) > gap / 2 + g.Gem.SizeX / 2 / r;
+            }).ToArray();
+
+        /// <summary>Prongs beside the gems unless the setting mode is NONE.</summary>
+        public static Brep[] Prongs(IEnumerable<GemObject> gems, string settingMode, double diameter, double height) =>
+            string.Equals(settingMode?.Trim(), "NONE", StringComparison.OrdinalIgnoreCase) ? new Brep[0] : Prongs(gems, diameter, height);
+
         /// <summary>The band's outer and inner circles (closed curves) at its two edges.</summary>
         public static Curve[] Edges(Plane frame, double diameter, double width, double height) =>
             new[] { -width / 2, width / 2 }.SelectMany(y => new[] { diameter / 2, diameter / 2 + height }.Select(r =>

@@ -28,14 +28,16 @@ namespace ShapesKernel.Objects
             var top = _m.Classic.TopProfile;
             double d = _m.FingerSize.Diameter;
             if (d <= 0) { message = "The ring diameter must be positive."; return false; }
-            brep = ShankShapes.Band(_plane, d, top.Width, top.Height);
+            brep = ShankShapes.ClassicBand(_plane, d, _m.Classic, out double gap);
             if (_m.GemsEnabled)
             {
-                double offset = (_m.Gems.GemSize + _m.Rail.RowSpacing) / 2;
-                Gems = new[] { -offset, offset }.SelectMany(y => ShankShapes.Gems(_plane, d / 2 + top.Height + _m.Gems.Vertical, ShankShapes.Shape(_m.Gems.GemShape),
-                    GemCompound.Diamond, _m.Gems.GemSize, _m.Gems.MinDistance, _m.Rail.StartAngle, _m.Rail.EndAngle, y)).ToArray();
-                ProngBreps = ShankShapes.Prongs(Gems, _m.Prong.ExternalDiameter, _m.Gems.ProngHeight);
-                if (_m.CuttersEnabled) CutterBreps = ShankShapes.Cutters(Gems, _m.Cutter);
+                var g = _m.Gems;
+                var (from, to) = ShankShapes.Layout(_m.Rail.LayoutMode, _m.Rail.StartAngle, _m.Rail.EndAngle, _m.Rail.TopAngle);
+                double offset = (g.GemSize + _m.Rail.RowSpacing) / 2;
+                Gems = ShankShapes.Clear(new[] { -offset, offset }.SelectMany(y => ShankShapes.Gems(_plane, d / 2 + top.Height + g.Vertical, ShankShapes.Shape(g.GemShape),
+                    GemCompound.Diamond, g.GemSize, g.MinDistance, from, to, y)), _plane, gap);
+                ProngBreps = ShankShapes.Prongs(Gems, g.TypeProng, _m.Prong.ExternalDiameter, g.ProngHeight);
+                if (_m.CuttersEnabled) CutterBreps = ShankShapes.Cutters(Gems, _m.Cutter ?? new Cutter());
             }
             return true;
         }
@@ -56,14 +58,20 @@ namespace ShapesKernel.Objects
             var top = _m.Classic.TopProfile;
             double d = _m.FingerSize.Diameter;
             if (d <= 0 || _m.Rows.Count < 1) { message = "The ring diameter and the row count must be positive."; return false; }
-            brep = ShankShapes.Band(_plane, d, top.Width, top.Height);
+            brep = ShankShapes.ClassicBand(_plane, d, _m.Classic, out double gap);
             if (_m.GemsEnabled)
             {
-                var rows = Enumerable.Range(0, _m.Rows.Count).Select(i => (i - (_m.Rows.Count - 1) / 2.0) * (_m.Rows.LateralGemSize + _m.Rows.Distance));
-                Gems = rows.SelectMany(y => ShankShapes.Gems(_plane, d / 2 + top.Height + _m.Gems.Vertical, ShankShapes.Shape(_m.Gems.GemShape),
-                    GemCompound.Diamond, y == 0 ? _m.Gems.GemSize : _m.Rows.LateralGemSize, _m.Gems.MinDistance, _m.Rows.StartAngle, _m.Rows.EndAngle, y)).ToArray();
-                ProngBreps = ShankShapes.Prongs(Gems, _m.Prong.ExternalDiameter, _m.Gems.ProngHeight);
-                if (_m.CuttersEnabled) CutterBreps = ShankShapes.Cutters(Gems, _m.Cutter);
+                var g = _m.Gems;
+                var (from, to) = ShankShapes.Layout(_m.Rows.LayoutMode, _m.Rows.StartAngle, _m.Rows.EndAngle, _m.Rows.TopAngle);
+                // The central row (or the two central ones) takes the gem size, the rows beside it the lateral size.
+                int n = _m.Rows.Count;
+                double Size(int i) => Math.Abs(i - (n - 1) / 2.0) <= 0.5 ? g.GemSize : _m.Rows.LateralGemSize;
+                var ys = new double[n];
+                for (int i = 1; i < n; i++) ys[i] = ys[i - 1] + (Size(i - 1) + Size(i)) / 2 + _m.Rows.Distance;
+                Gems = ShankShapes.Clear(Enumerable.Range(0, n).SelectMany(i => ShankShapes.Gems(_plane, d / 2 + top.Height + g.Vertical, ShankShapes.Shape(g.GemShape),
+                    GemCompound.Diamond, Size(i), g.MinDistance, from, to, ys[i] - ys[n - 1] / 2)), _plane, gap);
+                ProngBreps = ShankShapes.Prongs(Gems, g.TypeProng, _m.Prong.ExternalDiameter, g.ProngHeight);
+                if (_m.CuttersEnabled) CutterBreps = ShankShapes.Cutters(Gems, _m.Cutter ?? new Cutter());
             }
             return true;
         }
@@ -343,8 +351,55 @@ namespace ShapesKernel.Objects
         }
     }
 
-    public static partial class TwoRowsShankBackendSerializer { public static Dictionary<string, object> ToDictionary(TwoRowsShank m) => ModelRecord.Flatten(m, "two_rows_"); }
-    public static partial class MultiRowShankBackendSerializer { public static Dictionary<string, object> ToDictionary(MultiRowShank m) => ModelRecord.Flatten(m, "multi_row_"); }
+    // The record keys of the readers and scheme tables: the flattened model's paths renamed under the prefix.
+    internal static class Shanks2Record
+    {
+        /// <summary>Each flattened key that starts with a path of the list (the first that matches) takes that path's
+        /// record name under the prefix; keys no path matches stay out.</summary>
+        public static Dictionary<string, object> Keyed(object model, string prefix, params (string from, string to)[] paths)
+        {
+            var result = new Dictionary<string, object>();
+            foreach (var kv in ModelRecord.Flatten(model, string.Empty))
+                foreach (var (from, to) in paths)
+                    if (kv.Key.StartsWith(from, StringComparison.Ordinal)) { result[prefix + to + kv.Key.Substring(from.Length)] = kv.Value; break; }
+            return result;
+        }
+
+        // The classic band, gems and cutters of the two rows and pave (multi-row) shanks.
+        public static readonly (string, string)[] Rows =
+        {
+            ("classic_top_profile_", "shank_top_"), ("classic_advanced_", "shank_"),
+            ("gems_enabled", "gems_enable"), ("gems_gem_inside", "prongs_gem_inside"), ("gems_gem_s", "gems_gem_s"), ("gems_min_distance", "gems_min_distance"),
+            ("gems_vertical", "gems_move_z"), ("gems_type_prong", "prongs_setting_mode"), ("gems_prong_height", "prongs_height"),
+            ("gems_prong_move_in_z", "prongs_move_in_z"), ("gems_extension_for_manufacturing", "prongs_extension_for_mfg"),
+            ("cutters_enabled", "cutters_enable"), ("cutter_", "cutters_"),
+        };
+    }
+
+    public static partial class TwoRowsShankBackendSerializer
+    {
+        public static Dictionary<string, object> ToDictionary(TwoRowsShank m)
+        {
+            var d = Shanks2Record.Keyed(m, "two_rows_", Shanks2Record.Rows.Concat(new[] {
+                ("classic_mid_profile_", "shank_mid_"), ("classic_bottom_profile_", "shank_bottom_"), ("classic_external_profile_", "shank_external_"),
+                ("rail_rail_depth", "rail_width"), ("rail_rail_height", "rail_offset"), ("rail_rail_mode", "rail_mode"), ("rail_", "rail_"),
+                ("gems_automatic_prong_diameter", "prongs_automatic_diameter"), ("prong_end_prong_count", "prongs_end_count"),
+                ("prong_external_diameter", "prongs_external_diameter"), ("prong_internal_diameter", "prongs_internal_diameter"), ("prong_distance", "prongs_distance") }).ToArray());
+            d["diameter"] = m.FingerSize.Diameter;
+            return d;
+        }
+    }
+
+    public static partial class MultiRowShankBackendSerializer
+    {
+        public static Dictionary<string, object> ToDictionary(MultiRowShank m)
+        {
+            var d = Shanks2Record.Keyed(m, "multi_row_", Shanks2Record.Rows.Concat(new[] {
+                ("rows_", "rows_"), ("prong_external_diameter", "prongs_diameter"), ("prong_distance", "prongs_edge_offset"), ("prong_end_offset", "prongs_end_offset") }).ToArray());
+            d["diameter"] = m.FingerSize.Diameter;
+            return d;
+        }
+    }
     public static partial class PaveShankBackendSerializer { public static Dictionary<string, object> ToDictionary(PaveShank m) => ModelRecord.Flatten(m, "pave_shank_"); }
     public static partial class EternityBackendSerializer
     {

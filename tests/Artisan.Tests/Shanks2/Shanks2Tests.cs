@@ -7,12 +7,71 @@ using ShapesKernel.Gems;
 using Xunit;
 
 using Artisan.Tests.Grasshopper;
+using GrasshopperHost;
 
 namespace Artisan.Tests.Shanks2
 {
   public class Shanks2Tests
   {
     private static BoundingBox Box(object g) => ((GeometryBase)g).GetBoundingBox(true);
+
+    // A params component fed by wired sources (its inputs take only wired values): "Name=value" becomes a slider, toggle or panel.
+    private static string Params(string id, string type, params string[] values) =>
+      string.Concat(values.Select((v, i) => (n: v.Split('=')[0], v: v.Split('=')[1], id: id + i)).Select(p =>
+        (p.v == "true" || p.v == "false" ? $"{{ \"id\": \"{p.id}\", \"type\": \"Boolean Toggle\", \"value\": {p.v} }},"
+        : double.TryParse(p.v, out _) ? $"{{ \"id\": \"{p.id}\", \"type\": \"Number Slider\", \"min\": -100, \"max\": 100, \"value\": {p.v} }},"
+        : $"{{ \"id\": \"{p.id}\", \"type\": \"Panel\", \"value\": \"{p.v}\" }},")))
+      + $"{{ \"id\": \"{id}\", \"type\": \"{type}\", \"inputs\": {{ "
+      + string.Join(", ", values.Select((v, i) => $"\"{v.Split('=')[0]}\": \"@{id}{i}\"")) + " } },";
+
+    private static Dictionary<string, ComponentResult> Solve(string components) => Gh.Solve("{ \"components\": [ " + components.TrimEnd(',') + " ] }");
+
+    [Fact]
+    public void Job1_TwoRowsShank_RailGemsProngsCutters_RecordReadBack()
+    {
+      var r = Solve("{ \"id\": \"d\", \"type\": \"Number Slider\", \"min\": 10, \"max\": 30, \"value\": 18 },"
+        + Params("rail", "Two Rows Shank - Rail Params", "Layout Mode=SIDE_ANGLE", "Start Angle=-30", "End Angle=30", "Row Spacing=0.4")
+        + Params("gems", "Two Rows Shank - Gems Params", "Enable=true", "Gem Size=2")
+        + Params("pr", "Two Rows Shank - Prongs Params", "External Diameter=0.5")
+        + Params("cut", "Two Rows Shank - Cutters Params", "Enable=true")
+        + "{ \"id\": \"s\", \"type\": \"Two Rows Shank\", \"inputs\": { \"Ring Diameter\": \"@d\", \"Rail\": \"@rail.Rail Params\", \"Gems\": \"@gems.Gems Params\", \"Prongs\": \"@pr.Prongs Params\", \"Cutters\": \"@cut.Cutters Params\" } },"
+        + "{ \"id\": \"p\", \"type\": \"Panel\", \"inputs\": { \"Text\": \"@s.JSON\" } },"
+        + "{ \"id\": \"rd\", \"type\": \"Two Rows Rail Reader\", \"inputs\": { \"Two Rows\": \"@p\" } },"
+        + "{ \"id\": \"sr\", \"type\": \"Two Rows Reader\", \"inputs\": { \"JSON\": \"@p\" } },"
+        + "{ \"id\": \"s2\", \"type\": \"Two Rows Shank\", \"inputs\": { \"JSON\": \"@sr.JSON\" } }");
+      var s = r["s"];
+      // Two rows over 60 degrees on the circle of radius 9 + 1.6: 1 + floor(1.047 / (2.1 / 10.6)) = 6 gems of 2 mm each.
+      Assert.Equal(12, s["Gems"].Count);
+      Assert.Equal(12, s["Cutters"].Count);
+      Assert.Equal(1 + 2 * 12, s["Breps"].Count);
+      Assert.Equal(-30.0, r["rd"]["Start Angle"][0]);
+      Assert.Equal(12, r["s2"]["Gems"].Count);
+    }
+
+    [Fact]
+    public void Job2_PaveShank_RowsGemsProngsCutters_RecordReadBack()
+    {
+      var r = Solve("{ \"id\": \"d\", \"type\": \"Number Slider\", \"min\": 10, \"max\": 30, \"value\": 18 },"
+        + Params("rows", "Pave Shank - Rows Params", "Count=3", "Lateral Gem Size=1", "Layout Mode=TOP_ANGLE", "Top Angle=60")
+        + Params("gems", "Pave Shank - Gems Params", "Enable=true", "Gem Size=1.5")
+        + Params("pr", "Pave Shank - Prongs Params", "Setting Mode=NONE")
+        + Params("cut", "Pave Shank - Cutters Params", "Enable=true")
+        + "{ \"id\": \"s\", \"type\": \"Pave Shank\", \"inputs\": { \"Ring Diameter\": \"@d\", \"Rows\": \"@rows.Rows Params\", \"Gems\": \"@gems.Gems Params\", \"Prongs\": \"@pr.Prongs Params\", \"Cutters\": \"@cut.Cutters Params\" } },"
+        + "{ \"id\": \"p\", \"type\": \"Panel\", \"inputs\": { \"Text\": \"@s.JSON\" } },"
+        + "{ \"id\": \"rd\", \"type\": \"Pave Shank Rows Reader\", \"inputs\": { \"Pave\": \"@p\" } },"
+        + "{ \"id\": \"sr\", \"type\": \"Pave Shank Reader\", \"inputs\": { \"JSON\": \"@p\" } },"
+        + "{ \"id\": \"s2\", \"type\": \"Pave Shank\", \"inputs\": { \"JSON\": \"@sr.JSON\" } }");
+      var s = r["s"];
+      // 60 degrees on radius 10.6 hold 7 central gems of 1.5 mm and 11 lateral ones of 1 mm per side row; no prongs.
+      var gems = s["Gems"].Cast<GemObject>().ToList();
+      Assert.Equal(7 + 2 * 11, gems.Count);
+      Assert.Equal(7, gems.Count(g => g.Gem.SizeX == 1.5));
+      Assert.Single(s["Breps"]);
+      Assert.Equal(gems.Count, s["Cutters"].Count);
+      Assert.Equal(60.0, r["rd"]["Top Angle"][0]);
+      Assert.Equal(gems.Count, r["s2"]["Gems"].Count);
+      Assert.Single(r["s2"]["Breps"]);
+    }
 
     [Fact]
     public void Job3_AdvancedPaveShank_BandRowsOnTheFingerCircle()
