@@ -103,7 +103,9 @@ namespace ShapesKernel.Objects
         }
     }
 
-    // Twisted shank: two strands of the band section wound around each other along the finger circle.
+    // Twisted shank: two strands wound around each other along the finger circle where the twist is in (StartAngle to
+    // EndAngle from the top, fading over the transition), one plain band elsewhere; the section goes from the top size
+    // under the head to the bottom size at the back, and the opening leaves the top open.
     public partial class TwistedShankObject
     {
         private readonly TwistedShank _m;
@@ -114,25 +116,41 @@ namespace ShapesKernel.Objects
         public bool Compute(ref Brep brep, ref string message)
         {
             double r = _m.FingerSize.Diameter / 2;
-            double w = Math.Max(_m.TopProfile.Width, _m.BottomProfile.Width), h = Math.Max(_m.TopProfile.Height, _m.BottomProfile.Height);
-            int turns = _m.Twist.Enable ? Math.Max(1, (int)Math.Round(2 * Math.PI * r / Math.Max(0.1, _m.Twist.Pitch))) : 0;
+            var tw = _m.Twist;
+            var o = _m.Opening;
+            string type = (o.OpeningType ?? "NONE").Trim().ToUpperInvariant();
+            double gap = Math.Min(1.9 * Math.PI, Math.Max(0, type == "CUT" ? o.CutLength / r : type == "STRANGLE" ? o.StrangleOpening / r : 0));
+            (double w, double h) Section(double deg) => (_m.TopProfile.Width + (_m.BottomProfile.Width - _m.TopProfile.Width) * deg / 180,
+                _m.TopProfile.Height + (_m.BottomProfile.Height - _m.TopProfile.Height) * deg / 180);
+            double In(double deg) => !tw.Enable ? 0 : tw.Transition <= 0 ? (deg >= tw.StartAngle && deg <= tw.EndAngle ? 1 : 0)
+                : Math.Max(0, Math.Min(1, Math.Min(deg - tw.StartAngle + tw.Transition, tw.EndAngle + tw.Transition - deg) / tw.Transition));
+            const int segments = 128;
             var mesh = new Mesh();
-            var profiles = new List<Curve>();
             foreach (double phase in new[] { 0, Math.PI })
             {
                 var rings = new List<IList<Point3d>>();
-                for (int k = 0; k < 128; k++)
+                for (int k = 0; k < (gap > 0 ? segments + 1 : segments); k++)
                 {
-                    double a = 2 * Math.PI * k / 128, t = turns * a + phase;
-                    var frame = MeshShapes.OnCircle(_plane, r + h / 2 + h / 4 * Math.Cos(t), a);
-                    var centre = frame.Origin + frame.YAxis * (w / 4 * Math.Sin(t));
-                    rings.Add(MeshShapes.Outline(OutlineKind.Ellipse, w / 2, h / 2, 12).Select(p => centre + frame.XAxis * p.X + frame.YAxis * p.Y).ToList());
+                    double a = -(gap / 2 + (2 * Math.PI - gap) * k / segments), deg = Math.Abs(Math.IEEERemainder(a, 2 * Math.PI)) * 180 / Math.PI;
+                    var (w, h) = Section(deg);
+                    double f = In(deg), depth = Math.Min(tw.Depth, h / 2);
+                    // The strands turn once per pitch of arc; mirrored sides turn the same way away from the top.
+                    double t = (tw.Mirror ? Math.Abs(Math.IEEERemainder(a, 2 * Math.PI)) : a) * r / Math.Max(0.2, tw.Pitch) * 2 * Math.PI + phase;
+                    var frame = MeshShapes.OnCircle(_plane, r + h / 2 + f * depth / 2 * Math.Cos(t), a);
+                    var centre = frame.Origin + frame.YAxis * (f * w / 4 * Math.Sin(t));
+                    rings.Add(MeshShapes.Outline(OutlineKind.Ellipse, w * (1 - f / 2), h - f * depth, 12).Select(p => centre + frame.YAxis * p.X + frame.ZAxis * p.Y).ToList());
                 }
-                mesh.Append(MeshShapes.Loft(rings, true));
-                profiles.Add(new PolylineCurve(rings[0].Concat(new[] { rings[0][0] })));
+                mesh.Append(MeshShapes.Loft(rings, gap <= 0));
             }
             brep = new Brep { Mesh = mesh };
-            Profiles = profiles.ToArray();
+            // The top and bottom sections in place, on the plane through the finger axis.
+            Profiles = new[] { 0.0, Math.PI }.Select(a =>
+            {
+                var (w, h) = Section(a * 180 / Math.PI);
+                var frame = MeshShapes.OnCircle(_plane, r + h / 2, a);
+                var ring = MeshShapes.Outline(OutlineKind.Ellipse, w, h).Select(p => frame.Origin + frame.YAxis * p.X + frame.ZAxis * p.Y).ToList();
+                return (Curve)new PolylineCurve(ring.Concat(new[] { ring[0] }));
+            }).ToArray();
             return true;
         }
     }

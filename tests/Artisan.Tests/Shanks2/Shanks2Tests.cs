@@ -86,6 +86,27 @@ namespace Artisan.Tests.Shanks2
     }
 
     [Fact]
+    public void Job4_TwistedShank_BandTwistOpening_RecordReadBack()
+    {
+      var r = Solve("{ \"id\": \"d\", \"type\": \"Number Slider\", \"min\": 10, \"max\": 30, \"value\": 18 },"
+        + Params("band", "Twisted Shank - Band Params", "Top Width=4", "Bottom Width=2")
+        + Params("tw", "Twisted Shank - Twist Params", "Start Angle=60", "Pitch=1.5")
+        + Params("op", "Twisted Shank - Opening Params", "Opening=CUT", "Cut Length=6")
+        + "{ \"id\": \"s\", \"type\": \"Twisted Shank\", \"inputs\": { \"Ring Diameter\": \"@d\", \"Band\": \"@band.Band Params\", \"Twist\": \"@tw.Twist Params\", \"Opening\": \"@op.Opening Params\" } },"
+        + "{ \"id\": \"p\", \"type\": \"Panel\", \"inputs\": { \"Text\": \"@s.JSON\" } },"
+        + "{ \"id\": \"rd\", \"type\": \"Twisted Shank Twist Reader\", \"inputs\": { \"Dictionary\": \"@p\" } },"
+        + "{ \"id\": \"sr\", \"type\": \"Twisted Shank Reader\", \"inputs\": { \"JSON\": \"@p\" } },"
+        + "{ \"id\": \"s2\", \"type\": \"Twisted Shank\", \"inputs\": { \"JSON\": \"@sr.JSON\" } }");
+      var band = ((Brep)r["s"]["Breps"].Single()).Mesh;
+      // A 6 mm cut on the 9 mm finger radius leaves the top open over +-0.33 rad: nothing above within |x| < 9 sin 0.33.
+      Assert.DoesNotContain(band.Vertices, v => v.Z > 0 && Math.Abs(v.X) < 2.9);
+      Assert.Equal(4, Box(r["s"]["Profiles"][0]).Diagonal.Y, 6);
+      Assert.Equal(2, Box(r["s"]["Profiles"][1]).Diagonal.Y, 6);
+      Assert.Equal(1.5, r["rd"]["Pitch"][0]);
+      Assert.Equal(band.Vertices, ((Brep)r["s2"]["Breps"].Single()).Mesh.Vertices);
+    }
+
+    [Fact]
     public void Job6_Eternity_GemCountFollowsTheDistribution()
     {
       int Count(string distribution) => Gh.Solve(@"{ ""components"": [
