@@ -55,6 +55,17 @@ namespace ShapesKernel
         public static Brep[] Prongs(IEnumerable<GemObject> gems, string settingMode, double diameter, double height) =>
             string.Equals(settingMode?.Trim(), "NONE", StringComparison.OrdinalIgnoreCase) ? new Brep[0] : Prongs(gems, diameter, height);
 
+        /// <summary>The top section (at the top of the finger circle) and the bottom one (at the back) in place: ellipses
+        /// of the (width along the finger, height outwards) sizes standing on the circle of the diameter.</summary>
+        public static Curve[] Sections(Plane frame, double diameter, (double w, double h) top, (double w, double h) bottom) =>
+            new[] { (0.0, top), (Math.PI, bottom) }.Select(s =>
+            {
+                var (a, (w, h)) = s;
+                var on = MeshShapes.OnCircle(frame, diameter / 2 + h / 2, a);
+                var ring = MeshShapes.Outline(OutlineKind.Ellipse, w, h).Select(p => on.Origin + on.YAxis * p.X + on.ZAxis * p.Y).ToList();
+                return (Curve)new PolylineCurve(ring.Concat(new[] { ring[0] }));
+            }).ToArray();
+
         /// <summary>The band's outer and inner circles (closed curves) at its two edges.</summary>
         public static Curve[] Edges(Plane frame, double diameter, double width, double height) =>
             new[] { -width / 2, width / 2 }.SelectMany(y => new[] { diameter / 2, diameter / 2 + height }.Select(r =>

@@ -143,21 +143,17 @@ namespace ShapesKernel.Objects
                 mesh.Append(MeshShapes.Loft(rings, gap <= 0));
             }
             brep = new Brep { Mesh = mesh };
-            // The top and bottom sections in place, on the plane through the finger axis.
-            Profiles = new[] { 0.0, Math.PI }.Select(a =>
-            {
-                var (w, h) = Section(a * 180 / Math.PI);
-                var frame = MeshShapes.OnCircle(_plane, r + h / 2, a);
-                var ring = MeshShapes.Outline(OutlineKind.Ellipse, w, h).Select(p => frame.Origin + frame.YAxis * p.X + frame.ZAxis * p.Y).ToList();
-                return (Curve)new PolylineCurve(ring.Concat(new[] { ring[0] }));
-            }).ToArray();
+            Profiles = ShankShapes.Sections(_plane, 2 * r, Section(0), Section(180));
             return true;
         }
     }
 
-    // Anniversary band: a row of bezel-set stones over the band, as many as the distribution asks.
+    // Anniversary band: a row of touching bezel-set stones centred on the top, as many as the distribution asks
+    // (uniform, or graduated from the centre stone down to the side stones), their cups running down to the finger;
+    // the band, its section going from top to bottom size, closes the ring where no stones sit (no band for FULL).
     public partial class AnniversaryObject
     {
+        private const double Wall = 0.3;
         private readonly Anniversary _m;
         private readonly Plane _plane;
         public AnniversaryObject(Anniversary model, Plane plane) { _m = model; _plane = plane; }
@@ -167,15 +163,39 @@ namespace ShapesKernel.Objects
 
         public bool Compute(ComputationMode mode, ref Brep brep, ref string messages)
         {
-            double d = _m.FingerSize.Diameter;
+            double d = _m.FingerSize.Diameter, radius = d / 2 + _m.Stones.Elevation, gap = 2 * Wall;
             var s = _m.Stones;
-            brep = ShankShapes.Band(_plane, d, _m.TopProfile.Width, _m.TopProfile.Height);
             var (span, count) = EternityRingObject.Span(s.Distribution);
-            Gems = ShankShapes.Gems(_plane, d / 2 + _m.TopProfile.Height + s.Elevation, s.Shape, s.Compound, s.StoneSize, 2 * _m.Bezels.GemInside + 0.2, -span / 2, span / 2, 0, count);
-            var bezels = Gems.Select(g => ShankShapes.Post(g.Plane, g.Gem.SizeX + 0.4, -g.Gem.SizeZ - s.Elevation, 0));
-            brep = new Brep { Mesh = bezels.Aggregate(brep.Mesh.DuplicateMesh(), (m, b) => { m.Append(b.Mesh); return m; }) };
+            bool full = count < 0 && span >= 360;
+            // Stone i of n: the centre size at the middle going linearly to the side size at both ends when graduated.
+            List<double> Sizes(int n) => Enumerable.Range(0, n).Select(i => !s.IsGraduated || n < 2 ? s.StoneSize
+                : s.CenterStoneSize + (s.SideStoneSize - s.CenterStoneSize) * Math.Abs(i - (n - 1) / 2.0) / ((n - 1) / 2.0)).ToList();
+            double Arc(List<double> sizes) => sizes.Sum() + gap * (sizes.Count - (full ? 0 : 1));
+            int count2 = count;
+            if (count2 < 0)
+                for (count2 = 0; Sizes(count2 + 1).Min() > 0 && Arc(Sizes(count2 + 1)) <= span * Math.PI / 180 * radius; count2++) { }
+            var sz = Sizes(count2);
+            // Touching cups along the arc, centred on the top; all round, the leftover spreads over the gaps.
+            double total = Arc(sz), stretch = full && total > 0 ? 2 * Math.PI * radius / total : 1, at = -total / 2 + (full ? gap / 2 : 0);
+            var generator = new GemGenerator();
+            Gems = sz.Select(size =>
+            {
+                double a = (at + size / 2) * stretch / radius;
+                at += size + gap;
+                var gem = generator.GetGemObject(s.Shape, s.Compound, size);
+                gem.Plane = MeshShapes.OnCircle(_plane, radius, a);
+                gem.GemTransform = Transform.PlaneToPlane(Plane.WorldXY, gem.Plane);
+                return gem;
+            }).ToArray();
+            var mesh = new Mesh();
+            foreach (var g in Gems)
+                mesh.Append(MeshShapes.Place(MeshShapes.Tube(MeshShapes.Outline(OutlineKind.Ellipse, g.Gem.SizeX - 2 * _m.Bezels.GemInside, g.Gem.SizeY - 2 * _m.Bezels.GemInside),
+                    Wall + _m.Bezels.GemInside, -s.Elevation, 0.2), g.Plane));
+            (double, double) Section(double t) => (_m.TopProfile.Width + (_m.BottomProfile.Width - _m.TopProfile.Width) * t, _m.TopProfile.Height + (_m.BottomProfile.Height - _m.TopProfile.Height) * t);
+            if (!full) mesh.Append(ShankShapes.Band(_plane, d, Section, Gems.Length == 0 ? 0 : Math.Min(2 * Math.PI, total / radius)).Mesh);
+            brep = new Brep { Mesh = mesh };
             if (s.Drill) CutterBreps = ShankShapes.Cutters(Gems, 0.6, s.Elevation + _m.TopProfile.Height);
-            Profiles = ShankShapes.Edges(_plane, d, _m.TopProfile.Width, _m.TopProfile.Height);
+            Profiles = ShankShapes.Sections(_plane, d, Section(0), Section(1));
             return true;
         }
     }

@@ -107,6 +107,28 @@ namespace Artisan.Tests.Shanks2
     }
 
     [Fact]
+    public void Job5_Anniversary_BandStonesBezels_RecordReadBack()
+    {
+      var r = Solve("{ \"id\": \"d\", \"type\": \"Number Slider\", \"min\": 10, \"max\": 30, \"value\": 18 },"
+        + Params("band", "Anniversary - Band Params", "Bottom Width=2")
+        + Params("st", "Anniversary - Stones Params", "Distribution=FIVESTONES", "Stone Size Distribution=graduated", "Center Stone Size=3", "Side Stone Size=2")
+        + Params("bz", "Anniversary - Bezels Params", "Gem Inside=0.2")
+        + "{ \"id\": \"s\", \"type\": \"Anniversary\", \"inputs\": { \"Ring Diameter\": \"@d\", \"Band\": \"@band.Band Params\", \"Stones\": \"@st.Stones Params\", \"Bezels\": \"@bz.Bezels Params\" } },"
+        + "{ \"id\": \"p\", \"type\": \"Panel\", \"inputs\": { \"Text\": \"@s.JSON\" } },"
+        + "{ \"id\": \"rd\", \"type\": \"Anniversary Stones Reader\", \"inputs\": { \"Dictionary\": \"@p\" } },"
+        + "{ \"id\": \"sr\", \"type\": \"Anniversary Reader\", \"inputs\": { \"JSON\": \"@p\" } },"
+        + "{ \"id\": \"s2\", \"type\": \"Anniversary\", \"inputs\": { \"JSON\": \"@sr.JSON\" } }");
+      double[] Sizes(string id) => r[id]["Gems"].Cast<GemObject>().Select(g => Math.Round(g.Gem.SizeX, 6)).ToArray();
+      Assert.Equal(new[] { 2, 2.5, 3, 2.5, 2 }, Sizes("s"));
+      // The stones sit the elevation (1 mm) above the 9 mm finger radius.
+      Assert.All(r["s"]["Gems"].Cast<GemObject>(), g => Assert.Equal(10, Math.Sqrt(g.Plane.Origin.X * g.Plane.Origin.X + g.Plane.Origin.Z * g.Plane.Origin.Z), 6));
+      Assert.Equal(2, Box(r["s"]["Profiles"][1]).Diagonal.Y, 6);
+      Assert.Equal(3.0, r["rd"]["Center Stone Size"][0]);
+      Assert.Equal(Sizes("s"), Sizes("s2"));
+      Assert.Equal(Box(r["s"]["Breps"][0]).Max, Box(r["s2"]["Breps"][0]).Max);
+    }
+
+    [Fact]
     public void Job6_Eternity_GemCountFollowsTheDistribution()
     {
       int Count(string distribution) => Gh.Solve(@"{ ""components"": [
