@@ -9,7 +9,7 @@ namespace ShapesKernel.Models
     public enum EternityGemsDistribution { Full, Half, ThreeQuarters, FiveStones, SevenStones, NineStones }
     public enum SignetShapeMode { Profile, Round }
     public enum WeddingRingGemsShape { Round, Princess }
-    public enum WeddingRingGemsDistribution { Full, Half, Quarter, Custom }
+    public enum WeddingRingGemsDistribution { Full, Half, Quarter, Custom, OneQuarter = Quarter }
 
     public partial class ClassicProfile
     {

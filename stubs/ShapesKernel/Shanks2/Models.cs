@@ -7,8 +7,8 @@ using ShapesKernel.Enums;
 
 namespace ShapesKernel.Models
 {
-    public enum ProngTypeEnum { Shared, Individual, None }
-    public enum WeddingRingGemsCustomDistance { Angle, Count }
+    public enum ProngTypeEnum { Shared, Individual, None, Channel, Scalloped }
+    public enum WeddingRingGemsCustomDistance { Continuous, Equidistant }
     public enum EternityGemsOrientation { Natural, Rotated }
     public enum EternityBezelRailShape { Round, Square }
     public enum EternityBezelProfileShape { Straight, Concave, Convex }
@@ -232,7 +232,7 @@ namespace ShapesKernel.Models
 
     public partial class WeddingGems
     {
-        public WeddingRingGemsCustomDistance CustomDistance { get; set; } = WeddingRingGemsCustomDistance.Count;
+        public WeddingRingGemsCustomDistance CustomDistance { get; set; } = WeddingRingGemsCustomDistance.Continuous;
         public double MinDistance { get; set; } = 0.2;
         public double Vertical { get; set; }
         public double GemInside { get; set; } = 0.1;

@@ -255,11 +255,14 @@ namespace ShapesKernel.Objects
             gems = new GemObject[0];
             var g = ring.Gems;
             if (!g.Enable) return true;
-            double span = g.Distribution == WeddingRingGemsDistribution.Full ? 360 : g.Distribution == WeddingRingGemsDistribution.Quarter ? 90 : 180;
-            int count = g.Distribution == WeddingRingGemsDistribution.Custom ? g.NumberOfGems : -1;
+            // Custom: the number of gems, side by side from the top (continuous) or spread evenly all around (equidistant).
+            bool custom = g.Distribution == WeddingRingGemsDistribution.Custom;
+            double span = g.Distribution == WeddingRingGemsDistribution.Full || custom && g.CustomDistance == WeddingRingGemsCustomDistance.Equidistant ? 360
+                : g.Distribution == WeddingRingGemsDistribution.Quarter ? 90 : 180;
             gems = ShankShapes.Gems(plane, d / 2 + ring.Profile.Height + g.Vertical, g.Shape == WeddingRingGemsShape.Princess ? GemShape.Princess : GemShape.Round,
-                GemCompound.Diamond, g.GemSize, g.MinDistance, -span / 2, span / 2, 0, count);
-            inner = g.ProngType == ProngTypeEnum.None ? new Brep[0] : ShankShapes.Prongs(gems, g.ProngDiameter, g.ProngHeight);
+                GemCompound.Diamond, g.GemSize, g.MinDistance, -span / 2, span / 2, 0, custom ? g.NumberOfGems : -1);
+            // Prongs for the shared and individual settings; a channel (or scalloped) setting holds the gems without.
+            inner = g.ProngType == ProngTypeEnum.Shared || g.ProngType == ProngTypeEnum.Individual ? ShankShapes.Prongs(gems, g.ProngDiameter, g.ProngHeight) : new Brep[0];
             return true;
         }
 
@@ -403,6 +406,10 @@ namespace ShapesKernel.Objects
             return result;
         }
 
+        /// <summary>The metal's record token (GOLD_WHITE_18), the upper-case name of its value.</summary>
+        public static string Token(Metal metal) =>
+            Enum.GetNames(typeof(Metal)).FirstOrDefault(n => n.Contains("_") && n == n.ToUpperInvariant() && (Metal)Enum.Parse(typeof(Metal), n) == metal) ?? metal.ToString();
+
         // The classic band, gems and cutters of the two rows and pave (multi-row) shanks.
         public static readonly (string, string)[] Rows =
         {
@@ -443,8 +450,13 @@ namespace ShapesKernel.Objects
     {
         public static Dictionary<string, object> ToDictionary(Eternity m, string metal)
         {
-            var d = ModelRecord.Flatten(m, string.Empty);
-            d["material"] = metal;
+            var d = Shanks2Record.Keyed(m, string.Empty, ("gems_", "gems_"), ("prongs_", "prongs_"), ("bezels_", "bezels_"),
+                ("shank_upper_params_profile_thickness", "shank_upper_thickness"), ("shank_upper_params_height_comfort", "shank_upper_comfort"),
+                ("shank_upper_params_profile_orientation", "shank_upper_orientation"), ("shank_upper_params_", "shank_upper_"),
+                ("shank_lower_params_profile_thickness", "shank_lower_thickness"), ("shank_lower_params_height_comfort", "shank_lower_comfort"),
+                ("shank_lower_params_profile_orientation", "shank_lower_orientation"), ("shank_lower_params_", "shank_lower_"), ("shank_", "shank_"));
+            d["metal"] = metal;
+            d["diameter"] = m.FingerSize.Diameter;
             return d;
         }
     }
@@ -453,13 +465,22 @@ namespace ShapesKernel.Objects
     {
         public static Dictionary<string, object> ToDictionary(WeddingRings m)
         {
-            var d = ModelRecord.Flatten(m.WeddingRing1, "ring1_");
-            foreach (var kv in ModelRecord.Flatten(m.WeddingRing2, "ring2_")) d[kv.Key] = kv.Value;
+            var d = Ring(m.WeddingRing1, "ring1_", "ring1_");
+            foreach (var kv in Ring(m.WeddingRing2, "ring2_", "ring2_")) d[kv.Key] = kv.Value;
+            return d;
+        }
+
+        /// <summary>One ring's profile and gems under the prefix, its material token and diameter under the common prefix.</summary>
+        internal static Dictionary<string, object> Ring(WeddingRing ring, string prefix, string common)
+        {
+            var d = Shanks2Record.Keyed(ring, prefix, ("profile_", "profile_"), ("gems_", "gems_"));
+            d[common + "material"] = Shanks2Record.Token(ring.Metal);
+            d[common + "diameter"] = ring.FingerSize.Diameter;
             return d;
         }
     }
     public static partial class PlainBandSerializer { public static Dictionary<string, object> ToDictionary(PlainBand m) => ModelRecord.Flatten(m, string.Empty); }
-    public static partial class PlainBandBackendSerializer { public static Dictionary<string, object> ToDictionary(PlainBand m) => ModelRecord.Flatten(m.Ring, "plain_band_"); }
+    public static partial class PlainBandBackendSerializer { public static Dictionary<string, object> ToDictionary(PlainBand m) => WeddingRingsBackendSerializer.Ring(m.Ring, "plain_band_", string.Empty); }
     public static partial class WeddingBandSerializer { public static Dictionary<string, object> ToDictionary(WeddingBand m) => ModelRecord.Flatten(m.Ring, "wedding_band_"); }
     public static partial class ClassRingBackendSerializer { public static Dictionary<string, object> ToDictionary(ClassRing m) => ModelRecord.Flatten(m, "class_ring_"); }
     public static partial class ContourBandBackendSerializer { public static Dictionary<string, object> ToDictionary(ContourBand m) => ModelRecord.Flatten(m, "contour_band_"); }

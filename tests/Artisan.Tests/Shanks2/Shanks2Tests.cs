@@ -139,6 +139,14 @@ namespace Artisan.Tests.Shanks2
       Assert.Equal(5, Count("FiveStones"));
       Assert.InRange(half, full / 2 - 1, full / 2 + 1);
       Assert.True(full > 20);
+      // The record goes back through the Eternity Reader into a second Eternity: the same ring.
+      var r = Solve(Params("u", "Eternity - Shank Upper", "Width=3", "Height=2") + Params("g", "Eternity - Gems Parameters", "Carat=0.05")
+        + "{ \"id\": \"e\", \"type\": \"Eternity\", \"inputs\": { \"Ring Diameter\": 17.0, \"Gems\": \"@g.Eternity Gems Params\", \"Shank Upper\": \"@u.Upper Shank Params\" } },"
+        + "{ \"id\": \"p\", \"type\": \"Panel\", \"inputs\": { \"Text\": \"@e.JSON\" } },"
+        + "{ \"id\": \"rd\", \"type\": \"Eternity Reader\", \"inputs\": { \"JSON\": \"@p\" } },"
+        + "{ \"id\": \"e2\", \"type\": \"Eternity\", \"inputs\": { \"JSON\": \"@rd.JSON\" } }");
+      Assert.Equal(3, Box(r["e"]["Breps"][0]).Diagonal.Y, 6);
+      Assert.Equal(r["e"]["Breps"].Select(b => Box(b).Max), r["e2"]["Breps"].Select(b => Box(b).Max));
     }
 
     [Fact]
@@ -154,6 +162,37 @@ namespace Artisan.Tests.Shanks2
       Assert.Equal(7, r["w"]["Gems Ring 1"].Count);
       Assert.Empty(r["w"]["Gems Ring 2"]);
       Assert.InRange(Box(r["b"]["BReps"].First()).Min.X, -8.5 - 2.5, -8.5);
+      // The pair's record goes back through the Wedding Reader into a second Wedding.
+      var back = Solve("{ \"id\": \"d\", \"type\": \"Number Slider\", \"min\": 10, \"max\": 30, \"value\": 16 },"
+        + "{ \"id\": \"w\", \"type\": \"Wedding\", \"inputs\": { \"Ring 2 Diameter\": \"@d\" } },"
+        + "{ \"id\": \"p\", \"type\": \"Panel\", \"inputs\": { \"Text\": \"@w.JSON\" } },"
+        + "{ \"id\": \"rd\", \"type\": \"Wedding Reader\", \"inputs\": { \"JSON\": \"@p\" } },"
+        + "{ \"id\": \"w2\", \"type\": \"Wedding\", \"inputs\": { \"JSON\": \"@rd.JSON\" } }");
+      Assert.Equal(16.0, back["rd"]["Diameter 2"][0]);
+      Assert.Equal("GOLD_WHITE_18", back["rd"]["Material 1"][0]);
+      Assert.Equal(back["w"].Outputs.First().Value.Select(b => Box(b).Max), back["w2"].Outputs.First().Value.Select(b => Box(b).Max));
+    }
+
+    [Fact]
+    public void Job7_PlainBand_ProfileAndGems_RecordReadBack()
+    {
+      var r = Solve("{ \"id\": \"d\", \"type\": \"Number Slider\", \"min\": 10, \"max\": 30, \"value\": 17 },"
+        + Params("pr", "Wedding - Profile", "Width=3", "Height=2")
+        + Params("g", "Wedding - Gems", "Enabled=true", "Distribution=Onequarter", "Gem Size=2", "Prong Type=Channel")
+        + "{ \"id\": \"b\", \"type\": \"Plain Band\", \"inputs\": { \"Ring Diameter\": \"@d\", \"Profile\": \"@pr.Wedding Profile Params\", \"Gems\": \"@g.Wedding Gems Params\" } },"
+        + "{ \"id\": \"p\", \"type\": \"Panel\", \"inputs\": { \"Text\": \"@b.JSON\" } },"
+        + "{ \"id\": \"sr\", \"type\": \"Plain Band Reader\", \"inputs\": { \"JSON\": \"@p\" } },"
+        + "{ \"id\": \"b2\", \"type\": \"Plain Band\", \"inputs\": { \"JSON\": \"@sr.JSON\" } }");
+      var b = r["b"];
+      // A quarter of the circle of radius 8.5 + 2 holds 1 + floor(1.571 / (2.2 / 10.5)) = 8 gems of 2 mm; a channel, no prongs.
+      Assert.Equal(8, b["Gems"].Count);
+      var band = Box(b["Breps"].Single());
+      Assert.Equal(3, band.Diagonal.Y, 6);
+      Assert.Equal(17 + 2 * 2, band.Diagonal.X, 1);
+      Assert.Equal("GOLD_WHITE_18", r["sr"]["Material"][0]);
+      Assert.Equal(17.0, r["sr"]["Diameter"][0]);
+      Assert.Equal(8, r["b2"]["Gems"].Count);
+      Assert.Equal(band.Max, Box(r["b2"]["Breps"].Single()).Max);
     }
 
     [Fact]
