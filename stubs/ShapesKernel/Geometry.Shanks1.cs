@@ -71,6 +71,14 @@ namespace ShapesKernel
             return gems;
         }
 
+        /// <summary>Gems per side of a row split at the top: exactly the count (COUNT), or half of what the angle (degrees) holds.</summary>
+        public static int PerSide(double radius, double size, double minDistance, bool byCount, int count, double angle) =>
+            byCount ? Math.Max(0, count) : Angles(radius, size, minDistance, false, 0, angle).Count / 2;
+
+        /// <summary>Gems of the sizes on both sides of the top: each side laid from the start angle (radians) outwards, gap apart.</summary>
+        public static GemObject[] Sides(Plane frame, double radius, string shape, IList<double> sizes, double gap, double start) =>
+            Row(frame, radius, shape, sizes.Concat(sizes).ToList(), Chain(radius, sizes, gap, start, 1).Concat(Chain(radius, sizes, gap, -start, -1)).ToList());
+
         /// <summary>Angles of gems of the sizes laid one after the other (gap apart) from the start angle, going one way (sign).</summary>
         public static List<double> Chain(double radius, IList<double> sizes, double gap, double start, int sign)
         {

@@ -74,10 +74,9 @@ namespace ShapesKernel.Objects
             {
                 double radius = d / 2 + s.TopHeight + g.Vertical - g.GemInside;
                 var byCount = string.Equals(g.Mode, "COUNT", StringComparison.OrdinalIgnoreCase);
-                // The row starts past the arms' cap on each side.
-                var angles = ShankShapes.Angles(radius, g.GemSize, g.MinDistance, byCount, g.Count, g.Angle)
-                    .Select(a => a + Math.Sign(a == 0 ? 1 : a) * s.CapDistance / 2 / radius).ToList();
-                gems.AddRange(ShankShapes.Row(_plane, radius, g.GemShape, new[] { g.GemSize }, angles));
+                // A row on each side, starting past the arms' cap.
+                int perSide = ShankShapes.PerSide(radius, g.GemSize, g.MinDistance, byCount, g.Count, g.Angle);
+                gems.AddRange(ShankShapes.Sides(_plane, radius, g.GemShape, Enumerable.Repeat(g.GemSize, perSide).ToList(), g.MinDistance, s.CapDistance / 2 / radius));
             }
             var top = new Plane(_plane.Origin + _plane.ZAxis * (d / 2), _plane.XAxis, _plane.YAxis);
             _bridge = s.BridgeEnable ? new[] { ShankShapes.Slab(top, s.CapDistance, s.BridgeWidth, 0, s.BridgeThickness) } : new Brep[0];
@@ -136,13 +135,10 @@ namespace ShapesKernel.Objects
             {
                 double radius = d / 2 + ShankShapes.Lerp(heights, 0) + g.Vertical - g.GemInside;
                 var byCount = string.Equals(g.Mode, "COUNT", StringComparison.OrdinalIgnoreCase);
-                int perSide = Math.Max(0, byCount ? g.Count / 2 : ShankShapes.Angles(radius, g.GemSize, g.MinDistance, false, 0, g.Angle).Count / 2);
+                int perSide = ShankShapes.PerSide(radius, g.GemSize, g.MinDistance, byCount, g.Count, g.Angle);
                 // With the gradient the sizes run from the start size by the opening to the end size.
                 var sizes = Enumerable.Range(0, perSide).Select(i => m.GemGradient && perSide > 1 ? m.GemSizeStart + (m.GemSizeEnd - m.GemSizeStart) * i / (perSide - 1) : g.GemSize).ToList();
-                double start = m.ArmOpening / 2 / radius;
-                var right = ShankShapes.Chain(radius, sizes, g.MinDistance, start, 1);
-                var left = ShankShapes.Chain(radius, sizes, g.MinDistance, -start, -1);
-                _gems = ShankShapes.Row(_plane, radius, g.GemShape, sizes.Concat(sizes).ToList(), right.Concat(left).ToList());
+                _gems = ShankShapes.Sides(_plane, radius, g.GemShape, sizes, g.MinDistance, m.ArmOpening / 2 / radius);
                 _prongs = ShankShapes.Seats(_gems, g.ProngDiameter / 2, g.InnerHeight);
             }
             var top = new Plane(_plane.Origin + _plane.ZAxis * (d / 2), _plane.XAxis, _plane.YAxis);
@@ -191,10 +187,9 @@ namespace ShapesKernel.Objects
             if (g != null && g.Enable)
             {
                 double radius = d / 2 + s.TopHeight + g.Vertical - g.GemInside;
-                int perSide = ShankShapes.Angles(radius, g.GemSize, g.MinDistance, false, 0, g.Angle).Count / 2;
+                int perSide = ShankShapes.PerSide(radius, g.GemSize, g.MinDistance, false, 0, g.Angle);
                 var sizes = Enumerable.Range(0, perSide).Select(i => g.GemGradient && perSide > 1 ? g.GemSizeStart + (g.GemSizeEnd - g.GemSizeStart) * i / (perSide - 1) : g.GemSize).ToList();
-                gems.AddRange(ShankShapes.Row(_plane, radius, g.GemShape, sizes, ShankShapes.Chain(radius, sizes, g.MinDistance, gap / 2, 1)));
-                gems.AddRange(ShankShapes.Row(_plane, radius, g.GemShape, sizes, ShankShapes.Chain(radius, sizes, g.MinDistance, -gap / 2, -1)));
+                gems.AddRange(ShankShapes.Sides(_plane, radius, g.GemShape, sizes, g.MinDistance, gap / 2));
             }
             _gems = gems.ToArray();
             var top = new Plane(_plane.Origin + _plane.ZAxis * (d / 2), _plane.XAxis, _plane.YAxis);
@@ -270,7 +265,7 @@ namespace ShapesKernel.Objects
             double r = d / 2;
             ringCircle = ShankShapes.FingerCircle(_plane, d);
             string type = (p.Type ?? "CLOSE").Trim().ToUpperInvariant();
-            double gap = type == "OPEN" ? p.OpeningLength / r : type == "BYPASS" ? p.BypassOpeningLength / r : 0;
+            double gap = Opening(p, r);
             const int n = 64;
             var points = new List<Point3d>();
             for (int k = 0; k <= n; k++)
@@ -280,7 +275,7 @@ namespace ShapesKernel.Objects
                 {
                     bool round = string.Equals(p.ShapeType, "ROUND", StringComparison.OrdinalIgnoreCase);
                     double w = (round ? p.ShapeDiameter : p.ShapeWidth) / 2, h = (round ? p.ShapeDiameter : p.ShapeHeight) / 2;
-                    if (Math.Abs(x) < w && z > 0) z = Math.Max(z, r + p.ShapeMoveInZ + p.ShapeOffset + h * Math.Sqrt(1 - x * x / (w * w)) - h);
+                    if (Math.Abs(x) < w && z > 0) z = Math.Max(z, r + p.ShapeMoveInZ + p.ShapeOffset + h * Math.Sqrt(1 - x * x / (w * w)));
                 }
                 var pt = _plane.Origin + _plane.XAxis * x + _plane.ZAxis * z;
                 // A bypass moves the start end by the offsets and the other end back.
@@ -289,6 +284,13 @@ namespace ShapesKernel.Objects
             }
             curve = new PolylineCurve(points);
             return true;
+        }
+
+        /// <summary>The opening at the top (radians on the circle of the radius): OPEN and BYPASS leave one, CLOSE and SHAPE none.</summary>
+        internal static double Opening(RingCurveParameters p, double r)
+        {
+            string type = (p?.Type ?? "CLOSE").Trim().ToUpperInvariant();
+            return type == "OPEN" ? p.OpeningLength / r : type == "BYPASS" ? p.BypassOpeningLength / r : 0;
         }
     }
 
@@ -312,7 +314,8 @@ namespace ShapesKernel.Objects
             // Half the ring on each side: T and 1 - T meet at the bottom (t = 1).
             var widths = sections.Select(s => (Math.Min(s.T, 1 - s.T) * 2, s.Width)).OrderBy(x => x.Item1).ToList();
             var heights = sections.Select(s => (Math.Min(s.T, 1 - s.T) * 2, s.Height)).OrderBy(x => x.Item1).ToList();
-            breps = new[] { ShankShapes.Band(_plane, d, t => (ShankShapes.Lerp(widths, t), ShankShapes.Lerp(heights, t))) };
+            // The band follows the ring curve: open at the top when the curve is.
+            breps = new[] { ShankShapes.Band(_plane, d, t => (ShankShapes.Lerp(widths, t), ShankShapes.Lerp(heights, t)), RingCurveObject.Opening(ringCurve.Parameters, d / 2)) };
             var g = _model.Gems;
             double half = g != null && g.Enable ? g.Angle * Math.PI / 360 : 0, radius = d / 2 + ShankShapes.Lerp(heights, 0) + (g?.Vertical ?? 0);
             slopeRail = new PolylineCurve(Enumerable.Range(0, 17).Select(k => -half + 2 * half * k / 16)
@@ -386,8 +389,13 @@ namespace ShapesKernel.Objects
 
     public static partial class BypassBackendSerializer
     {
-        public static Dictionary<string, object> ToDictionary(Bypass bypass) =>
-            ShankRecord.Rename(ModelRecord.Flatten(bypass, "bypass_"), "bypass_");
+        public static Dictionary<string, object> ToDictionary(Bypass bypass)
+        {
+            var dict = ShankRecord.Rename(ModelRecord.Flatten(bypass, "bypass_"), "bypass_", ("shank_bridge_diameter", "bridge_disk_diameter"), ("shank_", ""),
+                ("gems_gem_size_", "gems_gem_size_"), ("gems_gem_size", "gems_gem_size_initial"), ("gems_gem_gradient_points", "gems_gradient_points"), ("gems_gem_gradient", "gems_gradient_enable"));
+            dict["bypass_station_count"] = bypass?.Shank?.Stations?.Count ?? 0;
+            return dict;
+        }
     }
 
     public static partial class RingCurveSerializer

@@ -37,6 +37,18 @@ namespace Artisan.Tests.SharedCore
     }
 
     [Fact]
+    public void Job3_ShankReader_ClassicReader_StyleMaterialDiameterSections()
+    {
+      var r = Gh.Solve(@"{ ""components"": [
+        { ""id"": ""s"", ""type"": ""Shank Reader"", ""inputs"": { ""JSON"": ""{\""style\"": \""CLASSIC\"", \""material\"": \""GOLD_ROSE_18\"", \""classic_top_width\"": 3, \""cathedral_top_width\"": 2.5}"" } },
+        { ""id"": ""c"", ""type"": ""Classic Reader"", ""inputs"": { ""JSON"": ""{\""shank\"": {\""diameter\"": 17.5, \""classic_top_width\"": 3}}"" } } ] }");
+      Assert.Equal(new object[] { "CLASSIC", "GOLD_ROSE_18", 16.92, @"{""classic_top_width"":3}", @"{""cathedral_top_width"":2.5}", "{}" },
+        new[] { "Style", "Material", "Diameter", "Classic", "Cathedral", "Advanced Cathedral" }.Select(o => r["s"][o].Single()));
+      Assert.Equal(new object[] { "GOLD_WHITE_18", 17.5, "shank" }, new[] { "Material", "Diameter", "Part ID" }.Select(o => r["c"][o].Single()));
+      Assert.Equal(3L, ((Dictionary<string, object>)r["c"]["JSON"].Single())["classic_top_width"]);
+    }
+
+    [Fact]
     public void Job4_CustomReader_SliderToggleValueList()
     {
       var r = Gh.Solve(@"{ ""components"": [
