@@ -144,7 +144,7 @@ namespace ShapesKernel.Models
             public TrellisProngMode ProngMode { get; set; } = TrellisProngMode.Round;
             public double ProngsDiameter { get; set; } = 1;
             public double ProngsDiameterTop { get; set; } = 1;
-            public string BottomProfile { get; set; } = "ROUND";
+            public TrellisProngProfile BottomProfile { get; set; }
             public double OpeningAngle { get; set; } = 30;
             public double CrossHeight { get; set; } = 2;
         }

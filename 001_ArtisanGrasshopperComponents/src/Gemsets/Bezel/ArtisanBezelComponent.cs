@@ -5,10 +5,8 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using ShapesKernel.Gems;
 using ShapesKernel.Models;
-using ShapesKernel.Enumerables;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using ShapesKernel.Materials;
 using ShapesKernel.Objects;
 
 using ArtisanGrasshopper.Components.Assets;

@@ -1,4 +1,3 @@
-using ArtisanGrasshopper.Tools.JsonHandler;
 using System;
 using System.Collections.Generic;
 using Grasshopper.Kernel;

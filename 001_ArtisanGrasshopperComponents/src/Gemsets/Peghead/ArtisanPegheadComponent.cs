@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ArtisanGrasshopper.Components.Assets;
-using ArtisanGrasshopper.Components.GemSources;
 using ArtisanGrasshopper.Components.Util;
 using ArtisanGrasshopper.Objects;
 using Grasshopper.Kernel;

@@ -90,7 +90,7 @@ namespace ArtisanGrasshopper.Components.Gemsets.Tulip
         {
             // Without a licence the node returns before setting any output, so downstream nodes
             // receive nothing rather than an empty dictionary.
-            if (!Components.ArtisanLicense.Require(this)) return;
+            if (!ArtisanLicense.Require(this)) return;
             var dict = new Dictionary<string, object>();
 
             // These locals only serve as ref targets for GetData. Their initial values never reach

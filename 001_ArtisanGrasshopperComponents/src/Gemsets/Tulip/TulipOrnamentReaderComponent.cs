@@ -79,7 +79,7 @@ namespace ArtisanGrasshopper.Components.Gemsets.Tulip
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             // Without a licence no output is set, the connector included.
-            if (!Components.ArtisanLicense.Require(this)) return;
+            if (!ArtisanLicense.Require(this)) return;
             var obj = new JObject();
             GH_ObjectWrapper ow = null;
             // If the input is missing or not a string-keyed dictionary, obj stays an empty
