@@ -57,5 +57,115 @@ namespace Artisan.Tests.Gemsets1
       Assert.Empty(r["bad"]["Breps"]);
       Assert.Contains("gemset.bezel_height", (string)r["bad"]["Scheme"].Single());
     }
+
+    [Fact]
+    public void Job2_AdvancedBezel_WallAndRecord_BadJsonStops()
+    {
+      var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("h", 3.0), ("f", 0.4)) + @"
+        { ""id"": ""p"", ""type"": ""Advanced Bezel - Parameters"", ""inputs"": { ""Height"": ""@h"", ""Fillet Radius"": ""@f"" } },
+        { ""id"": ""ab"", ""type"": ""Advanced Bezel"", ""inputs"": { ""Gem"": ""@gem.Gem"", ""Bezel"": ""@p.Bezel Parameters"" } },
+        { ""id"": ""rp"", ""type"": ""Bezel Params Reader"", ""inputs"": { ""Bezel Dictionary"": ""@ab.JSON"" } },
+        { ""id"": ""bad"", ""type"": ""Advanced Bezel"", ""inputs"": { ""Gem"": ""@gem.Gem"", ""JSON"": ""[1"" } } ] }");
+      var box = Box(r["ab"]["Breps"]);
+      Assert.Equal((-0.5, 2.5), (Math.Round(box.Min.Z, 6), Math.Round(box.Max.Z, 6)));
+      Assert.Equal((3.0, 0.4), (Record(r["ab"])["bezel_height"], Record(r["ab"])["bezel_fillet_radius"]));
+      Assert.Equal(3.0, r["rp"]["Height"].Single());
+      Assert.Contains(r["bad"].Messages, m => m.Key == GH_RuntimeMessageLevel.Error && m.Value.Contains("Failed to parse JSON"));
+      Assert.Empty(r["bad"]["Breps"]);
+    }
+
+    [Fact]
+    public void Job5_Peghead_ProngsFromSectionOverRecord_Reader_TooFewProngs()
+    {
+      var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("six", 6), ("one", 1), ("on", true)) + @"
+        { ""id"": ""rd"", ""type"": ""GemsetPegheadReaderComponent"", ""inputs"": { ""JSON"": ""{\""peghead_height\"": 3.5, \""peghead_number_of_prongs\"": 3}"" } },
+        { ""id"": ""p"", ""type"": ""Peghead - Parameters"", ""inputs"": { ""Number of Prongs"": ""@six"", ""Gallery Rail"": ""@on"" } },
+        { ""id"": ""ph"", ""type"": ""Peghead"", ""inputs"": { ""Gem"": ""@gem.Gem"", ""Peghead"": ""@p.Peghead Parameters"", ""JSON"": ""@rd.JSON"" } },
+        { ""id"": ""back"", ""type"": ""PegheadReaderComponent"", ""inputs"": { ""Peghead Dictionary"": ""@ph.JSON"" } },
+        { ""id"": ""p1"", ""type"": ""Peghead - Parameters"", ""inputs"": { ""Number of Prongs"": ""@one"" } },
+        { ""id"": ""few"", ""type"": ""Peghead"", ""inputs"": { ""Gem"": ""@gem.Gem"", ""Peghead"": ""@p1.Peghead Parameters"" } } ] }");
+      Assert.Equal(2 + 0.8 - 3.5 - 0.8, Box(r["ph"]["Breps"]).Min.Z, 6);
+      Assert.Equal(new object[] { 6, 3.5 }, new[] { "Number of Prongs", "Height" }.Select(o => r["back"][o].Single()));
+      Assert.Equal(true, Record(r["ph"])["peghead_gallery_rail"]);
+      Assert.StartsWith("Peghead", (string)r["ph"]["Semantic"].Single());
+      Assert.Contains("gemset.peghead_height", (string)r["ph"]["Scheme"].Single());
+      Assert.Contains(r["few"].Messages, m => m.Key == GH_RuntimeMessageLevel.Error && m.Value.Contains("Failed to compute peghead"));
+      Assert.Empty(r["few"]["Breps"]);
+    }
+
+    [Fact]
+    public void Job6_Martini_ProngsRailSideBezelsAndStones_Readers()
+    {
+      var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("h", 5.0), ("on", true), ("two", 2.0)) + @"
+        { ""id"": ""pr"", ""type"": ""Martini - Prong Parameters"", ""inputs"": { ""Height"": ""@h"" } },
+        { ""id"": ""ur"", ""type"": ""Martini - Upper Rail Parameters"", ""inputs"": { ""Enable"": ""@on"" } },
+        { ""id"": ""sb"", ""type"": ""Martini - Side Bezel Parameters"", ""inputs"": { ""Enable"": ""@on"", ""Gem Size"": ""@two"" } },
+        { ""id"": ""m"", ""type"": ""Martini"", ""inputs"": { ""Gem"": ""@gem.Gem"", ""Prongs"": ""@pr.Prong Parameters"", ""Upper Rail"": ""@ur.Upper Rail Parameters"", ""Side Bezel"": ""@sb.Side Bezel Parameters"" } },
+        { ""id"": ""rp"", ""type"": ""MartiniProngReaderComponent"", ""inputs"": { ""Martini Dictionary"": ""@m.JSON"" } },
+        { ""id"": ""ru"", ""type"": ""Martini Upper Rail Reader"", ""inputs"": { ""Martini Dictionary"": ""@m.JSON"" } },
+        { ""id"": ""rs"", ""type"": ""MartiniSideBezelReaderComponent"", ""inputs"": { ""Martini Dictionary"": ""@m.JSON"" } },
+        { ""id"": ""rd"", ""type"": ""GemsetMartiniReaderComponent"", ""inputs"": { ""JSON"": ""{\""martini_prong_height\"": 6}"" } },
+        { ""id"": ""m2"", ""type"": ""Martini"", ""inputs"": { ""Gem"": ""@gem.Gem"", ""JSON"": ""@rd.JSON"" } } ] }");
+      Assert.Equal(7, r["m"]["Breps"].Count);
+      var stones = r["m"]["Gems"].Cast<GemObject>().ToList();
+      Assert.Equal((2.0, -4.2, 4.2), (stones[0].Gem.SizeX, Math.Round(stones[0].Plane.Origin.X, 6), Math.Round(stones[1].Plane.Origin.X, 6)));
+      Assert.Equal(2, r["m"]["Meshes"].Count);
+      Assert.Equal(new object[] { 5.0, true, true }, new[] { r["rp"]["Height"], r["ru"]["Enable"], r["rs"]["Enable"] }.Select(o => o.Single()));
+      Assert.Contains("two side bezels holding", (string)r["m"]["Semantic"].Single());
+      Assert.Equal(new object[] { "metal", 7, "gem", 2 }, r["m"]["Parts"].Select(Part).SelectMany(d => new[] { d["kind"], d.ContainsKey("gem_count") ? d["gem_count"] : d["piece_count"] }));
+      Assert.Equal((6.0, 4), (Record(r["m2"])["martini_prong_height"], r["m2"]["Breps"].Count));
+    }
+
+    [Fact]
+    public void Job7_Tulip_PetalsAndOrnaments_Readers()
+    {
+      var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("six", 6), ("union", "Union"), ("x", "OnXAxis")) + @"
+        { ""id"": ""pr"", ""type"": ""Tulip - Prong Parameters"", ""inputs"": { ""Number"": ""@six"" } },
+        { ""id"": ""or"", ""type"": ""Tulip - Ornament Parameters"", ""inputs"": { ""Type"": ""@union"", ""Placement"": ""@x"" } },
+        { ""id"": ""t"", ""type"": ""Tulip"", ""inputs"": { ""Gem"": ""@gem.Gem"", ""Prongs"": ""@pr.Prong Parameters"", ""Ornament"": ""@or.Ornament Parameters"" } },
+        { ""id"": ""rp"", ""type"": ""Tulip Prong Reader"", ""inputs"": { ""Tulip Dictionary"": ""@t.JSON"" } },
+        { ""id"": ""ro"", ""type"": ""Tulip Ornament Reader"", ""inputs"": { ""Tulip Dictionary"": ""@t.JSON"" } },
+        { ""id"": ""rd"", ""type"": ""GemsetTulipReaderComponent"", ""inputs"": { ""JSON"": ""{\""tulip_number\"": 4, \""tulip_height\"": 3.5}"" } },
+        { ""id"": ""old"", ""type"": ""TulipDictReaderComponent"", ""inputs"": { ""Tulip Dictionary"": ""@rd.JSON"" } } ] }");
+      Assert.Equal(6 + 2, r["t"]["SubDs"].Count);
+      Assert.Equal(new object[] { "metal", 6, "metal", 2 }, r["t"]["Parts"].Select(Part).SelectMany(d => new[] { d["kind"], d["piece_count"] }));
+      Assert.Equal((6, "Union", "OnXAxis"), (Record(r["t"])["tulip_prong_number"], Record(r["t"])["tulip_ornament_type"], Record(r["t"])["tulip_ornament_placement"]));
+      Assert.Equal(new object[] { 6, "Union" }, new[] { r["rp"]["Number"], r["ro"]["Type"] }.Select(o => o.Single()));
+      Assert.Contains("with a union ornament", (string)r["t"]["Semantic"].Single());
+      Assert.Equal(new object[] { 4, 3.5 }, new[] { r["old"]["Number"], r["old"]["Height"] }.Select(o => o.Single()));
+    }
+
+    [Fact]
+    public void Job8_Trellis_CrossedProngsToTheRing_UpperRail_Readers()
+    {
+      var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("d", 1.2), ("on", true)) + @"
+        { ""id"": ""pr"", ""type"": ""Trellis - Prongs Parameters"", ""inputs"": { ""Prongs Diameter"": ""@d"" } },
+        { ""id"": ""ur"", ""type"": ""Trellis - Upper Rail Parameters"", ""inputs"": { ""Enable"": ""@on"" } },
+        { ""id"": ""rd"", ""type"": ""GemsetTrellisReaderComponent"", ""inputs"": { ""JSON"": ""{\""trellis_curve_vertical_separation\"": 4, \""trellis_top_profile\"": \""ROUND\""}"" } },
+        { ""id"": ""t"", ""type"": ""Trellis"", ""inputs"": { ""Gem"": ""@gem.Gem"", ""Prongs"": ""@pr.Prongs Parameters"", ""Upper Rail"": ""@ur.Upper Rail Parameters"", ""JSON"": ""@rd.JSON"" } },
+        { ""id"": ""rp"", ""type"": ""Trellis Prongs Reader"", ""inputs"": { ""Trellis Dictionary"": ""@t.JSON"" } },
+        { ""id"": ""ru"", ""type"": ""Trellis Upper Rail Reader"", ""inputs"": { ""Trellis Dictionary"": ""@t.JSON"" } },
+        { ""id"": ""old"", ""type"": ""TrellisDictReaderComponent"", ""inputs"": { ""Trellis Dictionary"": ""@rd.JSON"" } } ] }");
+      Assert.Equal(5, r["t"]["Breps"].Count);
+      Assert.InRange(Box(r["t"]["Breps"]).Min.Z, 2 - 4 - 0.6 - 0.1, 2 - 4 - 0.6 + 0.1);
+      var record = Record(r["t"]);
+      Assert.Equal((1.2, 4.0, 6.6), ((double)record["trellis_prongs_diameter"], (double)record["trellis_curve_vertical_separation"], Math.Round((double)record["trellis_upper_rail_external_x"], 6)));
+      Assert.Equal(new object[] { 1.2, true, "ROUND" }, new[] { r["rp"]["Prongs Diameter"], r["ru"]["Enable"], r["old"]["Top Profile"] }.Select(o => o.Single()));
+      Assert.Equal(new[] { "gemset.main", "gemset.main.trellis_upper_rail" }, r["t"]["Parts"].Select(p => (string)Part(p)["part"]));
+    }
+
+    [Fact]
+    public void Job9_Cutter_SeatFromParameters_Json()
+    {
+      var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("ht", 1.0), ("st", 1.2)) + @"
+        { ""id"": ""p"", ""type"": ""Cutter - Parameters"", ""inputs"": { ""Height Top"": ""@ht"", ""Size Top"": ""@st"" } },
+        { ""id"": ""c"", ""type"": ""Cutter"", ""inputs"": { ""Gem"": ""@gem.Gem"", ""Cutter"": ""@p.Cutter Parameters"" } },
+        { ""id"": ""bad"", ""type"": ""Cutter"", ""inputs"": { ""Gem"": ""@gem.Gem"", ""JSON"": ""{\""HeightTop\"": \""high\""}"" } } ] }");
+      var box = Box(r["c"]["Breps"]);
+      Assert.Equal((6.0, -1.7, 3.3), (Math.Round(box.Diagonal.X, 6), Math.Round(box.Min.Z, 6), Math.Round(box.Max.Z, 6)));
+      Assert.Equal((1.0, 1.2, 0.3), (Record(r["c"])["cutter_height_top"], Record(r["c"])["cutter_size_top"], Record(r["c"])["cutter_size_bottom"]));
+      Assert.Contains(r["bad"].Messages, m => m.Key == GH_RuntimeMessageLevel.Error);
+      Assert.Empty(r["bad"]["Breps"]);
+    }
   }
 }
