@@ -1470,7 +1470,7 @@ public static class Semantics
             baseRailProfile = "Square";
 
         var rail = basket.UpperRail.Enable;
-        var upperRailProfile = basket.BaseRail?.Profile?.Semantic;
+        var upperRailProfile = basket.UpperRail?.Profile?.Semantic;
         if (basket.UpperRail.Mode == BasketProngMode.Round)
             upperRailProfile = "Round";
         if (basket.UpperRail.Mode == BasketProngMode.Square || basket.UpperRail.HasGems)

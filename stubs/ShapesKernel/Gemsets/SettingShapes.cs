@@ -47,22 +47,49 @@ namespace ShapesKernel
         /// <summary>A closed round rod along the path, its diameter going from d0 at the first point to d1 at the last.</summary>
         public static Mesh Rod(IList<Point3d> path, double d0, double d1, int segments = 12)
         {
-            var rings = new List<IList<Point3d>> { new[] { path[0] } };
             double total = 0, run = 0;
             for (int i = 1; i < path.Count; i++) total += (path[i] - path[i - 1]).Length;
-            Vector3d x = Vector3d.XAxis;
+            var diameters = new List<double>();
             for (int i = 0; i < path.Count; i++)
             {
                 if (i > 0) run += (path[i] - path[i - 1]).Length;
+                diameters.Add(d0 + (d1 - d0) * (total > 0 ? run / total : 0));
+            }
+            return Rod(path, diameters, segments);
+        }
+
+        /// <summary>A closed round rod along the path with a diameter at each of its points.</summary>
+        public static Mesh Rod(IList<Point3d> path, IList<double> diameters, int segments = 12)
+        {
+            var rings = new List<IList<Point3d>> { new[] { path[0] } };
+            Vector3d x = Vector3d.XAxis;
+            for (int i = 0; i < path.Count; i++)
+            {
                 var t = Direction(path, i);
                 if (i == 0) x = new Plane(path[0], t).XAxis;
                 else { x = x - t * (x * t); x.Unitize(); }
                 var y = Vector3d.CrossProduct(t, x);
-                double r = (d0 + (d1 - d0) * (total > 0 ? run / total : 0)) / 2;
+                double r = diameters[i] / 2;
                 rings.Add(Enumerable.Range(0, segments).Select(k => path[i] + x * (r * Math.Cos(2 * Math.PI * k / segments)) + y * (r * Math.Sin(2 * Math.PI * k / segments))).ToList());
             }
             rings.Add(new[] { path[path.Count - 1] });
             return MeshShapes.Loft(rings);
+        }
+
+        /// <summary>The point at the fraction (0-1) of the closed outline's length from its first point, at height z.</summary>
+        public static Point3d AtLength(IList<Point3d> outline, double fraction, double z)
+        {
+            double total = 0;
+            for (int i = 0; i < outline.Count; i++) total += (outline[(i + 1) % outline.Count] - outline[i]).Length;
+            double left = ((fraction % 1) + 1) % 1 * total;
+            for (int i = 0; i < outline.Count; i++)
+            {
+                Point3d a = outline[i], b = outline[(i + 1) % outline.Count];
+                double len = (b - a).Length;
+                if (left <= len && len > 0) return new Point3d(a.X + (b.X - a.X) * left / len, a.Y + (b.Y - a.Y) * left / len, z);
+                left -= len;
+            }
+            return new Point3d(outline[0].X, outline[0].Y, z);
         }
 
         private static Vector3d Direction(IList<Point3d> path, int i)
