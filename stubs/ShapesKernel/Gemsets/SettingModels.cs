@@ -1,6 +1,6 @@
 // Stands in for the maker's jewelry geometry kernel (no registry serves it): the members of the
-// single-stone settings (bezel, advanced bezel, peghead, martini, tulip, trellis) and of the stone-seat
-// cutter that their components set. Plain data; the gem a setting is built for is kept beside it.
+// single-stone settings (bezel, advanced bezel, peghead, martini, tulip, trellis) that their
+// components set. Plain data; the gem a setting is built for is kept beside it.
 using ShapesKernel.Gems;
 
 namespace ShapesKernel.Models
@@ -220,21 +220,5 @@ namespace ShapesKernel.Models
 
         /// <summary>How far the top of the ring curve sits under the gem's girdle.</summary>
         public double CurveVerticalSeparation { get; set; } = 5.6;
-    }
-
-    /// <summary>A stone-seat cutter: heights in mm; sizes as parts of the gem's outline (1 = the girdle).</summary>
-    public partial class Cutter
-    {
-        public double HeightTop { get; set; } = 1.5;
-        public double SizeTop { get; set; } = 1.1;
-        public double HeightCrown { get; set; } = 0.3;
-        /// <summary>Percent of the girdle the seat narrows under the stone.</summary>
-        public double GemInside { get; set; } = 10;
-        public double HeightGirdle { get; set; } = 0.2;
-        public double SizeDrill { get; set; } = 0.5;
-        public double HeightPavilion { get; set; } = 1.5;
-        public double SizeBottom { get; set; } = 0.3;
-        public double HeightDrill { get; set; } = 2;
-        public int DrillType { get; set; }
     }
 }

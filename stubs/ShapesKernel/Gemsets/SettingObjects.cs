@@ -287,38 +287,4 @@ namespace ShapesKernel.Objects
             return true;
         }
     }
-
-    public partial class CutterObject
-    {
-        private readonly GemObject _gem;
-        private readonly Cutter _cutter;
-        private readonly Plane _plane;
-        public CutterObject(GemObject gem, Cutter cutter, Plane plane) { _gem = gem; _cutter = cutter; _plane = plane; }
-
-        /// <summary>The seat cut for the gem, stacked outlines of its shape: the drill (SizeDrill, HeightDrill deep) under the
-        /// pavilion (SizeBottom at HeightPavilion under the girdle), the girdle HeightGirdle high narrowing by GemInside percent
-        /// under the stone, the crown HeightCrown over it and the top SizeTop wide HeightTop over that.</summary>
-        public bool Compute(ComputationMode mode, ref Brep brep)
-        {
-            var gem = _gem?.Gem;
-            var c = _cutter;
-            if (gem == null || c == null) return false;
-            var girdle = SettingShapes.Girdle(gem);
-            double inside = 1 - c.GemInside / 100, pavilion = -c.HeightGirdle - c.HeightPavilion, drill = pavilion - c.HeightDrill;
-            var rings = new List<IList<Point3d>>
-            {
-                new[] { new Point3d(0, 0, drill) },
-                MeshShapes.Scale(girdle, c.SizeDrill, c.SizeDrill, drill),
-                MeshShapes.Scale(girdle, c.SizeDrill, c.SizeDrill, pavilion),
-                MeshShapes.Scale(girdle, c.SizeBottom, c.SizeBottom, pavilion),
-                MeshShapes.Scale(girdle, inside, inside, -c.HeightGirdle),
-                MeshShapes.Scale(girdle, 1, 1, 0),
-                MeshShapes.Scale(girdle, c.SizeTop, c.SizeTop, c.HeightCrown),
-                MeshShapes.Scale(girdle, c.SizeTop, c.SizeTop, c.HeightCrown + c.HeightTop),
-                new[] { new Point3d(0, 0, c.HeightCrown + c.HeightTop) },
-            };
-            brep = SettingShapes.Join(new[] { MeshShapes.Loft(rings) }, _plane);
-            return true;
-        }
-    }
 }

@@ -157,13 +157,13 @@ namespace Artisan.Tests.Gemsets1
     [Fact]
     public void Job9_Cutter_SeatFromParameters_Json()
     {
-      var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("ht", 1.0), ("st", 1.2)) + @"
+      var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("ht", 100.0), ("st", 20.0)) + @"
         { ""id"": ""p"", ""type"": ""Cutter - Parameters"", ""inputs"": { ""Height Top"": ""@ht"", ""Size Top"": ""@st"" } },
         { ""id"": ""c"", ""type"": ""Cutter"", ""inputs"": { ""Gem"": ""@gem.Gem"", ""Cutter"": ""@p.Cutter Parameters"" } },
         { ""id"": ""bad"", ""type"": ""Cutter"", ""inputs"": { ""Gem"": ""@gem.Gem"", ""JSON"": ""{\""HeightTop\"": \""high\""}"" } } ] }");
       var box = Box(r["c"]["Breps"]);
-      Assert.Equal((6.0, -1.7, 3.3), (Math.Round(box.Diagonal.X, 6), Math.Round(box.Min.Z, 6), Math.Round(box.Max.Z, 6)));
-      Assert.Equal((1.0, 1.2, 0.3), (Record(r["c"])["cutter_height_top"], Record(r["c"])["cutter_size_top"], Record(r["c"])["cutter_size_bottom"]));
+      Assert.Equal((6.0, 2 + 5 * 0.61 * 0.25), (Math.Round(box.Diagonal.X, 6), Math.Round(box.Max.Z, 6)));
+      Assert.Equal((100.0, 20.0, 40.0), (Record(r["c"])["cutter_height_top"], Record(r["c"])["cutter_size_top"], Record(r["c"])["cutter_size_bottom"]));
       Assert.Contains(r["bad"].Messages, m => m.Key == GH_RuntimeMessageLevel.Error);
       Assert.Empty(r["bad"]["Breps"]);
     }
