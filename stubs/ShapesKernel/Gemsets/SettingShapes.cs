@@ -9,7 +9,7 @@ using ShapesKernel.Gems;
 
 namespace ShapesKernel
 {
-    internal static class SettingShapes
+    internal static partial class SettingShapes
     {
         /// <summary>The gem's girdle outline, each side pulled in by inset (a negative inset pushes it out).</summary>
         public static List<Point3d> Girdle(Gem gem, double inset = 0, bool swapXY = false)
@@ -109,7 +109,7 @@ namespace ShapesKernel
         }
 
         /// <summary>Each part as its own brep on the plane.</summary>
-        public static Brep[] Breps(IEnumerable<Mesh> parts, Plane plane) => parts.Select(p => Join(new[] { p }, plane)).ToArray();
+        public static Brep[] Breps(IEnumerable<Mesh> parts, Plane plane) => parts.Select(p => ToBrep(p, plane)).ToArray();
 
         /// <summary>A straight bezel wall around the gem: GemInside over the girdle's edge, BottomWidth thick (Width when 0),
         /// from GirdleHeight over the girdle down to Height under that.</summary>

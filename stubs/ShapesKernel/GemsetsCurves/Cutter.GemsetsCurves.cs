@@ -2,6 +2,7 @@
 // gems-on-curve and pave components use it (sizes in percent of the gem, heights in percent of its depth).
 namespace ShapesKernel.Models
 {
+    /// <summary>DrillType 0 gem shape, 1 round, 2 square, 3 hexagon.</summary>
     public partial class Cutter
     {
         public double HeightTop { get; set; } = 100;

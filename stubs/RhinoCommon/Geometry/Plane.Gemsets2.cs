@@ -1,4 +1,4 @@
-// Stands in for Rhino.Geometry.Plane's world ZX plane (X along world Z, Y along world X).
+// Stands in for Rhino.Geometry.Plane: the world ZX plane (X along world Z, Y along world X).
 namespace Rhino.Geometry
 {
   public partial struct Plane
