@@ -75,6 +75,47 @@ namespace Artisan.Tests.Gemsets1
     }
 
     [Fact]
+    public void Job3_Basket_ProngsRailsAndRailGems_Readers()
+    {
+      var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("six", 6), ("on", true), ("one", 1.0)) + @"
+        { ""id"": ""pr"", ""type"": ""Basket - Prong Parameters"", ""inputs"": { ""Number"": ""@six"" } },
+        { ""id"": ""ur"", ""type"": ""Basket - Upper Rail Parameters"", ""inputs"": { ""Enabled"": ""@on"" } },
+        { ""id"": ""rg"", ""type"": ""Basket - Rail Gems"", ""inputs"": { ""Enable"": ""@on"", ""Gem Size"": ""@one"" } },
+        { ""id"": ""b"", ""type"": ""Basket"", ""inputs"": { ""Gem"": ""@gem.Gem"", ""Prongs"": ""@pr.Prong Parameters"", ""Upper Rail"": ""@ur.Upper Rail Params"", ""Upper Rail Gems"": ""@rg.Params"" } },
+        { ""id"": ""rp"", ""type"": ""Basket Prong Reader"", ""inputs"": { ""Basket Dictionary"": ""@b.JSON"" } },
+        { ""id"": ""ru"", ""type"": ""Basket Upper Rail Reader"", ""inputs"": { ""Basket Dictionary"": ""@b.JSON"" } },
+        { ""id"": ""rb"", ""type"": ""Basket Base Rail Reader"", ""inputs"": { ""Basket Dictionary"": ""@b.JSON"" } } ] }");
+      var stones = r["b"]["Rail Gems"].Cast<GemObject>().ToList();
+      Assert.True(stones.Count >= 6 && stones.All(g => g.Gem.SizeX == 1.0));
+      Assert.All(stones, g => Assert.InRange(g.Plane.Origin.Z, 2 - 1 - 1.2, 2 - 1));
+      var record = Record(r["b"]);
+      Assert.Equal((6, true, 1.2, "Square"), (record["basket_prong_number"], record["basket_upper_rail_gems_enable"], record["basket_upper_rail_height"], record["basket_upper_rail_mode"]));
+      Assert.Equal(new object[] { 6, true, 1.2, true }, new[] { r["rp"]["Number"], r["ru"]["Enabled"], r["ru"]["Height"], r["rb"]["Enabled"] }.Select(o => o.Single()));
+      Assert.Contains("with two rails with a profile of Square and a base rail with a profile of Round", (string)r["b"]["Semantic"].Single());
+      Assert.Equal(new[] { "gemset.main", "gemset.main.upper_rail", "gemset.main.base_rail", "gemset.main.upper_rail_gems" }, r["b"]["Parts"].Select(p => (string)Part(p)["part"]));
+      Assert.Equal(stones.Count, (int)Part(r["b"]["Parts"].Last())["gem_count"]);
+    }
+
+    [Fact]
+    public void Job4_AdvancedBasket_ProngAndRailLists_NoneWarns()
+    {
+      var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("a", 0.125), ("b", 0.625), ("triple", "TRIPLE"), ("on", true), ("pct", 60.0)) + @"
+        { ""id"": ""p1"", ""type"": ""Advanced Basket - Prong Parameters"", ""inputs"": { ""Position"": ""@b"", ""Mode"": ""@triple"" } },
+        { ""id"": ""p2"", ""type"": ""Advanced Basket - Prong Parameters"", ""inputs"": { ""Position"": ""@a"" } },
+        { ""id"": ""rg"", ""type"": ""Basket - Rail Gems"", ""inputs"": { ""Enable"": ""@on"" } },
+        { ""id"": ""r1"", ""type"": ""Advanced Basket - Rail Parameters"", ""inputs"": { ""Gem Size Percentage"": ""@pct"", ""Gems"": ""@rg.Params"" } },
+        { ""id"": ""ab"", ""type"": ""Advanced Basket"", ""inputs"": { ""Gem"": ""@gem.Gem"", ""Prongs"": [""@p1.Prong Parameters"", ""@p2.Prong Parameters""], ""Rails"": ""@r1.Rail Parameters"" } },
+        { ""id"": ""none"", ""type"": ""Advanced Basket"", ""inputs"": { ""Gem"": ""@gem.Gem"" } } ] }");
+      var record = Record(r["ab"]);
+      Assert.Equal((0.125, "Triple", 60.0, 2, 1), (record["advanced_basket_prong_1_position"], record["advanced_basket_prong_2_mode"], record["advanced_basket_rail_1_gem_size_percentage"],
+        record["advanced_basket_prong_count"], record["advanced_basket_rail_count"]));
+      Assert.True(r["ab"]["Rail Gems"].Count > 0);
+      Assert.Equal(4 + 1, r["ab"]["Breps"].Count - 4 * r["ab"]["Rail Gems"].Count);
+      Assert.Contains(r["none"].Messages, m => m.Key == GH_RuntimeMessageLevel.Warning && m.Value.Contains("no prongs or rails"));
+      Assert.Empty(r["none"]["Breps"]);
+    }
+
+    [Fact]
     public void Job5_Peghead_ProngsFromSectionOverRecord_Reader_TooFewProngs()
     {
       var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("six", 6), ("one", 1), ("on", true)) + @"

@@ -38,7 +38,7 @@ namespace Artisan.Tests.Grasshopper
       var components = Gh.Loader.Proxies.Where(p => typeof(GH_Component).IsAssignableFrom(p.Type)).Select(p => new JObject
       {
         ["id"] = p.Type.Name, ["type"] = p.Type.Name,
-        ["inputs"] = new JObject(((GH_Component)System.Activator.CreateInstance(p.Type)).Params.Input.Where(i => literal.ContainsKey(i.GetType())).Select(i => new JProperty(i.Name, literal[i.GetType()]))),
+        ["inputs"] = new JObject(((GH_Component)System.Activator.CreateInstance(p.Type)).Params.Input.Where(i => literal.ContainsKey(i.GetType())).GroupBy(i => i.Name).Select(g => g.First()).Select(i => new JProperty(i.Name, literal[i.GetType()]))),
       }).ToList();
       // Inputs no literal can give (gem objects) stay empty: those components don't solve and output nothing.
       var unfed = Gh.Loader.Proxies.Where(p => typeof(GH_Component).IsAssignableFrom(p.Type)
@@ -73,7 +73,8 @@ namespace Artisan.Tests.Grasshopper
       Assert.Equal(17.13, r["wired"]["Double"].Single());
       Assert.Equal(9, r["unwired"]["Int"].Single());
       Assert.Equal("17.75", r["text"]["String"].Single());
-      Assert.Equal(25, lists.Count);
+      // Every value list in the plug-in loads (none refused for a taken Guid).
+      Assert.Equal(Gh.Loader.Proxies.First(p => !p.BuiltIn).Type.Assembly.GetExportedTypes().Count(t => typeof(GH_ValueList).IsAssignableFrom(t) && !t.IsAbstract), lists.Count);
       Assert.All(lists, l => Assert.Single(r[l].Outputs.Single().Value));
       Assert.Equal(19, lists.Count(l => r[l].Outputs.Single().Value.Single() is double d && d > 11 && d < 26));
       Assert.Equal("DIAMOND", r["CompoundValueList"].Outputs.Single().Value.Single());

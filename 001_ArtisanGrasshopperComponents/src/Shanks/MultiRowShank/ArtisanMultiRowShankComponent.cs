@@ -189,7 +189,7 @@ namespace ArtisanGrasshopper.Components.Shanks.MultiRowShank
             if (!Enum.TryParse(computationModeStr?.Trim(), true, out ComputationMode computationMode))
                 computationMode = ComputationMode.RENDER;
 
-            MultiRowShank shank = null;
+            ShapesKernel.Models.MultiRowShank shank = null;
             // The stored record is deserialized as a whole model first; the merged section blocks
             // are then applied onto it below, so values set in the JSON and not touched by the
             // blocks stay as stored.
@@ -197,7 +197,7 @@ namespace ArtisanGrasshopper.Components.Shanks.MultiRowShank
             {
                 try
                 {
-                    shank = JsonConvert.DeserializeObject<MultiRowShank>(json);
+                    shank = JsonConvert.DeserializeObject<ShapesKernel.Models.MultiRowShank>(json);
                 }
                 catch (Exception e)
                 {
@@ -210,11 +210,11 @@ namespace ArtisanGrasshopper.Components.Shanks.MultiRowShank
             // above; with one, the record's finger size is replaced only when a diameter was wired
             // or read from the record.
             if (shank == null)
-                shank = new MultiRowShank(fingerSize, ovalProfile, externalProfile);
+                shank = new ShapesKernel.Models.MultiRowShank(fingerSize, ovalProfile, externalProfile);
             else if (hasDiameter)
                 shank.FingerSize = fingerSize;
 
-            Classic model = shank.Classic;
+            ShapesKernel.Models.Classic model = shank.Classic;
 
             // Each key present overrides one model value; absent keys leave the value from the
             // record. Convert throws when a value cannot be turned into a number, which aborts the
@@ -317,7 +317,7 @@ namespace ArtisanGrasshopper.Components.Shanks.MultiRowShank
             {
                 // Cutter values need a cutter object to land on, so a default one is created when
                 // the shank has none; cutters stay as the block's "enable" key sets them.
-                if (shank.Cutter == null) shank.Cutter = TwoRowsShank.CreateDefaultCutter();
+                if (shank.Cutter == null) shank.Cutter = ShapesKernel.Models.TwoRowsShank.CreateDefaultCutter();
                 if (cuttersData.ContainsKey("enable")) shank.CuttersEnabled = Convert.ToBoolean(cuttersData["enable"]);
                 if (cuttersData.ContainsKey("heightTop")) shank.Cutter.HeightTop = Convert.ToDouble(cuttersData["heightTop"]);
                 if (cuttersData.ContainsKey("sizeTop")) shank.Cutter.SizeTop = Convert.ToDouble(cuttersData["sizeTop"]);
