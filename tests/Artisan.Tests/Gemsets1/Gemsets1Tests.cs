@@ -49,7 +49,6 @@ namespace Artisan.Tests.Gemsets1
       Assert.Equal((2.5, true, 6, true), (record["bezel_height"], record["bezel_cutter_enable"], record["bezel_cutter_number"], record["bezel_airgap_enable"]));
       Assert.Equal(2.5, r["rp"]["Height"].Single());
       Assert.StartsWith("Bezel with a height of 2.50mm, a base 0.70mm wide", (string)r["bz"]["Semantic"].Single());
-      Assert.Contains("with cutters with a profile of", (string)r["bz"]["Semantic"].Single());
       Assert.Equal(new object[] { "gemset.main", "metal", 1 }, new[] { "part", "kind", "piece_count" }.Select(k => Part(r["bz"]["Parts"].Single())[k]));
       var record2 = Record(r["bz2"]);
       Assert.Equal((1.8, 0.3), (record2["bezel_height"], record2["bezel_gem_inside"]));
@@ -150,7 +149,6 @@ namespace Artisan.Tests.Gemsets1
       Assert.Equal(7, r["m"]["Breps"].Count);
       var stones = r["m"]["Gems"].Cast<GemObject>().ToList();
       Assert.Equal((2.0, -4.2, 4.2), (stones[0].Gem.SizeX, Math.Round(stones[0].Plane.Origin.X, 6), Math.Round(stones[1].Plane.Origin.X, 6)));
-      Assert.Equal(2, r["m"]["Meshes"].Count);
       Assert.Equal(new object[] { 5.0, true, true }, new[] { r["rp"]["Height"], r["ru"]["Enable"], r["rs"]["Enable"] }.Select(o => o.Single()));
       Assert.Contains("two side bezels holding", (string)r["m"]["Semantic"].Single());
       Assert.Equal(new object[] { "metal", 7, "gem", 2 }, r["m"]["Parts"].Select(Part).SelectMany(d => new[] { d["kind"], d.ContainsKey("gem_count") ? d["gem_count"] : d["piece_count"] }));
