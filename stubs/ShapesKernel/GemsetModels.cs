@@ -4,7 +4,7 @@ using ShapesKernel.Gems;
 
 namespace ShapesKernel.Models
 {
-    public enum BasketProngMode { Default, Round = Default, Square, Claw, Custom, On }
+    public enum BasketProngMode { Default, Round = Default, Square, Claw, Custom, On, DEFAULT = Default, CLAW = Claw }
     public enum BasketProngType { Single, Double, Triple }
     public enum HaloProngMode { Round, Custom }
     public enum HaloProngCapMode { Off, On }

@@ -80,6 +80,9 @@ namespace ShapesKernel.Models
             if (prongProfile != null) Prongs.Profile = prongProfile;
         }
 
+        /// <summary>The airgaps of a halo set on a trilogy.</summary>
+        public BezelOpenings AirGaps { get; set; } = new BezelOpenings();
+
         internal Gem CentreGem;
         public void SetGem(Gem gem) => CentreGem = gem;
     }

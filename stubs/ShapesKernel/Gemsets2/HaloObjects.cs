@@ -31,9 +31,14 @@ namespace ShapesKernel.Objects
         }
 
         /// <summary>Prongs at the girdle, evenly round from the start angle (degrees), from bottom to top.</summary>
-        public static List<Mesh> Prongs(IList<Point3d> girdle, int number, double diameter, double gemInside, double startDegrees, double bottom, double top)
+        public static List<Mesh> Prongs(IList<Point3d> girdle, int number, double diameter, double gemInside, double startDegrees, double bottom, double top) =>
+            ProngAxes(girdle, number, diameter, gemInside, startDegrees)
+                .Select(p => SettingShapes.Rod(new Point3d(p.X, p.Y, bottom), new Point3d(p.X, p.Y, top), diameter)).ToList();
+
+        /// <summary>Where those prongs stand: GemInside into the girdle, evenly round from the start angle (degrees).</summary>
+        public static List<Point3d> ProngAxes(IList<Point3d> girdle, int number, double diameter, double gemInside, double startDegrees)
         {
-            var result = new List<Mesh>();
+            var result = new List<Point3d>();
             int n = Math.Abs(number);
             for (int i = 0; i < n; i++)
             {
@@ -41,8 +46,7 @@ namespace ShapesKernel.Objects
                 var p = SettingShapes.Towards(girdle, a);
                 var outwards = new Vector3d(p.X, p.Y, 0);
                 outwards.Unitize();
-                p += outwards * (diameter / 2 - gemInside);
-                result.Add(SettingShapes.Rod(new Point3d(p.X, p.Y, bottom), new Point3d(p.X, p.Y, top), diameter));
+                result.Add(p + outwards * (diameter / 2 - gemInside));
             }
             return result;
         }
@@ -115,11 +119,17 @@ namespace ShapesKernel.Objects
             int count = SettingShapes.CountAround(rail, h.Gems.GemSize, h.Gems.MinDistance);
             if (h.Gems.ForceEvenNumber && count % 2 == 1) count--;
             double z = -h.Channel.PositionZ + h.Gems.Vertical;
-            gems = AroundGem.Stones(rail, count, h.Gems.GemSize, z, _plane);
-            h.Info.GemsNum = gems.Length;
-            cutters = SettingShapes.Spread(rail, count).Select(s => SettingShapes.ToBrep(
-                SettingShapes.Rod(new Point3d(s.Point.X, s.Point.Y, z - h.Channel.Height - 1), new Point3d(s.Point.X, s.Point.Y, z + 1), h.Gems.GemSize * 0.6), _plane)).ToArray();
             var p = h.Prong ?? HiddenHalo.DefaultProng(null);
+            // RemoveGemsOnProngs: a stone a centre prong runs through is dropped (its slot stays solid).
+            var axes = AroundGem.ProngAxes(AroundGem.Girdle(gem), p.Number, p.DiameterTop, p.GemInside, 45 + p.Rotation);
+            var spots = SettingShapes.Spread(rail, count);
+            var keep = Enumerable.Range(0, spots.Count).Where(i => !h.Gems.RemoveGemsOnProngs ||
+                axes.All(a => new Vector3d(a.X - spots[i].Point.X, a.Y - spots[i].Point.Y, 0).Length >= (p.DiameterTop + h.Gems.GemSize) / 2)).ToList();
+            var all = AroundGem.Stones(rail, count, h.Gems.GemSize, z, _plane);
+            gems = keep.Select(i => all[i]).ToArray();
+            h.Info.GemsNum = gems.Length;
+            cutters = keep.Select(i => spots[i].Point).Select(s => SettingShapes.ToBrep(
+                SettingShapes.Rod(new Point3d(s.X, s.Y, z - h.Channel.Height - 1), new Point3d(s.X, s.Y, z + 1), h.Gems.GemSize * 0.6), _plane)).ToArray();
             double extension = mode == ComputationMode.MANUFACTURING ? p.ExtensionForManufacturing : 0;
             ProngBreps = AroundGem.Prongs(AroundGem.Girdle(gem), p.Number, p.DiameterTop, p.GemInside, 45 + p.Rotation,
                 -h.Channel.PositionZ - h.Channel.Height, p.HeightOverGirdle + extension).Select(m => SettingShapes.ToBrep(m, _plane)).ToArray();

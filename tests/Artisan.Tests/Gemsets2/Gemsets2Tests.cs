@@ -63,6 +63,82 @@ namespace Artisan.Tests.Gemsets2
       Assert.Empty(r["bad"]["Breps"]);
     }
     [Fact]
+    public void Job2_HiddenHalo_ParamsChannelsGemsOffTheProngs_Record_Readers()
+    {
+      var r = Gh.Solve(@"{ ""components"": [
+        { ""id"": ""g"", ""type"": ""Gem by Carat"", ""inputs"": { ""Carat"": 1.0 } },
+        { ""id"": ""p"", ""type"": ""Gem by Carat"", ""inputs"": { ""Carat"": 1.0, ""Shape"": ""PRINCESS"" } },
+        { ""id"": ""w"", ""type"": ""Number Slider"", ""max"": 9, ""value"": 1.0 }, { ""id"": ""six"", ""type"": ""Number Slider"", ""max"": 9, ""value"": 6 },
+        { ""id"": ""claw"", ""type"": ""Panel"", ""value"": ""CLAW"" }, { ""id"": ""on"", ""type"": ""Boolean Toggle"", ""value"": true },
+        { ""id"": ""off"", ""type"": ""Boolean Toggle"", ""value"": false },
+        { ""id"": ""ch"", ""type"": ""Hidden Halo - Channel Params"", ""inputs"": { ""Width"": ""@w"" } },
+        { ""id"": ""ch2"", ""type"": ""Hidden Halo - Channel 2 Params"", ""inputs"": { ""Enable"": ""@on"" } },
+        { ""id"": ""gp"", ""type"": ""Hidden Halo - Gems Params"", ""inputs"": { ""Force Even Number"": ""@on"" } },
+        { ""id"": ""all"", ""type"": ""Hidden Halo - Gems Params"", ""inputs"": { ""Force Even Number"": ""@on"", ""Remove Gems On Prongs"": ""@off"" } },
+        { ""id"": ""pp"", ""type"": ""Hidden Halo - Prongs Params"", ""inputs"": { ""Number"": ""@six"", ""Mode"": ""@claw"" } },
+        { ""id"": ""h"", ""type"": ""Hidden Halo"", ""inputs"": { ""Gem"": ""@g.Gem"", ""Channel"": ""@ch.Channel Params"", ""Gems"": ""@gp.Gems Params"", ""Prongs"": ""@pp.Prongs Params"", ""Channel 2"": ""@ch2.Channel 2 Params"" } },
+        { ""id"": ""h2"", ""type"": ""Hidden Halo"", ""inputs"": { ""Gem"": ""@g.Gem"", ""Gems"": ""@all.Gems Params"" } },
+        { ""id"": ""sq"", ""type"": ""Hidden Halo"", ""inputs"": { ""Gem"": ""@p.Gem"" } },
+        { ""id"": ""pr"", ""type"": ""Hidden Halo Prongs Reader"", ""inputs"": { ""Dictionary"": ""@h.JSON"" } },
+        { ""id"": ""rr"", ""type"": ""Hidden Halo Reader"", ""inputs"": { ""Dictionary"": ""@sq.JSON"" } } ] }");
+      // Stones round the girdle circle offset by 0.2, 1.2 wide and 0.15 apart, an even count.
+      double rail = ((GemObject)r["g"]["Gem"].Single()).Gem.SizeX / 2 + 0.2, n = Math.Floor(64 * rail * Math.Sin(Math.PI / 32) / 1.35);
+      Assert.Equal(n - n % 2, r["h2"]["Gems"].Count);
+      // The stones the prongs run through are dropped: none is left within a prong's and a stone's half width of one.
+      var prongs = r["h"]["Breps"].Skip(2).Select(b => ((Brep)b).GetBoundingBox(true).Center).ToList();
+      Assert.Equal(6, prongs.Count);
+      Assert.InRange(r["h"]["Gems"].Count, 1, r["h2"]["Gems"].Count - 1);
+      Assert.All(r["h"]["Gems"], g => Assert.All(prongs, c => Assert.True(new Vector3d(c.X - ((GemObject)g).Plane.Origin.X, c.Y - ((GemObject)g).Plane.Origin.Y, 0).Length >= 1.1)));
+      Assert.Equal(r["h"]["Gems"].Count, r["h"]["Cutters"].Count);
+      Assert.Equal(-((Plane)r["h"]["Magnet East"].Single()).Origin.X, ((Plane)r["h"]["Magnet West"].Single()).Origin.X, 6);
+      var rec = Record(r["h"]["JSON"].Single());
+      Assert.Equal(("CLAW", 1.0, true), ((string)rec["hidden_halo_prongs_mode"], (double)rec["hidden_halo_channel_width"], (bool)rec["hidden_halo_channel2_enable"]));
+      Assert.Contains("second channel", (string)r["h"]["Semantic"].Single());
+      Assert.Equal(3, r["h"]["Parts"].Count);
+      Assert.Equal((6, "CLAW"), ((int)r["pr"]["Number"].Single(), (string)r["pr"]["Mode"].Single()));
+      // A cornered centre stone with no rail given takes a square rail.
+      Assert.Equal("SQUARE", r["rr"]["Rail Shape"].Single());
+    }
+
+    [Fact]
+    public void Job4_Trilogy_BezelSet_EastWest_Halo_Individual_ASettingOnEachGem_Readers()
+    {
+      var r = Gh.Solve(@"{ ""components"": [
+        { ""id"": ""t"", ""type"": ""Three Stones"", ""inputs"": { } },
+        { ""id"": ""three"", ""type"": ""Number Slider"", ""max"": 9, ""value"": 3 }, { ""id"": ""six"", ""type"": ""Number Slider"", ""max"": 9, ""value"": 6 },
+        { ""id"": ""half"", ""type"": ""Number Slider"", ""max"": 9, ""value"": 0.5 }, { ""id"": ""on"", ""type"": ""Boolean Toggle"", ""value"": true },
+        { ""id"": ""bz"", ""type"": ""Bezel - Parameters"", ""inputs"": { ""Height"": ""@three"" } },
+        { ""id"": ""b"", ""type"": ""Trilogy Bezel Set"", ""inputs"": { ""Gems"": ""@t.Gems"", ""Side Bezel"": ""@bz.Bezel Parameters"", ""Cut By Ring Size"": ""@on"" } },
+        { ""id"": ""pr"", ""type"": ""Advanced Basket - Prong Parameters"", ""inputs"": { ""Position"": ""@half"" } },
+        { ""id"": ""ew"", ""type"": ""Trilogy East West"", ""inputs"": { ""Gems"": ""@t.Gems"", ""Prongs"": ""@pr.Prong Parameters"" } },
+        { ""id"": ""hp"", ""type"": ""Halo - Prongs Parameters"", ""inputs"": { ""Number of Prongs"": ""@six"" } },
+        { ""id"": ""th"", ""type"": ""Trilogy Halo"", ""inputs"": { ""Gems"": ""@t.Gems"", ""Prongs"": ""@hp.Prongs Parameters"", ""Side Separation"": ""@half"" } },
+        { ""id"": ""tp"", ""type"": ""Tulip - Prong Parameters"", ""inputs"": { ""Number"": ""@six"" } },
+        { ""id"": ""ti"", ""type"": ""Trilogy Individual"", ""inputs"": { ""Gems"": ""@t.Gems"", ""Center A"": ""@tp.Prong Parameters"" } },
+        { ""id"": ""rb"", ""type"": ""Trilogy Bezel Set Reader"", ""inputs"": { ""Dictionary"": ""@b.JSON"" } },
+        { ""id"": ""re"", ""type"": ""Trilogy East West Reader"", ""inputs"": { ""Dictionary"": ""@ew.JSON"" } },
+        { ""id"": ""rh"", ""type"": ""Trilogy Halo Reader"", ""inputs"": { ""Dictionary"": ""@th.JSON"" } },
+        { ""id"": ""ri"", ""type"": ""Trilogy Individual Reader"", ""inputs"": { ""Dictionary"": ""@ti.JSON"" } } ] }");
+      var gems = r["t"]["Gems"].Cast<GemObject>().ToList();
+      // A bezel on each gem; the wired side bezel turns side edition on: the sides 3 high, the centre keeps 2.
+      Assert.Equal(3, r["b"]["Breps"].Count);
+      Assert.All(Enumerable.Range(0, 3), i => Assert.True(((Brep)r["b"]["Breps"][i]).GetBoundingBox(true).Center.DistanceTo(gems[i].Plane.Origin) < 1.5));
+      var bez = Record(r["b"]["JSON"].Single());
+      Assert.Equal((2.0, 3.0), ((double)bez["trilogy_bezel_set_center_parameters_height"], (double)bez["trilogy_bezel_set_sides_parameters_height"]));
+      Assert.Equal(true, r["rb"]["Cut By Ring Size"].Single());
+      // The wired prong list replaces the baskets' four prongs: one prong and the rail per gem.
+      Assert.Equal(3 * 2, r["ew"]["Breps"].Count);
+      Assert.Equal(1, r["re"]["Center Prongs"].Single());
+      // A halo per gem: its channel and six prongs; a cutter under each halo stone.
+      Assert.Equal(3 * 7, r["th"]["Breps"].Count);
+      Assert.Equal(r["th"]["Gems"].Count, r["th"]["Cutters"].Count);
+      Assert.Equal(0.5, r["rh"]["Side Separation"].Single());
+      // A six-petal tulip on the centre, advanced baskets (four prongs and a rail) on the sides.
+      Assert.Equal((6, 2 * 5, 3), (r["ti"]["SubDs"].Count, r["ti"]["Breps"].Count, r["ti"]["Cutters"].Count));
+      Assert.Equal("Tulip", r["ri"]["Center Setting"].Single());
+    }
+
+    [Fact]
     public void Job3_Cluster_GemsRailsProngsAndCentreProngs_Readers()
     {
       var r = Gh.Solve(@"{ ""components"": [
