@@ -27,7 +27,7 @@ public class SilhouetteRingReaderComponent : ParamsDictionaryReaderComponent
     protected override string SchemePrefix => "ring_extrude_";
     public override GH_Exposure Exposure => GH_Exposure.secondary;
     protected override System.Drawing.Bitmap Icon => Properties.Resources.SHANK_SILHOUETTE_RING;
-    public override Guid ComponentGuid => new("D7B3E9A1-4C2F-4E86-B5A0-1F8D6C3B9E45");
+    public override Guid ComponentGuid => new("9AE3B507-B045-418F-838F-FD9ADBA38B60");
 
     /// <summary>
     /// A single default instance supplies the row defaults, so changes to the class defaults carry

@@ -196,6 +196,6 @@ namespace ArtisanGrasshopper.Components.Shanks.Extrude
         /// <summary>
         /// Saved definitions refer to the component by this GUID, so it must stay fixed.
         /// </summary>
-        public override Guid ComponentGuid => new Guid("4F7A2C91-6D3B-4E85-B1A9-8C2E5F0D7B13");
+        public override Guid ComponentGuid => new Guid("E62A224D-9B1F-47E9-8696-875159E86501");
     }
 }

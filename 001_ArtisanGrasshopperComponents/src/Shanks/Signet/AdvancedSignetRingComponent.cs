@@ -351,7 +351,7 @@ namespace ArtisanGrasshopper.Components.Shanks.Signet
 
             // The raw material, possibly null, is passed here rather than the GOLD_WHITE_18
             // fallback. The same dictionary goes with the brep as the part's data.
-            var parts = new Util.PartsBuilder(this, partId, "shank.main", material);
+            var parts = new PartsBuilder(this, partId, "shank.main", material);
             parts.Metal(null, null, new[] { brep }, backendDictionary);
             DA.SetDataList(OutParts, parts.Parts);
         }
