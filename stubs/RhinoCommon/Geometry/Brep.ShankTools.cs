@@ -1,5 +1,5 @@
 // Stands in for the Brep members the ring tools call: a brep's faces are the faces of the mesh it
-// carries; sub-breps, conversions and the boolean difference go through that mesh.
+// carries; sub-breps and the boolean difference go through that mesh.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -24,16 +24,6 @@ namespace Rhino.Geometry
 
     public static Brep CreateFromCylinder(Cylinder cylinder, bool capBottom, bool capTop) =>
       new Brep { Mesh = cylinder.ToMesh(1, 64, capBottom, capTop) };
-
-    public static Brep TryConvertBrep(GeometryBase geometry) => geometry switch
-    {
-      Brep b => b.DuplicateBrep(),
-      Extrusion e => e.ToBrep(),
-      SubD s => s.ToBrep(),
-      Surface s => s.ToBrep(),
-      Mesh m => CreateFromMesh(m, false),
-      _ => null,
-    };
 
     public static Brep[] CreateBooleanDifference(Brep firstBrep, Brep secondBrep, double tolerance) =>
       Mesh.CreateBooleanDifference(new[] { firstBrep.Mesh }, new[] { secondBrep.Mesh }).Select(m => new Brep { Mesh = m }).ToArray();

@@ -1,4 +1,4 @@
-// Stands in for Rhino's Curve.Reverse and ChangeClosedCurveSeam on the polyline underneath (its
+// Stands in for Rhino's Curve.ChangeClosedCurveSeam on the polyline underneath (its
 // parameter is the arc length, so a seam parameter counts along the curve's length).
 using System.Collections.Generic;
 using System.Linq;
@@ -7,8 +7,6 @@ namespace Rhino.Geometry
 {
   public partial class Curve
   {
-    public bool Reverse() { Points.Reverse(); return true; }
-
     /// <summary>A closed curve restarted at the point at t (wrapped into its length).</summary>
     public bool ChangeClosedCurveSeam(double t)
     {
