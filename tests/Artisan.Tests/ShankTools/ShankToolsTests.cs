@@ -63,11 +63,34 @@ namespace Artisan.Tests.ShankTools
     }
 
     [Fact]
-    public void Job3_SignetReader()
+    public void Job3_Signet_AdvancedSignet_BrepCurvesRecordSchemeParts_AndTheSignetReader()
     {
-      var r = Solve(@"{components:[{id:'read', type:'Signet Ring Reader', inputs:{Dict:'{""signet_width"":14,""signet_shape_mode"":""Round"",""recess"":true}'}}]}");
-      Assert.Equal(14.0, r["read"]["Width"].Single());
-      Assert.Equal("Round", r["read"]["Shape Mode"].Single());
+      var r = Solve(@"{components:[
+        {id:'signet', type:'Signet', inputs:{Diameter:18, W:12, H:10, HPos:2, Recess:true, T:1, InnerH:0.5}},
+        {id:'w', type:'Number Slider', min:1, max:20, value:8},
+        {id:'again', type:'Signet', inputs:{JSON:'@signet.JSON', W:'@w', H:20}},
+        {id:'adv', type:'Advanced Signet Ring', inputs:{Diameter:18, Shape:'Round', Material:'GOLD_YELLOW_18', 'Part ID':'shank.side'}},
+        {id:'bad', type:'Signet', inputs:{H:0}},
+        {id:'read', type:'Signet Ring Reader', inputs:{Dict:'@signet.JSON'}}]}");
+      var s = r["signet"];
+      var box = Box(s["Brep"].Single());
+      Assert.Equal(new[] { -10.5, -5, 13 }, new[] { box.Min.Z, box.Min.Y, box.Max.Z }.Select(v => System.Math.Round(v, 5)));  // bottom profile; the plate 10 long, 2 thick over 9 + 2
+      var json = (System.Collections.Generic.Dictionary<string, object>)s["JSON"].Single();
+      Assert.Equal(12.0, json["signet_width"]);
+      Assert.Equal("FLAT", json["signet_profile"]);              // the default top profile, by name
+      Assert.Equal(18.0, json["diameter"]);
+      Assert.Contains("shank.signet_width", (string)s["Scheme"].Single());
+      Assert.Equal("Part shank.main: 1 metal piece, GOLD_WHITE_18", s["Parts"].Single().ToString());
+      Assert.Empty(r["again"].Messages);                         // the record reads back ...
+      Assert.Equal(new[] { 8.0, 10 }, new[] { Box(r["again"]["Curves"][0]).Diagonal.X, Box(r["again"]["Curves"][0]).Diagonal.Y });  // ... the wired width goes on top, an unwired value stays the record's
+      Assert.Equal(-10.5, Box(r["again"]["Brep"].Single()).Min.Z, 5);
+      var adv = (System.Collections.Generic.Dictionary<string, object>)r["adv"]["JSON"].Single();
+      Assert.Equal(45.0, adv["advanced_signet_bottom_cut_angle"]);
+      Assert.Equal("STRAIGHT", adv["advanced_signet_lateral_profile"]);
+      Assert.True(Box(r["adv"]["Brep"].Single()).Min.Z > -10.5);   // the bottom cut flattens the bottom
+      Assert.Equal("Part shank.side: 1 metal piece, GOLD_YELLOW_18", r["adv"]["Parts"].Single().ToString());
+      Assert.Contains(r["bad"].Messages, m => m.Value == "The top plate's Width and Height must be positive.");
+      Assert.Equal(12.0, r["read"]["Width"].Single());
       Assert.Equal(true, r["read"]["Recess"].Single());
     }
 
