@@ -255,6 +255,6 @@ namespace ArtisanGrasshopper.Components.Exporters
 
         public override GH_Exposure Exposure => GH_Exposure.primary;
         protected override Bitmap Icon => ArtisanGrasshopper.Properties.Resources.CAPSULE_INFO;
-        public override Guid ComponentGuid => new("C9E4A7D2-1B58-4F3E-A6C0-7D2B9E4F1A36");
+        public override Guid ComponentGuid => new("E2B7C4F9-6A13-4D8E-B5F0-3C9A1D7E2B64");
     }
 }
