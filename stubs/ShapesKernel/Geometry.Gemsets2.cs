@@ -8,7 +8,7 @@ using Rhino.Geometry;
 
 namespace ShapesKernel
 {
-    internal static class SettingShapes
+    internal static partial class SettingShapes
     {
         /// <summary>A closed outline (world XY, anticlockwise) moved outwards by the distance (inwards when negative).</summary>
         public static List<Point3d> Offset(IList<Point3d> outline, double distance)
