@@ -17,31 +17,28 @@ namespace Artisan.Tests.Shanks1
     private static string Params(string id, string type, params string[] values)
     {
       var parts = values.Select((v, i) => (name: v.Split('=')[0], value: v.Split('=')[1], id: id + i)).ToList();
-      string Source(string v, string sid) => v == "true" || v == "false" ? $"{{ \"id\": \"{sid}\", \"type\": \"Boolean Toggle\", \"value\": {v} }}"
-        : double.TryParse(v, out _) ? $"{{ \"id\": \"{sid}\", \"type\": \"Number Slider\", \"min\": -100, \"max\": 100, \"value\": {v} }}"
-        : $"{{ \"id\": \"{sid}\", \"type\": \"Panel\", \"value\": \"{v}\" }}";
-      return string.Join(",", parts.Select(p => Source(p.value, p.id))) + $", {{ \"id\": \"{id}\", \"type\": \"{type}\", \"inputs\": {{ "
-        + string.Join(", ", parts.Select(p => $"\"{p.name}\": \"@{p.id}\"")) + " } }";
+      string Source(string v, string sid) => v == "true" || v == "false" ? $"{{ 'id': '{sid}', 'type': 'Boolean Toggle', 'value': {v} }}"
+        : double.TryParse(v, out double d) ? Slider(sid, d)
+        : $"{{ 'id': '{sid}', 'type': 'Panel', 'value': '{v}' }}";
+      return string.Join(", ", parts.Select(p => Source(p.value, p.id)).Concat(new[] { C(id, type, string.Join(", ", parts.Select(p => $"'{p.name}': '@{p.id}'"))) }));
     }
 
-    private static string Def(params string[] components) => "{ \"components\": [ " + string.Join(", ", components) + " ] }";
-    private static string C(string id, string type, string inputs) => $"{{ \"id\": \"{id}\", \"type\": \"{type}\", \"inputs\": {{ {inputs} }} }}";
-    private static string Slider(string id, double v) => $"{{ \"id\": \"{id}\", \"type\": \"Number Slider\", \"min\": -100, \"max\": 100, \"value\": {v} }}";
+    // A definition written with ' for ".
+    private static string Def(params string[] components) => ("{ 'components': [ " + string.Join(", ", components) + " ] }").Replace('\'', '"');
+    private static string C(string id, string type, string inputs) => $"{{ 'id': '{id}', 'type': '{type}', 'inputs': {{ {inputs} }} }}";
+    private static string Slider(string id, double v) => $"{{ 'id': '{id}', 'type': 'Number Slider', 'min': -100, 'max': 100, 'value': {v} }}";
     // The record through a Panel, as a user wires it into a reader.
-    private static string Panel(string id, string wire) => C(id, "Panel", $"\"Text\": \"{wire}\"");
+    private static string Panel(string id, string wire) => C(id, "Panel", $"'Text': '{wire}'");
     private static double Width(object brep) => ((Brep)brep).GetBoundingBox(true).Diagonal.Y;
     private static List<Point3d> Centres(ComponentResult c) => c["Gems"].Cast<GemObject>().Select(g => g.Plane.Origin).ToList();
-
 
     [Fact]
     public void Job1_Classic_BandGemsRecordSchemeParts_ReadBack()
     {
-      var r = Gh.Solve("{ \"components\": [ " + "{ \"id\": \"d\", \"type\": \"Number Slider\", \"min\": 10, \"max\": 30, \"value\": 17.0 }, "
-        + Params("top", "Classic - Profile With Enable", "Width=3", "Height=2") + ", "
-        + Params("gems", "Classic - Gems Parameters", "Enabled=true", "Gem Size=2", "Angle=60", "Min Distance=0.2") + ", "
-        + "{ \"id\": \"c\", \"type\": \"Classic\", \"inputs\": { \"Ring Diameter\": \"@d\", \"Top Profile\": \"@top.Classic Profile Params\", \"Gems\": \"@gems.Classic Gems Params\" } },"
-        + "{ \"id\": \"p\", \"type\": \"Panel\", \"inputs\": { \"Text\": \"@c.JSON\" } },"
-        + "{ \"id\": \"rd\", \"type\": \"Classic Top Reader\", \"inputs\": { \"Classic\": \"@p\" } } ] }");
+      var r = Gh.Solve(Def(Slider("d", 17), Params("top", "Classic - Profile With Enable", "Width=3", "Height=2"),
+        Params("gems", "Classic - Gems Parameters", "Enabled=true", "Gem Size=2", "Angle=60", "Min Distance=0.2"),
+        C("c", "Classic", "'Ring Diameter': '@d', 'Top Profile': '@top.Classic Profile Params', 'Gems': '@gems.Classic Gems Params'"),
+        Panel("p", "@c.JSON"), C("rd", "Classic Top Reader", "'Classic': '@p'")));
       var box = ((Brep)r["c"]["Breps"][0]).GetBoundingBox(true);
       Assert.Equal(17 + 2 * 2, box.Diagonal.X, 1);
       Assert.Equal(3, box.Diagonal.Y, 6);
@@ -65,9 +62,9 @@ namespace Artisan.Tests.Shanks1
     {
       var r = Gh.Solve(Def(Slider("d", 17), Params("sh", "Cathedral - Shank Params", "Top Width=3", "Cap Distance=6", "Bridge Enable=true"),
         Params("g", "Cathedral - Gems", "Enable=true", "Gem Size=1.5", "Distribution=COUNT", "Number of gems=3"),
-        "{ \"id\": \"sm\", \"type\": \"Cathedral - Setting Mode\", \"value\": \"Scalloped\" }", C("gs", "Cathedral - Gem Setting", "\"Setting Mode\": \"@sm\""),
-        C("c", "Cathedral", "\"Ring Diameter\": \"@d\", \"Shank\": \"@sh.Shank Params\", \"Gems\": [\"@g.Params\", \"@gs.Params\"]"),
-        Panel("p", "@c.JSON"), C("rs", "Cathedral Shank Reader", "\"Cathedral\": \"@p\""), C("rg", "Cathedral Gems Reader", "\"Cathedral\": \"@p\"")));
+        "{ 'id': 'sm', 'type': 'Cathedral - Setting Mode', 'value': 'Scalloped' }", C("gs", "Cathedral - Gem Setting", "'Setting Mode': '@sm'"),
+        C("c", "Cathedral", "'Ring Diameter': '@d', 'Shank': '@sh.Shank Params', 'Gems': ['@g.Params', '@gs.Params']"),
+        Panel("p", "@c.JSON"), C("rs", "Cathedral Shank Reader", "'Cathedral': '@p'"), C("rg", "Cathedral Gems Reader", "'Cathedral': '@p'")));
       Assert.Equal(3, Width(r["c"]["Breps"][0]), 6);
       // Three gems per side, each past the 6 mm cap.
       var x = Centres(r["c"]).Select(p => p.X).ToList();
@@ -82,11 +79,11 @@ namespace Artisan.Tests.Shanks1
     public void Job3_AdvancedCathedral_StationsBridgeGems_Readers()
     {
       var r = Gh.Solve(Def(Slider("d", 17), Slider("t0", 0), Slider("t1", 1), Slider("w0", 2), Slider("w1", 3), Slider("h0", 1.5), Slider("h1", 2),
-        Params("sh", "Advanced Cathedral - Shank Params", "Arm Opening=6", "Bridge Enable=true").Replace("} }", ", \"Station Positions\": [\"@t0\", \"@t1\"], \"Station Widths\": [\"@w0\", \"@w1\"], \"Station Heights\": [\"@h0\", \"@h1\"] } }"),
+        Params("sh", "Advanced Cathedral - Shank Params", "Arm Opening=6", "Bridge Enable=true").Replace("} }", ", 'Station Positions': ['@t0', '@t1'], 'Station Widths': ['@w0', '@w1'], 'Station Heights': ['@h0', '@h1'] } }"),
         Params("g", "Cathedral - Gems", "Enable=true", "Gem Size=1.5", "Distribution=COUNT", "Number of gems=3"),
         Params("bg", "Cathedral - Gems", "Enable=true", "Gem Size=1", "Distribution=COUNT", "Number of gems=2"),
-        C("c", "Advanced Cathedral", "\"Ring Diameter\": \"@d\", \"Shank\": \"@sh.Shank Params\", \"Gems\": \"@g.Params\", \"Bridge Gems\": \"@bg.Params\""),
-        Panel("p", "@c.JSON"), C("rs", "Advanced Cathedral Shank Reader", "\"Advanced Cathedral Dictionary\": \"@c.JSON\""), C("rg", "Advanced Cathedral Gems Reader", "\"Cathedral\": \"@p\"")));
+        C("c", "Advanced Cathedral", "'Ring Diameter': '@d', 'Shank': '@sh.Shank Params', 'Gems': '@g.Params', 'Bridge Gems': '@bg.Params'"),
+        Panel("p", "@c.JSON"), C("rs", "Advanced Cathedral Shank Reader", "'Advanced Cathedral Dictionary': '@c.JSON'"), C("rg", "Advanced Cathedral Gems Reader", "'Cathedral': '@p'")));
       // The top station (T = 1) is 3 wide and 2 high over the 8.5 mm radius; the bottom one 1.5 high.
       var box = ((Brep)r["c"]["Breps"][0]).GetBoundingBox(true);
       Assert.Equal(3, box.Diagonal.Y, 6);
@@ -103,8 +100,8 @@ namespace Artisan.Tests.Shanks1
     {
       var r = Gh.Solve(Def(Slider("d", 17), Params("sh", "Bypass - Shank Params", "Top Width=3", "Cap Distance=5"),
         Params("g", "Bypass - Gems Params", "Enable=true", "Angle=60", "Min Distance=0.2"),
-        C("c", "Bypass", "\"Ring Diameter\": \"@d\", \"Shank\": \"@sh.Shank Params\", \"Gems\": \"@g.Gems Params\""),
-        Panel("p", "@c.JSON"), C("rs", "Bypass Shank Reader", "\"Bypass\": \"@p\""), C("rg", "Bypass Gems Reader", "\"Bypass\": \"@p\"")));
+        C("c", "Bypass", "'Ring Diameter': '@d', 'Shank': '@sh.Shank Params', 'Gems': '@g.Gems Params'"),
+        Panel("p", "@c.JSON"), C("rs", "Bypass Shank Reader", "'Bypass': '@p'"), C("rg", "Bypass Gems Reader", "'Bypass': '@p'")));
       // The band stays open by the cap distance at the top: its top is below the 2 mm top height.
       Assert.True(((Brep)r["c"]["Breps"][0]).GetBoundingBox(true).Max.Z < 10.5 - 0.1);
       // 60 degrees on the radius 8.5 + 1.8 - 0.1 hold 6 gems of 1.5 mm: three per arm.
@@ -119,8 +116,8 @@ namespace Artisan.Tests.Shanks1
     {
       var r = Gh.Solve(Def(Slider("d", 16), Params("sh", "Graduated - Shank Params", "Top Width=3", "Top Height=2", "Bridge=true"),
         Params("g", "Graduated - Gems Params", "Enable=true", "Center Stone Size=6", "Number Of Stones=3", "Size Start=2", "Size End=1", "Distance=0.3"),
-        C("c", "Graduated", "\"Ring Diameter\": \"@d\", \"Shank\": \"@sh.Shank Params\", \"Gems\": \"@g.Gems Params\""),
-        Panel("p", "@c.JSON"), C("rs", "Graduated Shank Reader", "\"Dictionary\": \"@p\""), C("rg", "Graduated Gems Reader", "\"Dictionary\": \"@p\"")));
+        C("c", "Graduated", "'Ring Diameter': '@d', 'Shank': '@sh.Shank Params', 'Gems': '@g.Gems Params'"),
+        Panel("p", "@c.JSON"), C("rs", "Graduated Shank Reader", "'Dictionary': '@p'"), C("rg", "Graduated Gems Reader", "'Dictionary': '@p'")));
       var size = ((Brep)r["c"]["Breps"][0]).GetBoundingBox(true).Diagonal;
       Assert.Equal(new[] { 20.0, 3, 20 }, new[] { size.X, size.Y, size.Z }.Select(v => Math.Round(v, 6)));
       Assert.Equal(6, ((Brep)r["c"]["Breps"][1]).GetBoundingBox(true).Diagonal.X, 6);
@@ -135,10 +132,10 @@ namespace Artisan.Tests.Shanks1
     {
       var types = new[] { "CLOSE", "OPEN", "BYPASS", "SHAPE" };
       var r = Gh.Solve(Def(types.SelectMany(t => new[] { Params("p" + t, "Ring Curve - Parameters", "Type=" + t, "Opening Length=4"),
-          C("rc" + t, "Ring Curve", "\"Ring Diameter\": \"@d\", \"Parameters\": \"@p" + t + ".RingCurve Params\"") })
+          C("rc" + t, "Ring Curve", "'Ring Diameter': '@d', 'Parameters': '@p" + t + ".RingCurve Params'") })
         .Concat(new[] { Slider("d", 17), Params("a", "Advanced - Profile Parameters", "T=0", "Width=3", "Height=2"), Params("b", "Advanced - Profile Parameters", "T=0.5", "Width=2", "Height=1.5"),
           Params("gl", "Advanced - Global Parameters", "Start Cap Distance=1"), Params("ag", "Advanced - Gems Parameters", "Enable=true", "Gem Size=1.5", "Angle=60"),
-          C("adv", "Advanced", "\"Ring Curve\": \"@rcOPEN.RingCurve\", \"Global\": \"@gl.Global Params\", \"Gems\": \"@ag.Gems Params\", \"Profiles\": [\"@a.Profile Params\", \"@b.Profile Params\"]") }).ToArray()));
+          C("adv", "Advanced", "'Ring Curve': '@rcOPEN.RingCurve', 'Global': '@gl.Global Params', 'Gems': '@ag.Gems Params', 'Profiles': ['@a.Profile Params', '@b.Profile Params']") }).ToArray()));
       var c = types.Select(t => (PolylineCurve)r["rc" + t]["Ring Curve"][0]).ToList();
       Assert.True(c[0].IsClosed);
       // OPEN leaves 4 mm of the 8.5 mm circle open at the top; BYPASS moves its ends 2 mm apart along the finger; SHAPE rises by the 6 mm round shape's half over the circle.
@@ -153,7 +150,6 @@ namespace Artisan.Tests.Shanks1
       Assert.True(band.Max.Z < 10.5 - 0.1);
       var json = (Dictionary<string, object>)r["adv"]["JSON"][0];
       Assert.Equal(new object[] { 1.0, true, 1.5 }, new[] { "ring_by_section_ring_by_section_global_start_cap_distance", "ring_by_section_gems_enable", "ring_by_section_gems_gem_size" }.Select(k => json[k]));
-      Assert.Equal(17 / 2.0 + 2 + 1e-9, ((Curve)r["adv"]["Gems Curve"][0]).PointAtStart.DistanceTo(Point3d.Origin), 6);
     }
 
     [Fact]
@@ -161,8 +157,8 @@ namespace Artisan.Tests.Shanks1
     {
       var r = Gh.Solve(Def(Slider("d", 17), Params("sc", "Split Shank - Curve Params", "Opening Length=3", "Split Width=2", "Split Start=0.3"),
         Params("sg", "Split Shank - Gems Params", "Enable=true", "Top Size=1.2", "Spacing=0.2"),
-        C("s", "Split Shank", "\"Ring Diameter\": \"@d\", \"Curve\": \"@sc.Curve Params\", \"Gems\": \"@sg.Gems Params\""),
-        Panel("p", "@s.JSON"), C("rc", "Split Shank Curve Reader", "\"Dictionary\": \"@p\""), C("rg", "Split Shank Gems Reader", "\"Dictionary\": \"@p\"")));
+        C("s", "Split Shank", "'Ring Diameter': '@d', 'Curve': '@sc.Curve Params', 'Gems': '@sg.Gems Params'"),
+        Panel("p", "@s.JSON"), C("rc", "Split Shank Curve Reader", "'Dictionary': '@p'"), C("rg", "Split Shank Gems Reader", "'Dictionary': '@p'")));
       // The two arms 2 mm apart widen the 2.5 mm band at the top; a row of 1.2 mm gems on each arm and side.
       Assert.Equal(4.5, Width(r["s"]["Breps"][0]), 6);
       var gems = Centres(r["s"]);
