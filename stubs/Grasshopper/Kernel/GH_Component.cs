@@ -40,7 +40,9 @@ namespace Grasshopper.Kernel
           return;
         }
       BeforeSolveInstance();
-      new GH_DataAccess(this).Run();
+      // An exception ends this component's solution with an error message, as in Grasshopper.
+      try { new GH_DataAccess(this).Run(); }
+      catch (System.Exception e) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Solution exception:" + e.Message); }
     }
 
     public partial class GH_InputParamManager
