@@ -34,6 +34,7 @@ namespace Artisan.Tests.SharedCore
       Assert.Equal("GOLD_ROSE_18", r["b"]["Material"].Single());
       Assert.Equal("gemset", r["b"]["Part ID"].Single());
       Assert.Contains(r["x"].Messages, m => m.Key == GH_RuntimeMessageLevel.Error);
+      Assert.All(r["x"].Outputs.Where(o => o.Key != "Scheme" && o.Key != "Part ID"), o => Assert.Empty(o.Value));
     }
 
     [Fact]
