@@ -136,7 +136,7 @@ namespace ArtisanGrasshopper.Components.Exporters
         {
             // "gold white 18" becomes "GOLD_WHITE_18" before parsing; null or unmatched text
             // returns GOLD_WHITE_18.
-            if (Enum.TryParse<Metal>(s?.Trim().Replace(" ", "_").ToUpperInvariant(), out var value)) return value;
+            if (Enum.TryParse<Metal>(s?.Trim().Replace(" ", "_").ToUpperInvariant(), true, out var value)) return value;
             return Metal.GOLD_WHITE_18;
         }
     }

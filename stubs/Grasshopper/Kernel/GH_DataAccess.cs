@@ -55,7 +55,7 @@ namespace Grasshopper.Kernel
         }
         _iterations = Math.Max(1, matched.Where(i => inputs[i].Access == GH_ParamAccess.item)
           .Select(i => _branch[i].Count).DefaultIfEmpty(0).Max());
-        for (Iteration = 0; Iteration < _iterations; Iteration++) _component.Solve(this);
+        for (Iteration = 0; Iteration < _iterations; Iteration++) { _setThisSolve.Clear(); _component.Solve(this); }
       }
     }
 
@@ -116,7 +116,8 @@ namespace Grasshopper.Kernel
     {
       var goo = Out(index).CastGoo(data);
       if (goo == null) return false;
-      Out(index).Data.Append(goo, _path);
+      var branch = Out(index).Data.EnsurePath(_path);
+      if (_setThisSolve.Add(index)) branch.Add(goo); else branch[branch.Count - 1] = goo;
       return true;
     }
 
