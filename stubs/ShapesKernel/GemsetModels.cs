@@ -4,7 +4,7 @@ using ShapesKernel.Gems;
 
 namespace ShapesKernel.Models
 {
-    public enum BasketProngMode { Default, Round = Default, Square, Claw, Custom, On }
+    public enum BasketProngMode { Default, Round = Default, Square, Claw, Custom, On, DEFAULT = Default, CLAW = Claw }
     public enum BasketProngType { Single, Double, Triple }
     public enum HaloProngMode { Round, Custom }
     public enum HaloProngCapMode { Off, On }
@@ -144,7 +144,7 @@ namespace ShapesKernel.Models
             public TrellisProngMode ProngMode { get; set; } = TrellisProngMode.Round;
             public double ProngsDiameter { get; set; } = 1;
             public double ProngsDiameterTop { get; set; } = 1;
-            public string BottomProfile { get; set; } = "ROUND";
+            public TrellisProngProfile BottomProfile { get; set; }
             public double OpeningAngle { get; set; } = 30;
             public double CrossHeight { get; set; } = 2;
         }

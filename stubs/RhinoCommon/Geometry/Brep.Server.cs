@@ -1,6 +1,6 @@
-// Stands in for the Rhino.Geometry.Brep topology the gem recovery reads, taken from the carried mesh:
-// a face per mesh face, an edge per topology edge (a straight curve between its corners), a vertex
-// per distinct corner position; Extrusion.IsSolid and Surface.ToBrep (the grid's quads).
+// Stands in for the Rhino.Geometry.Brep topology the gem recovery reads, taken from the carried mesh
+// (faces: Brep.ShankTools.cs): an edge per topology edge (a straight curve between its corners), a
+// vertex per distinct corner position; and Extrusion.IsSolid.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -8,8 +8,6 @@ namespace Rhino.Geometry
 {
   public partial class Brep
   {
-    public BrepFaceList Faces => new BrepFaceList(Mesh.Faces.Count);
-
     public BrepEdgeList Edges
     {
       get
@@ -31,12 +29,6 @@ namespace Rhino.Geometry
     }
   }
 
-  public partial class BrepFaceList
-  {
-    internal BrepFaceList(int count) { Count = count; }
-    public int Count { get; }
-  }
-
   /// <summary>An edge is its own curve, as in RhinoCommon; EdgeCurve is the same segment.</summary>
   public partial class BrepEdge : Curve
   {
@@ -56,18 +48,5 @@ namespace Rhino.Geometry
   public partial class Extrusion
   {
     public bool IsSolid => Mesh.IsClosed;
-  }
-
-  public partial class Surface
-  {
-    public Brep ToBrep()
-    {
-      var mesh = new Mesh();
-      int nu = Grid.GetLength(0), nv = Grid.GetLength(1);
-      foreach (var p in Grid) mesh.Vertices.Add(p);
-      for (int i = 0; i + 1 < nu; i++)
-        for (int j = 0; j + 1 < nv; j++) mesh.Faces.AddFace(i * nv + j, (i + 1) * nv + j, (i + 1) * nv + j + 1, i * nv + j + 1);
-      return new Brep { Mesh = mesh };
-    }
   }
 }
