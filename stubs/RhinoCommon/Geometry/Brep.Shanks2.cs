@@ -8,8 +8,9 @@ namespace Rhino.Geometry
   {
     public double GetVolume() => Mesh.Volume();
 
-    /// <summary>The stand-in cannot cut meshes: each solid of the first set comes back whole (a copy).</summary>
+    /// <summary>The mesh difference of the carried meshes (Mesh.CreateBooleanDifference: faces kept or dropped whole).</summary>
     public static Brep[] CreateBooleanDifference(IEnumerable<Brep> firstSet, IEnumerable<Brep> secondSet, double tolerance) =>
-      firstSet?.Where(b => b != null).Select(b => new Brep { Mesh = b.Mesh.DuplicateMesh() }).ToArray() ?? new Brep[0];
+      Mesh.CreateBooleanDifference(firstSet.Where(b => b != null).Select(b => b.Mesh), secondSet.Where(b => b != null).Select(b => b.Mesh))
+        .Select(m => new Brep { Mesh = m }).ToArray();
   }
 }

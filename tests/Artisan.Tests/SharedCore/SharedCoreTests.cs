@@ -34,6 +34,19 @@ namespace Artisan.Tests.SharedCore
       Assert.Equal("GOLD_ROSE_18", r["b"]["Material"].Single());
       Assert.Equal("gemset", r["b"]["Part ID"].Single());
       Assert.Contains(r["x"].Messages, m => m.Key == GH_RuntimeMessageLevel.Error);
+      Assert.All(r["x"].Outputs.Where(o => o.Key != "Scheme" && o.Key != "Part ID"), o => Assert.Empty(o.Value));
+    }
+
+    [Fact]
+    public void Job3_ShankReader_ClassicReader_StyleMaterialDiameterSections()
+    {
+      var r = Gh.Solve(@"{ ""components"": [
+        { ""id"": ""s"", ""type"": ""Shank Reader"", ""inputs"": { ""JSON"": ""{\""style\"": \""CLASSIC\"", \""material\"": \""GOLD_ROSE_18\"", \""classic_top_width\"": 3, \""cathedral_top_width\"": 2.5}"" } },
+        { ""id"": ""c"", ""type"": ""Classic Reader"", ""inputs"": { ""JSON"": ""{\""shank\"": {\""diameter\"": 17.5, \""classic_top_width\"": 3}}"" } } ] }");
+      Assert.Equal(new object[] { "CLASSIC", "GOLD_ROSE_18", 16.92, @"{""classic_top_width"":3}", @"{""cathedral_top_width"":2.5}", "{}" },
+        new[] { "Style", "Material", "Diameter", "Classic", "Cathedral", "Advanced Cathedral" }.Select(o => r["s"][o].Single()));
+      Assert.Equal(new object[] { "GOLD_WHITE_18", 17.5, "shank" }, new[] { "Material", "Diameter", "Part ID" }.Select(o => r["c"][o].Single()));
+      Assert.Equal(3L, ((Dictionary<string, object>)r["c"]["JSON"].Single())["classic_top_width"]);
     }
 
     [Fact]
