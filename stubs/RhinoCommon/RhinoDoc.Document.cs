@@ -186,7 +186,6 @@ namespace Rhino.DocObjects
     public string Name { get; }
     internal readonly List<RhinoObject> Objects = new List<RhinoObject>();
     internal InstanceDefinition(int index, string name) { Index = index; Name = name; }
-    public RhinoObject[] GetObjects() => Objects.ToArray();
   }
 
   public partial class Layer
@@ -217,9 +216,6 @@ namespace Rhino.DocObjects.Tables
 
     public Guid Add(GeometryBase geometry, ObjectAttributes attributes = null) =>
       Insert(new RhinoObject { Geometry = geometry, Attributes = attributes?.Duplicate() ?? new ObjectAttributes() });
-
-    public Guid AddInstanceObject(int instanceDefinitionIndex, Transform xform, ObjectAttributes attributes = null) =>
-      Insert(new InstanceObject(_doc.InstanceDefinitions[instanceDefinitionIndex], xform) { Attributes = attributes?.Duplicate() ?? new ObjectAttributes() });
 
     public RhinoObject FindId(Guid id) => All.FirstOrDefault(o => o.Id == id);
     public bool Delete(Guid id, bool quiet) => All.RemoveAll(o => o.Id == id) > 0;
@@ -273,24 +269,6 @@ namespace Rhino.DocObjects.Tables
     internal readonly List<InstanceDefinition> Items = new List<InstanceDefinition>();
     public int Count => Items.Count;
     public InstanceDefinition this[int index] => Items[index];
-
-    /// <summary>A block made of copies of the geometry, moved so the base point is its origin.</summary>
-    public int Add(string name, string description, Point3d basePoint, IEnumerable<GeometryBase> geometry, IEnumerable<ObjectAttributes> attributes)
-    {
-      var def = new InstanceDefinition(Count, name);
-      var attrs = attributes?.ToList() ?? new List<ObjectAttributes>();
-      int k = 0;
-      foreach (var g in geometry)
-      {
-        var copy = g.Duplicate();
-        foreach (var e in g.UserDictionary.Values) copy.UserDictionary.Values[e.Key] = e.Value;
-        copy.Transform(Transform.Translation(Point3d.Origin - basePoint));
-        def.Objects.Add(new RhinoObject { Geometry = copy, Attributes = k < attrs.Count ? attrs[k].Duplicate() : new ObjectAttributes(), IsInstanceDefinitionGeometry = true });
-        k++;
-      }
-      Items.Add(def);
-      return def.Index;
-    }
 
     public IEnumerator<InstanceDefinition> GetEnumerator() => Items.GetEnumerator();
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();

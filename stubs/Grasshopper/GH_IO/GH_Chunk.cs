@@ -30,7 +30,5 @@ namespace GH_IO.Serialization
     }
 
     public GH_IReader FindChunk(string name, int index) => _chunks.TryGetValue((name, index), out var c) ? c : null;
-
-    public GH_Chunk CreateChunk(string name, int index) => _chunks[(name, index)] = new GH_Chunk();
   }
 }

@@ -46,7 +46,6 @@ namespace Grasshopper.Kernel
   public partial class GH_ComponentParamServer
   {
     public bool RegisterOutputParam(IGH_Param p, int index) { ((IGH_ParamData)p).Owner = _owner; Output.Insert(index, p); return true; }
-    public bool UnregisterInputParameter(IGH_Param p) => Input.Remove(p);
     public bool UnregisterInputParameter(IGH_Param p, bool isolate) => Input.Remove(p);
     public bool UnregisterOutputParameter(IGH_Param p) => Output.Remove(p);
     public bool UnregisterOutputParameter(IGH_Param p, bool isolate) => Output.Remove(p);
@@ -90,12 +89,6 @@ namespace Grasshopper
   {
     private readonly Dictionary<Kernel.Data.GH_Path, List<T>> _branches = new Dictionary<Kernel.Data.GH_Path, List<T>>();
     public List<Kernel.Data.GH_Path> Paths => new List<Kernel.Data.GH_Path>(_branches.Keys);
-    public List<T> Branch(Kernel.Data.GH_Path path) => _branches.TryGetValue(path, out var b) ? b : null;
-    public void Add(T data, Kernel.Data.GH_Path path)
-    {
-      if (!_branches.TryGetValue(path, out var b)) _branches[path] = b = new List<T>();
-      b.Add(data);
-    }
     public IEnumerable<T> AllData() { foreach (var b in _branches.Values) foreach (var d in b) yield return d; }
   }
 }

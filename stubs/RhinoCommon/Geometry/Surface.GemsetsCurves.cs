@@ -11,7 +11,6 @@ namespace Rhino.Geometry
     protected Point3d[,] Grid;
 
     public bool IsValid => Grid != null && Grid.GetLength(0) >= 2 && Grid.GetLength(1) >= 2;
-    public Interval Domain(int direction) => new Interval(0, 1);
 
     public Point3d PointAt(double u, double v)
     {
