@@ -12,18 +12,7 @@ namespace Rhino.Geometry
     public bool HealNakedEdges(double distance)
     {
       if (distance <= 0) distance = 1e-6;
-      var cell = new Dictionary<(long, long, long), int>();
-      var map = new int[Vertices.Count];
-      var kept = new List<Point3f>();
-      for (int i = 0; i < Vertices.Count; i++)
-      {
-        var p = Vertices[i];
-        var key = ((long)Math.Round(p.X / distance), (long)Math.Round(p.Y / distance), (long)Math.Round(p.Z / distance));
-        if (!cell.TryGetValue(key, out map[i])) { map[i] = cell[key] = kept.Count; kept.Add(p); }
-      }
-      bool changed = kept.Count != Vertices.Count;
-      Vertices.Clear(); Vertices.AddRange(kept);
-      for (int i = 0; i < Faces.Count; i++) { var f = Faces[i]; Faces[i] = new MeshFace(map[f.A], map[f.B], map[f.C], map[f.D]); }
+      bool changed = Vertices.Merge(p => ((long)Math.Round(p.X / distance), (long)Math.Round(p.Y / distance), (long)Math.Round(p.Z / distance)));
       Faces.CullDegenerateFaces();
       return changed;
     }

@@ -170,18 +170,23 @@ namespace Rhino.Geometry
     /// <summary>Merges vertices at the same position and points the faces at the one kept.</summary>
     public bool CombineIdentical(bool ignoreNormals, bool ignoreAdditional)
     {
+      Merge(p => p);
+      return true;
+    }
+
+    /// <summary>Keeps the first vertex of each key and points the faces at it; true when any vertex went.</summary>
+    internal bool Merge<TKey>(Func<Point3f, TKey> key)
+    {
       var kept = new List<Point3f>();
-      var index = new Dictionary<Point3f, int>();
+      var index = new Dictionary<TKey, int>();
       var map = new int[Count];
       for (int i = 0; i < Count; i++)
-      {
-        if (!index.TryGetValue(this[i], out int k)) { k = index[this[i]] = kept.Count; kept.Add(this[i]); }
-        map[i] = k;
-      }
+        if (!index.TryGetValue(key(this[i]), out map[i])) { map[i] = index[key(this[i])] = kept.Count; kept.Add(this[i]); }
+      bool changed = kept.Count != Count;
       Clear(); AddRange(kept);
       var faces = Owner.Faces;
       for (int i = 0; i < faces.Count; i++) { var f = faces[i]; faces[i] = new MeshFace(map[f.A], map[f.B], map[f.C], map[f.D]); }
-      return true;
+      return changed;
     }
   }
 
