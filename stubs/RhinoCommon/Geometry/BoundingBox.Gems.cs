@@ -18,8 +18,7 @@ namespace Rhino.Geometry
     {
       if (!IsValid) return false;
       var box = Empty;
-      for (int i = 0; i < 8; i++)
-        box.Union(xform * new Point3d((i & 1) == 0 ? Min.X : Max.X, (i & 2) == 0 ? Min.Y : Max.Y, (i & 4) == 0 ? Min.Z : Max.Z));
+      foreach (var corner in GetCorners()) box.Union(xform * corner);
       this = box;
       return true;
     }
