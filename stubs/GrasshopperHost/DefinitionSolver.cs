@@ -123,7 +123,7 @@ namespace GrasshopperHost
     private static Mesh BoxMesh(Point3d a, Point3d b)
     {
       var m = new Mesh();
-      for (int i = 0; i < 8; i++) m.Vertices.Add((i & 1) == 0 ? a.X : b.X, (i & 2) == 0 ? a.Y : b.Y, (i & 4) == 0 ? a.Z : b.Z);
+      foreach (var p in new BoundingBox(a, b).GetCorners()) m.Vertices.Add(p);
       int[][] faces = { new[] { 0, 2, 3, 1 }, new[] { 4, 5, 7, 6 }, new[] { 0, 1, 5, 4 }, new[] { 2, 6, 7, 3 }, new[] { 0, 4, 6, 2 }, new[] { 1, 3, 7, 5 } };
       foreach (var f in faces) m.Faces.AddFace(f[0], f[1], f[2], f[3]);
       return m;
