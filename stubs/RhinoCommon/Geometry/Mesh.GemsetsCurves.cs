@@ -17,7 +17,7 @@ namespace Rhino.Geometry
     /// <summary>Walks from face to face across shared edges and flips each neighbour whose edge runs the same way; returns the count flipped.</summary>
     public int UnifyNormals()
     {
-      int[][] corners = Faces.Select(f => f.IsTriangle ? new[] { f.A, f.B, f.C } : new[] { f.A, f.B, f.C, f.D }).ToArray();
+      int[][] corners = Faces.Select(f => f.Corners).ToArray();
       var byEdge = new Dictionary<Tuple<int, int>, List<int>>();
       for (int f = 0; f < corners.Length; f++)
         for (int k = 0; k < corners[f].Length; k++)
@@ -67,7 +67,7 @@ namespace Rhino.Geometry
       for (int f = 0; f < Faces.Count; f++)
       {
         var face = Faces[f];
-        foreach (var t in face.IsTriangle ? new[] { new[] { face.A, face.B, face.C } } : new[] { new[] { face.A, face.B, face.C }, new[] { face.A, face.C, face.D } })
+        foreach (var t in face.Triangles)
         {
           var p = ClosestOnTriangle(testPoint, P(t[0]), P(t[1]), P(t[2]));
           double d = p.DistanceTo(testPoint);

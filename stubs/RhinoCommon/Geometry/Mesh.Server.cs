@@ -21,6 +21,9 @@ namespace Rhino.Geometry
     public MeshFace(int a, int b, int c, int d) { A = a; B = b; C = c; D = d; }
     public bool IsTriangle => C == D;
     public bool IsQuad => C != D;
+    internal int[] Corners => IsTriangle ? new[] { A, B, C } : new[] { A, B, C, D };
+    /// <summary>The face as triangles: a quad is split along A-C.</summary>
+    internal int[][] Triangles => IsTriangle ? new[] { new[] { A, B, C } } : new[] { new[] { A, B, C }, new[] { A, C, D } };
   }
 
   public class ShrinkWrapParameters
@@ -122,7 +125,7 @@ namespace Rhino.Geometry
 
     internal Point3d P(int i) => new Point3d(Vertices[i].X, Vertices[i].Y, Vertices[i].Z);
 
-    internal IEnumerable<int[]> Triangles() => Faces.SelectMany(f => f.IsTriangle ? new[] { new[] { f.A, f.B, f.C } } : new[] { new[] { f.A, f.B, f.C }, new[] { f.A, f.C, f.D } });
+    internal IEnumerable<int[]> Triangles() => Faces.SelectMany(f => f.Triangles);
 
     /// <summary>Face indices of each group of faces joined through shared edges.</summary>
     private List<List<int>> Shells()
@@ -147,7 +150,7 @@ namespace Rhino.Geometry
       for (int f = 0; f < mesh.Faces.Count; f++)
       {
         var face = mesh.Faces[f];
-        var c = face.IsTriangle ? new[] { face.A, face.B, face.C } : new[] { face.A, face.B, face.C, face.D };
+        var c = face.Corners;
         for (int k = 0; k < c.Length; k++)
         {
           int a = Id(c[k]), b = Id(c[(k + 1) % c.Length]);
@@ -237,7 +240,7 @@ namespace Rhino.Geometry
       var kept = new List<MeshFace>();
       foreach (var f in this)
       {
-        var c = (f.IsTriangle ? new[] { f.A, f.B, f.C } : new[] { f.A, f.B, f.C, f.D }).Distinct().ToArray();
+        var c = f.Corners.Distinct().ToArray();
         if (c.Length == 3) kept.Add(new MeshFace(c[0], c[1], c[2]));
         else if (c.Length == 4) kept.Add(f);
       }

@@ -32,7 +32,7 @@ namespace Rhino.Geometry
 
     internal Point3d FaceCentre(MeshFace f)
     {
-      var c = f.IsTriangle ? new[] { f.A, f.B, f.C } : new[] { f.A, f.B, f.C, f.D };
+      var c = f.Corners;
       return new Point3d(c.Average(i => Vertices[i].X), c.Average(i => Vertices[i].Y), c.Average(i => Vertices[i].Z));
     }
 
