@@ -102,8 +102,7 @@ namespace ShapesKernel
         /// <summary>A closed block sx by sy (frame X, Y) between z0 and z1 above the frame.</summary>
         public static Brep Slab(Plane frame, double sx, double sy, double z0, double z1)
         {
-            var rect = MeshShapes.Outline(OutlineKind.Rectangle, sx, sy, 4);
-            var mesh = MeshShapes.Loft(new IList<Point3d>[] { new[] { new Point3d(0, 0, z0) }, MeshShapes.Scale(rect, 1, 1, z0), MeshShapes.Scale(rect, 1, 1, z1), new[] { new Point3d(0, 0, z1) } });
+            var mesh = MeshShapes.Prism(MeshShapes.Outline(OutlineKind.Rectangle, sx, sy, 4), z0, z1);
             return Brep.CreateFromMesh(MeshShapes.Place(mesh, frame), true);
         }
 

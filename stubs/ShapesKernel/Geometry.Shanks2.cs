@@ -100,8 +100,7 @@ namespace ShapesKernel
         /// <summary>A solid cylinder of the diameter standing on the plane from z0 to z1.</summary>
         public static Brep Post(Plane plane, double diameter, double z0, double z1)
         {
-            var ring = MeshShapes.Outline(OutlineKind.Ellipse, diameter, diameter, 16);
-            var mesh = MeshShapes.Loft(new IList<Point3d>[] { new[] { new Point3d(0, 0, z0) }, MeshShapes.Scale(ring, 1, 1, z0), MeshShapes.Scale(ring, 1, 1, z1), new[] { new Point3d(0, 0, z1) } });
+            var mesh = MeshShapes.Prism(MeshShapes.Outline(OutlineKind.Ellipse, diameter, diameter, 16), z0, z1);
             return new Brep { Mesh = MeshShapes.Place(mesh, plane) };
         }
 

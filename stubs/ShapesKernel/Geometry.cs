@@ -79,6 +79,10 @@ namespace ShapesKernel
             return mesh;
         }
 
+        /// <summary>The outline (centred on the origin) extruded from z0 up to z1, closed by a fan about the axis at each end.</summary>
+        public static Mesh Prism(IList<Point3d> outline, double z0, double z1) =>
+            Loft(new IList<Point3d>[] { new[] { new Point3d(0, 0, z0) }, Scale(outline, 1, 1, z0), Scale(outline, 1, 1, z1), new[] { new Point3d(0, 0, z1) } });
+
         /// <summary>A wall of the given thickness around the outline (outwards), from z0 up to z1, closed top and bottom.</summary>
         public static Mesh Tube(IList<Point3d> outline, double wall, double z0, double z1)
         {
