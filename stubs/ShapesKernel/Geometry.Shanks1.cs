@@ -56,20 +56,17 @@ namespace ShapesKernel
         }
 
         /// <summary>Gems of the shape and size on the circle of the radius around the frame's Y axis at the angles, moved along the finger by y.</summary>
-        public static GemObject[] Row(Plane frame, double radius, string shape, IList<double> sizes, IList<double> angles, double y = 0)
-        {
-            var gems = new GemObject[angles.Count];
-            for (int i = 0; i < angles.Count; i++)
+        public static GemObject[] Row(Plane frame, double radius, string shape, IList<double> sizes, IList<double> angles, double y = 0) =>
+            Row(frame, radius, Shape(shape), GemCompound.Diamond, sizes, angles, y);
+
+        /// <summary>Gems of the shape, compound and sizes (the last repeated) seated on the circle of the radius around the frame's Y axis at the angles, moved along the finger by y.</summary>
+        public static GemObject[] Row(Plane frame, double radius, GemShape shape, GemCompound compound, IList<double> sizes, IList<double> angles, double y = 0) =>
+            angles.Select((a, i) =>
             {
-                var gem = new GemGenerator().GetGemObject(Shape(shape), GemCompound.Diamond, sizes[Math.Min(i, sizes.Count - 1)]);
-                var plane = MeshShapes.OnCircle(frame, radius, angles[i]);
+                var plane = MeshShapes.OnCircle(frame, radius, a);
                 plane.Origin += frame.YAxis * y;
-                gem.Plane = plane;
-                gem.GemTransform = Transform.PlaneToPlane(Plane.WorldXY, plane);
-                gems[i] = gem;
-            }
-            return gems;
-        }
+                return CurveRow.Gem(shape, compound, sizes[Math.Min(i, sizes.Count - 1)], plane);
+            }).ToArray();
 
         /// <summary>Gems per side of a row split at the top: exactly the count (COUNT), or half of what the angle (degrees) holds.</summary>
         public static int PerSide(double radius, double size, double minDistance, bool byCount, int count, double angle) =>

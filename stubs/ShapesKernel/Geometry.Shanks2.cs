@@ -84,17 +84,8 @@ namespace ShapesKernel
             int n = count < 0 ? fit : Math.Min(count, (int)Math.Floor(2 * Math.PI / step));
             double mid = (fromDeg + toDeg) / 2 * Math.PI / 180;
             bool full = span >= 2 * Math.PI - 1e-9;
-            var generator = new GemGenerator();
-            return Enumerable.Range(0, Math.Max(0, n)).Select(i =>
-            {
-                double a = full ? 2 * Math.PI * i / n : mid + (i - (n - 1) / 2.0) * step;
-                var gem = generator.GetGemObject(shape, compound, size);
-                var seat = MeshShapes.OnCircle(frame, radius, a);
-                seat.Origin += frame.YAxis * lateral;
-                gem.Plane = seat;
-                gem.GemTransform = Transform.PlaneToPlane(Plane.WorldXY, seat);
-                return gem;
-            }).ToArray();
+            var angles = Enumerable.Range(0, Math.Max(0, n)).Select(i => full ? 2 * Math.PI * i / n : mid + (i - (n - 1) / 2.0) * step).ToList();
+            return Row(frame, radius, shape, compound, new[] { size }, angles, lateral);
         }
 
         /// <summary>A solid cylinder of the diameter standing on the plane from z0 to z1.</summary>

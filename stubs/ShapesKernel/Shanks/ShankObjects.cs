@@ -87,11 +87,8 @@ namespace ShapesKernel.Objects
                 int n = string.Equals(b.Mode, "COUNT", StringComparison.OrdinalIgnoreCase) ? b.Count : (int)Math.Floor(s.CapDistance / (b.GemSize + b.MinDistance));
                 for (int i = 0; i < n; i++)
                 {
-                    var gem = new GemGenerator().GetGemObject(ShankShapes.Shape(b.GemShape), GemCompound.Diamond, b.GemSize);
                     var plane = new Plane(top.Origin + top.ZAxis * s.BridgeThickness + top.XAxis * ((i - (n - 1) / 2.0) * (b.GemSize + b.MinDistance)), top.XAxis, top.YAxis);
-                    gem.Plane = plane;
-                    gem.GemTransform = Transform.PlaneToPlane(Plane.WorldXY, plane);
-                    bridgeGems.Add(gem);
+                    bridgeGems.Add(CurveRow.Gem(ShankShapes.Shape(b.GemShape), GemCompound.Diamond, b.GemSize, plane));
                 }
             }
             _bridgeGems = bridgeGems.ToArray();

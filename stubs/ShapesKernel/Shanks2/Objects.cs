@@ -177,15 +177,11 @@ namespace ShapesKernel.Objects
             var sz = Sizes(count2);
             // Touching cups along the arc, centred on the top; all round, the leftover spreads over the gaps.
             double total = Arc(sz), stretch = full && total > 0 ? 2 * Math.PI * radius / total : 1, at = -total / 2 + (full ? gap / 2 : 0);
-            var generator = new GemGenerator();
             Gems = sz.Select(size =>
             {
                 double a = (at + size / 2) * stretch / radius;
                 at += size + gap;
-                var gem = generator.GetGemObject(s.Shape, s.Compound, size);
-                gem.Plane = MeshShapes.OnCircle(_plane, radius, a);
-                gem.GemTransform = Transform.PlaneToPlane(Plane.WorldXY, gem.Plane);
-                return gem;
+                return CurveRow.Gem(s.Shape, s.Compound, size, MeshShapes.OnCircle(_plane, radius, a));
             }).ToArray();
             var mesh = new Mesh();
             foreach (var g in Gems)
@@ -321,11 +317,7 @@ namespace ShapesKernel.Objects
             if (string.Equals(_m.Gem.StoneType, "CABOCHON", StringComparison.OrdinalIgnoreCase))
                 CabochonBrep = ShankShapes.Post(stoneSeat, size, 0, _m.Gem.CabochonHeight);
             else
-            {
-                Stone = new GemGenerator().GetGemObject(ShankShapes.Shape(_m.Gem.GemShape), GemCompound.Diamond, size);
-                Stone.Plane = stoneSeat;
-                Stone.GemTransform = Transform.PlaneToPlane(Plane.WorldXY, stoneSeat);
-            }
+                Stone = CurveRow.Gem(ShankShapes.Shape(_m.Gem.GemShape), GemCompound.Diamond, size, stoneSeat);
             return true;
         }
     }
