@@ -305,7 +305,7 @@ namespace ShapesKernel.Objects
             var band = ShankShapes.Band(frame, 2 * r, _m.Shank.BottomWidth, _m.Shank.BottomHeight).Mesh;
             var seat = MeshShapes.OnCircle(frame, r + _m.Shank.TopSurfaceHeight, 0);
             var outline = MeshShapes.Outline(OutlineKind.Ellipse, _m.TopSide.TopWidth, _m.TopSide.Depth);
-            band.Append(MeshShapes.Place(MeshShapes.Loft(new IList<Point3d>[] { new[] { new Point3d(0, 0, -_m.TopSide.TopHeight) }, MeshShapes.Scale(outline, 1, 1, -_m.TopSide.TopHeight), MeshShapes.Scale(outline, 1, 1, 0), new[] { Point3d.Origin } }), seat));
+            band.Append(MeshShapes.Place(MeshShapes.Prism(outline, -_m.TopSide.TopHeight, 0), seat));
             brep = new Brep { Mesh = band };
             var o = outline.Concat(new[] { outline[0] }).ToList();
             var plate = new PolylineCurve(o);
