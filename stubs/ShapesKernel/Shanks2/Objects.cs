@@ -380,7 +380,7 @@ namespace ShapesKernel.Objects
         {
             var frame = Plane.WorldXY;
             frame.Rotate(_angle * Math.PI / 180, Vector3d.YAxis, Point3d.Origin);
-            return new PolylineCurve(Enumerable.Range(0, 129).Select(k => MeshShapes.OnCircle(frame, _diameter / 2, 2 * Math.PI * k / 128).Origin));
+            return ShankShapes.FingerCircle(frame, _diameter, 128);
         }
     }
 
