@@ -30,6 +30,13 @@ namespace ShapesKernel
             return Brep.CreateFromMesh(MeshShapes.Loft(rings, gap <= 0), true);
         }
 
+        /// <summary>The angle (radians) a classic band's opening leaves at the top of the finger circle of the diameter: its CUT or STRANGLE length, else 0.</summary>
+        public static double ClassicGap(Models.ClassicAdvanced advanced, double diameter)
+        {
+            string opening = (advanced?.OpeningType ?? "NONE").Trim().ToUpperInvariant();
+            return opening == "CUT" ? advanced.CutLength / (diameter / 2) : opening == "STRANGLE" ? advanced.StrangleOpening / (diameter / 2) : 0;
+        }
+
         /// <summary>Linear interpolation between the stations (t ascending).</summary>
         public static double Lerp(IList<(double t, double v)> stations, double t)
         {

@@ -22,8 +22,7 @@ namespace ShapesKernel
         /// model's opening: gap is its angle (radians).</summary>
         public static Brep ClassicBand(Plane frame, double diameter, Models.Classic c, out double gap)
         {
-            string opening = (c.Advanced?.OpeningType ?? "NONE").Trim().ToUpperInvariant();
-            gap = opening == "CUT" ? c.Advanced.CutLength / (diameter / 2) : opening == "STRANGLE" ? c.Advanced.StrangleOpening / (diameter / 2) : 0;
+            gap = ClassicGap(c.Advanced, diameter);
             Brep band = null; Brep[] gems = null, manufacturing = null; Curve[] curves = null; string script = null;
             var model = new Models.Classic { FingerSize = new Models.FingerSize { Diameter = diameter }, TopProfile = c.TopProfile, MidProfile = c.MidProfile, BottomProfile = c.BottomProfile, Advanced = c.Advanced };
             new Objects.ClassicObject(model, frame).ComputeNoBoolean(Objects.ComputationMode.Render, ref band, ref gems, ref manufacturing, ref curves, ref script);

@@ -28,8 +28,7 @@ namespace ShapesKernel.Objects
             stations.Add((1, m.BottomProfile?.Enable == true ? m.BottomProfile : m.TopProfile));
             var widths = stations.Select(s => (s.Item1, s.Item2.Width)).ToList();
             var heights = stations.Select(s => (s.Item1, s.Item2.Height)).ToList();
-            string opening = (m.Advanced?.OpeningType ?? "NONE").Trim().ToUpperInvariant();
-            double gap = opening == "CUT" ? m.Advanced.CutLength / (d / 2) : opening == "STRANGLE" ? m.Advanced.StrangleOpening / (d / 2) : 0;
+            double gap = ShankShapes.ClassicGap(m.Advanced, d);
             band = ShankShapes.Band(_plane, d, t => (ShankShapes.Lerp(widths, t), ShankShapes.Lerp(heights, t)), gap);
             var g = m.Gems;
             if (g != null && g.Enable)
