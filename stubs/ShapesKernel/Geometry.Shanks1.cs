@@ -30,6 +30,13 @@ namespace ShapesKernel
             return Brep.CreateFromMesh(MeshShapes.Loft(rings, gap <= 0), true);
         }
 
+        /// <summary>The angle (radians) a classic band's opening leaves at the top of the finger circle of the diameter: its CUT or STRANGLE length, else 0.</summary>
+        public static double ClassicGap(Models.ClassicAdvanced advanced, double diameter)
+        {
+            string opening = (advanced?.OpeningType ?? "NONE").Trim().ToUpperInvariant();
+            return opening == "CUT" ? advanced.CutLength / (diameter / 2) : opening == "STRANGLE" ? advanced.StrangleOpening / (diameter / 2) : 0;
+        }
+
         /// <summary>Linear interpolation between the stations (t ascending).</summary>
         public static double Lerp(IList<(double t, double v)> stations, double t)
         {
@@ -56,20 +63,17 @@ namespace ShapesKernel
         }
 
         /// <summary>Gems of the shape and size on the circle of the radius around the frame's Y axis at the angles, moved along the finger by y.</summary>
-        public static GemObject[] Row(Plane frame, double radius, string shape, IList<double> sizes, IList<double> angles, double y = 0)
-        {
-            var gems = new GemObject[angles.Count];
-            for (int i = 0; i < angles.Count; i++)
+        public static GemObject[] Row(Plane frame, double radius, string shape, IList<double> sizes, IList<double> angles, double y = 0) =>
+            Row(frame, radius, Shape(shape), GemCompound.Diamond, sizes, angles, y);
+
+        /// <summary>Gems of the shape, compound and sizes (the last repeated) seated on the circle of the radius around the frame's Y axis at the angles, moved along the finger by y.</summary>
+        public static GemObject[] Row(Plane frame, double radius, GemShape shape, GemCompound compound, IList<double> sizes, IList<double> angles, double y = 0) =>
+            angles.Select((a, i) =>
             {
-                var gem = new GemGenerator().GetGemObject(Shape(shape), GemCompound.Diamond, sizes[Math.Min(i, sizes.Count - 1)]);
-                var plane = MeshShapes.OnCircle(frame, radius, angles[i]);
+                var plane = MeshShapes.OnCircle(frame, radius, a);
                 plane.Origin += frame.YAxis * y;
-                gem.Plane = plane;
-                gem.GemTransform = Transform.PlaneToPlane(Plane.WorldXY, plane);
-                gems[i] = gem;
-            }
-            return gems;
-        }
+                return CurveRow.Gem(shape, compound, sizes[Math.Min(i, sizes.Count - 1)], plane);
+            }).ToArray();
 
         /// <summary>Gems per side of a row split at the top: exactly the count (COUNT), or half of what the angle (degrees) holds.</summary>
         public static int PerSide(double radius, double size, double minDistance, bool byCount, int count, double angle) =>
@@ -102,8 +106,7 @@ namespace ShapesKernel
         /// <summary>A closed block sx by sy (frame X, Y) between z0 and z1 above the frame.</summary>
         public static Brep Slab(Plane frame, double sx, double sy, double z0, double z1)
         {
-            var rect = MeshShapes.Outline(OutlineKind.Rectangle, sx, sy, 4);
-            var mesh = MeshShapes.Loft(new IList<Point3d>[] { new[] { new Point3d(0, 0, z0) }, MeshShapes.Scale(rect, 1, 1, z0), MeshShapes.Scale(rect, 1, 1, z1), new[] { new Point3d(0, 0, z1) } });
+            var mesh = MeshShapes.Prism(MeshShapes.Outline(OutlineKind.Rectangle, sx, sy, 4), z0, z1);
             return Brep.CreateFromMesh(MeshShapes.Place(mesh, frame), true);
         }
 

@@ -22,8 +22,7 @@ namespace ShapesKernel
         /// model's opening: gap is its angle (radians).</summary>
         public static Brep ClassicBand(Plane frame, double diameter, Models.Classic c, out double gap)
         {
-            string opening = (c.Advanced?.OpeningType ?? "NONE").Trim().ToUpperInvariant();
-            gap = opening == "CUT" ? c.Advanced.CutLength / (diameter / 2) : opening == "STRANGLE" ? c.Advanced.StrangleOpening / (diameter / 2) : 0;
+            gap = ClassicGap(c.Advanced, diameter);
             Brep band = null; Brep[] gems = null, manufacturing = null; Curve[] curves = null; string script = null;
             var model = new Models.Classic { FingerSize = new Models.FingerSize { Diameter = diameter }, TopProfile = c.TopProfile, MidProfile = c.MidProfile, BottomProfile = c.BottomProfile, Advanced = c.Advanced };
             new Objects.ClassicObject(model, frame).ComputeNoBoolean(Objects.ComputationMode.Render, ref band, ref gems, ref manufacturing, ref curves, ref script);
@@ -84,24 +83,14 @@ namespace ShapesKernel
             int n = count < 0 ? fit : Math.Min(count, (int)Math.Floor(2 * Math.PI / step));
             double mid = (fromDeg + toDeg) / 2 * Math.PI / 180;
             bool full = span >= 2 * Math.PI - 1e-9;
-            var generator = new GemGenerator();
-            return Enumerable.Range(0, Math.Max(0, n)).Select(i =>
-            {
-                double a = full ? 2 * Math.PI * i / n : mid + (i - (n - 1) / 2.0) * step;
-                var gem = generator.GetGemObject(shape, compound, size);
-                var seat = MeshShapes.OnCircle(frame, radius, a);
-                seat.Origin += frame.YAxis * lateral;
-                gem.Plane = seat;
-                gem.GemTransform = Transform.PlaneToPlane(Plane.WorldXY, seat);
-                return gem;
-            }).ToArray();
+            var angles = Enumerable.Range(0, Math.Max(0, n)).Select(i => full ? 2 * Math.PI * i / n : mid + (i - (n - 1) / 2.0) * step).ToList();
+            return Row(frame, radius, shape, compound, new[] { size }, angles, lateral);
         }
 
         /// <summary>A solid cylinder of the diameter standing on the plane from z0 to z1.</summary>
         public static Brep Post(Plane plane, double diameter, double z0, double z1)
         {
-            var ring = MeshShapes.Outline(OutlineKind.Ellipse, diameter, diameter, 16);
-            var mesh = MeshShapes.Loft(new IList<Point3d>[] { new[] { new Point3d(0, 0, z0) }, MeshShapes.Scale(ring, 1, 1, z0), MeshShapes.Scale(ring, 1, 1, z1), new[] { new Point3d(0, 0, z1) } });
+            var mesh = MeshShapes.Prism(MeshShapes.Outline(OutlineKind.Ellipse, diameter, diameter, 16), z0, z1);
             return new Brep { Mesh = MeshShapes.Place(mesh, plane) };
         }
 

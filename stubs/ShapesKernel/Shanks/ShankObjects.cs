@@ -28,8 +28,7 @@ namespace ShapesKernel.Objects
             stations.Add((1, m.BottomProfile?.Enable == true ? m.BottomProfile : m.TopProfile));
             var widths = stations.Select(s => (s.Item1, s.Item2.Width)).ToList();
             var heights = stations.Select(s => (s.Item1, s.Item2.Height)).ToList();
-            string opening = (m.Advanced?.OpeningType ?? "NONE").Trim().ToUpperInvariant();
-            double gap = opening == "CUT" ? m.Advanced.CutLength / (d / 2) : opening == "STRANGLE" ? m.Advanced.StrangleOpening / (d / 2) : 0;
+            double gap = ShankShapes.ClassicGap(m.Advanced, d);
             band = ShankShapes.Band(_plane, d, t => (ShankShapes.Lerp(widths, t), ShankShapes.Lerp(heights, t)), gap);
             var g = m.Gems;
             if (g != null && g.Enable)
@@ -87,11 +86,8 @@ namespace ShapesKernel.Objects
                 int n = string.Equals(b.Mode, "COUNT", StringComparison.OrdinalIgnoreCase) ? b.Count : (int)Math.Floor(s.CapDistance / (b.GemSize + b.MinDistance));
                 for (int i = 0; i < n; i++)
                 {
-                    var gem = new GemGenerator().GetGemObject(ShankShapes.Shape(b.GemShape), GemCompound.Diamond, b.GemSize);
                     var plane = new Plane(top.Origin + top.ZAxis * s.BridgeThickness + top.XAxis * ((i - (n - 1) / 2.0) * (b.GemSize + b.MinDistance)), top.XAxis, top.YAxis);
-                    gem.Plane = plane;
-                    gem.GemTransform = Transform.PlaneToPlane(Plane.WorldXY, plane);
-                    bridgeGems.Add(gem);
+                    bridgeGems.Add(CurveRow.Gem(ShankShapes.Shape(b.GemShape), GemCompound.Diamond, b.GemSize, plane));
                 }
             }
             _bridgeGems = bridgeGems.ToArray();

@@ -177,15 +177,11 @@ namespace ShapesKernel.Objects
             var sz = Sizes(count2);
             // Touching cups along the arc, centred on the top; all round, the leftover spreads over the gaps.
             double total = Arc(sz), stretch = full && total > 0 ? 2 * Math.PI * radius / total : 1, at = -total / 2 + (full ? gap / 2 : 0);
-            var generator = new GemGenerator();
             Gems = sz.Select(size =>
             {
                 double a = (at + size / 2) * stretch / radius;
                 at += size + gap;
-                var gem = generator.GetGemObject(s.Shape, s.Compound, size);
-                gem.Plane = MeshShapes.OnCircle(_plane, radius, a);
-                gem.GemTransform = Transform.PlaneToPlane(Plane.WorldXY, gem.Plane);
-                return gem;
+                return CurveRow.Gem(s.Shape, s.Compound, size, MeshShapes.OnCircle(_plane, radius, a));
             }).ToArray();
             var mesh = new Mesh();
             foreach (var g in Gems)
@@ -309,7 +305,7 @@ namespace ShapesKernel.Objects
             var band = ShankShapes.Band(frame, 2 * r, _m.Shank.BottomWidth, _m.Shank.BottomHeight).Mesh;
             var seat = MeshShapes.OnCircle(frame, r + _m.Shank.TopSurfaceHeight, 0);
             var outline = MeshShapes.Outline(OutlineKind.Ellipse, _m.TopSide.TopWidth, _m.TopSide.Depth);
-            band.Append(MeshShapes.Place(MeshShapes.Loft(new IList<Point3d>[] { new[] { new Point3d(0, 0, -_m.TopSide.TopHeight) }, MeshShapes.Scale(outline, 1, 1, -_m.TopSide.TopHeight), MeshShapes.Scale(outline, 1, 1, 0), new[] { Point3d.Origin } }), seat));
+            band.Append(MeshShapes.Place(MeshShapes.Prism(outline, -_m.TopSide.TopHeight, 0), seat));
             brep = new Brep { Mesh = band };
             var o = outline.Concat(new[] { outline[0] }).ToList();
             var plate = new PolylineCurve(o);
@@ -321,11 +317,7 @@ namespace ShapesKernel.Objects
             if (string.Equals(_m.Gem.StoneType, "CABOCHON", StringComparison.OrdinalIgnoreCase))
                 CabochonBrep = ShankShapes.Post(stoneSeat, size, 0, _m.Gem.CabochonHeight);
             else
-            {
-                Stone = new GemGenerator().GetGemObject(ShankShapes.Shape(_m.Gem.GemShape), GemCompound.Diamond, size);
-                Stone.Plane = stoneSeat;
-                Stone.GemTransform = Transform.PlaneToPlane(Plane.WorldXY, stoneSeat);
-            }
+                Stone = CurveRow.Gem(ShankShapes.Shape(_m.Gem.GemShape), GemCompound.Diamond, size, stoneSeat);
             return true;
         }
     }
@@ -388,7 +380,7 @@ namespace ShapesKernel.Objects
         {
             var frame = Plane.WorldXY;
             frame.Rotate(_angle * Math.PI / 180, Vector3d.YAxis, Point3d.Origin);
-            return new PolylineCurve(Enumerable.Range(0, 129).Select(k => MeshShapes.OnCircle(frame, _diameter / 2, 2 * Math.PI * k / 128).Origin));
+            return ShankShapes.FingerCircle(frame, _diameter, 128);
         }
     }
 
