@@ -84,9 +84,13 @@ namespace ShapesKernel
         }
 
         /// <summary>A closed section (X across, Y up, anticlockwise) swept through the frames, capped when open.</summary>
-        public static Mesh Sweep(IList<Plane> frames, IList<Point3d> section, bool closed)
+        public static Mesh Sweep(IList<Plane> frames, IList<Point3d> section, bool closed) =>
+            Sweep(frames, frames.Select(f => section).ToList(), closed);
+
+        /// <summary>A section per frame (equal point counts) swept through the frames, capped when open.</summary>
+        public static Mesh Sweep(IList<Plane> frames, IList<IList<Point3d>> sections, bool closed)
         {
-            var rings = frames.Select(f => (IList<Point3d>)section.Select(p => f.Origin + f.YAxis * p.X + f.ZAxis * p.Y).ToList()).ToList();
+            var rings = frames.Select((f, i) => (IList<Point3d>)sections[i].Select(p => f.Origin + f.YAxis * p.X + f.ZAxis * p.Y).ToList()).ToList();
             if (!closed)
             {
                 rings.Insert(0, new[] { MeshShapes.Centre(rings[0]) });

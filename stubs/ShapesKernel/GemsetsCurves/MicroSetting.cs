@@ -207,14 +207,7 @@ namespace ShapesKernel.Objects
                     frames.Add(new Plane(origin, next, y));
                     sections.Add(MeshShapes.Outline(kind, width, height).Select(p => new Point3d(p.X, p.Y - height / 2 + over, 0)).ToList());
                 }
-                var rings = frames.Select((fr, i) => (IList<Point3d>)sections[i].Select(p => fr.Origin + fr.YAxis * p.X + fr.ZAxis * p.Y).ToList()).ToList();
-                bool closed = ch.Close && gems.Length > 2;
-                if (!closed)
-                {
-                    rings.Insert(0, new[] { MeshShapes.Centre(rings[0]) });
-                    rings.Add(new[] { MeshShapes.Centre(rings[rings.Count - 1]) });
-                }
-                channel = CurveRow.Brep(MeshShapes.Loft(rings, closed));
+                channel = CurveRow.Brep(CurveRow.Sweep(frames, sections, ch.Close && gems.Length > 2));
             }
 
             var r = _model.RowProngs;
