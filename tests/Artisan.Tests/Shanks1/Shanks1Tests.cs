@@ -7,22 +7,13 @@ using ShapesKernel.Gems;
 using Xunit;
 
 using Artisan.Tests.Grasshopper;
+using static Artisan.Tests.Grasshopper.Gh;
 using GrasshopperHost;
 
 namespace Artisan.Tests.Shanks1
 {
   public class Shanks1Tests
   {
-    // Params components take only wired values: each "name=value" becomes a slider or toggle wired into the input.
-    private static string Params(string id, string type, params string[] values)
-    {
-      var parts = values.Select((v, i) => (name: v.Split('=')[0], value: v.Split('=')[1], id: id + i)).ToList();
-      string Source(string v, string sid) => v == "true" || v == "false" ? $"{{ 'id': '{sid}', 'type': 'Boolean Toggle', 'value': {v} }}"
-        : double.TryParse(v, out double d) ? Slider(sid, d)
-        : $"{{ 'id': '{sid}', 'type': 'Panel', 'value': '{v}' }}";
-      return string.Join(", ", parts.Select(p => Source(p.value, p.id)).Concat(new[] { C(id, type, string.Join(", ", parts.Select(p => $"'{p.name}': '@{p.id}'"))) }));
-    }
-
     // A definition written with ' for ".
     private static string Def(params string[] components) => ("{ 'components': [ " + string.Join(", ", components) + " ] }").Replace('\'', '"');
     private static string C(string id, string type, string inputs) => $"{{ 'id': '{id}', 'type': '{type}', 'inputs': {{ {inputs} }} }}";

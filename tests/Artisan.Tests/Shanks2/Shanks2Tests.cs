@@ -15,14 +15,7 @@ namespace Artisan.Tests.Shanks2
   {
     private static BoundingBox Box(object g) => ((GeometryBase)g).GetBoundingBox(true);
 
-    // A params component fed by wired sources (its inputs take only wired values): "Name=value" becomes a slider, toggle or panel.
-    private static string Params(string id, string type, params string[] values) =>
-      string.Concat(values.Select((v, i) => (n: v.Split('=')[0], v: v.Split('=')[1], id: id + i)).Select(p =>
-        (p.v == "true" || p.v == "false" ? $"{{ \"id\": \"{p.id}\", \"type\": \"Boolean Toggle\", \"value\": {p.v} }},"
-        : double.TryParse(p.v, out _) ? $"{{ \"id\": \"{p.id}\", \"type\": \"Number Slider\", \"min\": -100, \"max\": 100, \"value\": {p.v} }},"
-        : $"{{ \"id\": \"{p.id}\", \"type\": \"Panel\", \"value\": \"{p.v}\" }},")))
-      + $"{{ \"id\": \"{id}\", \"type\": \"{type}\", \"inputs\": {{ "
-      + string.Join(", ", values.Select((v, i) => $"\"{v.Split('=')[0]}\": \"@{id}{i}\"")) + " } },";
+    private static string Params(string id, string type, params string[] values) => Gh.Params(id, type, values) + ",";
 
     private static Dictionary<string, ComponentResult> Solve(string components) => Gh.Solve("{ \"components\": [ " + components.TrimEnd(',') + " ] }");
 
