@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Artisan.Tests.Grasshopper;
+using static Artisan.Tests.Grasshopper.Gh;
 using Grasshopper.Kernel;
 using Newtonsoft.Json.Linq;
 using Rhino;
@@ -14,13 +15,6 @@ namespace Artisan.Tests.Exporters1
   {
     private const string Box = "{box:[[0,0,0],[10,20,30]]}";
     private const string Triangle = "{mesh:[[0,0,0],[1,0,0],[0,1,0]], faces:[[0,1,2]]}";
-
-    private static string NewFolder()
-    {
-      var dir = Path.Combine(Path.GetTempPath(), "artisan-exporters1-" + Guid.NewGuid().ToString("N"));
-      Directory.CreateDirectory(dir);
-      return dir;
-    }
 
     private static string Json(string text) => text.Replace("\\", "\\\\");
 

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Artisan.Tests.Grasshopper;
+using static Artisan.Tests.Grasshopper.Gh;
 using GH_IO.Serialization;
 using Grasshopper.Kernel;
 using Newtonsoft.Json.Linq;
@@ -13,13 +14,6 @@ namespace Artisan.Tests.Exporters2
 {
   public class Exporters2Tests
   {
-    private static string NewFolder()
-    {
-      var dir = Path.Combine(Path.GetTempPath(), "artisan-exporters2-" + Guid.NewGuid().ToString("N"));
-      Directory.CreateDirectory(dir);
-      return dir;
-    }
-
     private static JObject Chart(object json)
     {
       var chart = JObject.Parse((string)json);
