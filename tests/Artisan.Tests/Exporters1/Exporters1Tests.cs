@@ -89,12 +89,15 @@ namespace Artisan.Tests.Exporters1
         {id:'stones', type:'PartComponent', inputs:{'Part ID':'gemset.main', Geometry:['@gem.Gem','@gem.Gem'], Setting:'pave'}},
         {id:'bySuffix', type:'Part Geometry', inputs:{Parts:['@rail.Part','@stones.Part'], Path:'upper_rail'}},
         {id:'byPath', type:'Part Geometry', inputs:{Parts:['@rail.Part','@stones.Part'], Path:'gemset.main'}},
+        {id:'bezel', type:'Bezel', inputs:{Gem:'@gem.Gem'}},
+        {id:'bezelMetal', type:'Part Geometry', inputs:{Parts:['@bezel.Parts'], Path:'main'}},
         {id:'glb', type:'Exporter GLB Parts', inputs:{Parts:['@rail.Part','@stones.Part']}}]}");
       Assert.Equal("gemset.main · 2 gems", r["stones"].Message);
       Assert.Single(r["bySuffix"]["Metal"]);
       Assert.Empty(r["bySuffix"]["Gems"]);
       Assert.Equal(new object[] { "PLATINUM", "Upper rail" }, new[] { r["bySuffix"]["Material"].Single(), r["bySuffix"]["Label"].Single() });
       Assert.Equal(2, r["byPath"]["Gems"].Count);
+      Assert.IsType<global::Rhino.Geometry.Brep>(r["bezelMetal"]["Metal"].First());   // the bezel's Breps come out
 
       var model = Glb(r["glb"]["Base64"].Single());
       Assert.Equal(new[] { "shank-upper_rail", "gemset-main" }, model.DefaultScene.VisualChildren.Select(n => n.Name));

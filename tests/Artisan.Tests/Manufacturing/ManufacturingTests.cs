@@ -73,7 +73,10 @@ namespace Artisan.Tests.Manufacturing
     public void Job4_RingResizer_OneRingPerDiameter_WithIdsAndSprues()
     {
       var r = Artisan.Tests.Grasshopper.Gh.Solve(@"{components:[
-        {id:'resize', type:'Ring Resizer', inputs:{Enable:true, Ring:{box:[[-9,-1,-9],[9,1,9]]}, From:16, To:[17,18], Names:['N',''], Id:true, Sprue:true}}]}");
+        {id:'resize', type:'Ring Resizer', inputs:{Enable:true, Ring:{box:[[-9,-1,-9],[9,1,9]]}, From:16, To:[17,18], Names:['N',''], Id:true, Sprue:true}},
+        {id:'ring', type:'Ring Extrude', inputs:{Diameter:17}},
+        {id:'resizeBrep', type:'Ring Resizer', inputs:{Enable:true, Ring:'@ring.Brep', From:17, To:[19]}},
+        {id:'size', type:'Estimate Ring Size', inputs:{Ring:'@resizeBrep.Rings'}}]}");
       var rings = r["resize"]["Rings"].Select(Box).ToList();
       Assert.Equal(18 * 17 / 16.0, rings[0].Diagonal.X, 3);
       Assert.Equal(18 * 18 / 16.0, rings[1].Diagonal.X, 3);
@@ -81,6 +84,7 @@ namespace Artisan.Tests.Manufacturing
       Assert.Equal(new object[] { "N", "18" }, r["resize"]["Names"]);
       Assert.Equal(2, r["resize"]["Identifiers"].Count);
       Assert.Equal(rings[1].Min.Z, Box(r["resize"]["Sprues"][1]).Max.Z - 0.2, 3);  // the sprue enters the ring
+      Assert.Equal(19, (double)r["size"]["Diameter"].Single(), 1);   // a Brep ring is meshed on the way in
     }
 
     [Fact]

@@ -138,6 +138,7 @@ namespace Artisan.Tests.ShankTools
         {id:'size', type:'Estimate Ring Size', inputs:{Ring:'@cut.Result'}},
         {id:'ring', type:'Ring Extrude', inputs:{Diameter:18}},
         {id:'size2', type:'Estimate Ring Size', inputs:{Ring:'@ring.Brep'}},
+        {id:'cutRing', type:'Cut By Ring Size', inputs:{Objects:'@ring.Brep', Diameter:20}},
         {id:'none', type:'Estimate Ring Size', inputs:{Ring:[{box:[[2,-3,-2],[6,3,2]]}]}}]}");
       Assert.Equal(new Point3d(-8.5, -10, -8.5), Box(r["cyl"]["Cylinder"].Single()).Min);
       Assert.Equal(8.5, Box(r["cyl"]["Base Circle"].Single()).Max.X, 6);
@@ -148,6 +149,7 @@ namespace Artisan.Tests.ShankTools
       Assert.Equal(true, r["size"]["Is Ring"].Single());
       Assert.Equal(18, (double)r["size2"]["Diameter"].Single(), 6);
       Assert.Equal(4, r["size2"]["Points"].Count);
+      Assert.IsType<Brep>(Assert.Single(r["cutRing"]["Result"]));   // a Brep on the geometry output
       Assert.Equal(false, r["none"]["Is Ring"].Single());
       Assert.Contains(r["none"].Messages, m => m.Value.StartsWith("No finger hole found"));
     }

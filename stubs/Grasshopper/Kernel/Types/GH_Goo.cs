@@ -1,5 +1,6 @@
 // Stands in for Grasshopper's goo types (the wrappers data travels in between parameters) and
-// GH_Convert. Casting goes through the wrapped value: same type, or an IConvertible conversion.
+// GH_Convert. Casting goes through the wrapped value: same type, or an IConvertible conversion;
+// geometry is wrapped in its own goo, and a mesh parameter meshes a Brep, Extrusion or SubD.
 using System;
 using System.Globalization;
 using Rhino.Geometry;
@@ -102,7 +103,26 @@ namespace Grasshopper.Kernel.Types
     public override string ToString() => $"{Value} box {Boundingbox}";
   }
 
-  public partial class GH_Mesh : GH_GeometricGoo<Mesh> { public GH_Mesh() { } public GH_Mesh(Mesh m) : base(m) { } }
+  public partial class GH_Mesh : GH_GeometricGoo<Mesh>
+  {
+    public GH_Mesh() { }
+    public GH_Mesh(Mesh m) : base(m) { }
+
+    /// <summary>Meshes a Brep, Extrusion or SubD that flows into a mesh parameter, as Grasshopper does.</summary>
+    public override bool CastFrom(object source)
+    {
+      var mesh = (source is IGH_Goo goo ? goo.ScriptVariable() : source) switch
+      {
+        Brep b => Mesh.CreateFromBrep(b, MeshingParameters.Default)?[0],
+        Extrusion e => Mesh.CreateFromExtrusion(e, MeshingParameters.Default),
+        SubD s => Mesh.CreateFromSubD(s, 0),
+        _ => null,
+      };
+      if (mesh == null) return base.CastFrom(source);
+      Value = mesh;
+      return true;
+    }
+  }
   public partial class GH_Curve : GH_GeometricGoo<Curve> { public GH_Curve() { } public GH_Curve(Curve c) : base(c) { } }
 }
 
@@ -118,7 +138,16 @@ namespace Grasshopper.Kernel
     public static IGH_GeometricGoo ToGeometricGoo(object data)
     {
       if (data is IGH_GeometricGoo goo) return goo;
-      return ToGeometryBase(data) is Mesh m ? new GH_Mesh(m) : null;
+      return ToGeometryBase(data) switch
+      {
+        Mesh m => new GH_Mesh(m),
+        Brep b => new GH_Brep(b),
+        Extrusion e => new GH_Brep(e.ToBrep()),
+        SubD s => new GH_SubD(s),
+        Curve c => new GH_Curve(c),
+        Surface s => new GH_Surface(s),
+        _ => null,
+      };
     }
   }
 }
