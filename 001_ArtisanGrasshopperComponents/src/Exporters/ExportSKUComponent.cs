@@ -374,7 +374,7 @@ namespace ArtisanGrasshopper.Components.Exporters
                 // "gold yellow 18" becomes GOLD_YELLOW_18 before enum parsing. Enum.TryParse also
                 // accepts numeric strings, so "3" can parse as a metal.
                 string candidate = l.Trim().Replace(" ", "_").ToUpperInvariant();
-                if (Enum.TryParse<Metal>(candidate, out var metalEnum) && metalEnum != Metal.METAL_NULL)
+                if (Enum.TryParse<Metal>(candidate, true, out var metalEnum) && metalEnum != Metal.METAL_NULL)
                 {
                     string nice = ArtisanGrasshopper.Semantics.GetMetalNice(metalEnum);
                     string sku = GetMetalSkuCode(metalEnum);

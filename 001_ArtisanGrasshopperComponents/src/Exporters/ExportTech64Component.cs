@@ -203,7 +203,7 @@ namespace ArtisanGrasshopper.Components.Exporters
         {
             // Normalizes "gold yellow 18" to "GOLD_YELLOW_18" before parsing. Unmatched names
             // become Metal.UNKNOWN.
-            if (Enum.TryParse(s?.Trim().Replace(" ", "_").ToUpperInvariant(), out Metal metal))
+            if (Enum.TryParse(s?.Trim().Replace(" ", "_").ToUpperInvariant(), true, out Metal metal))
                 return metal;
             return Metal.UNKNOWN;
         }

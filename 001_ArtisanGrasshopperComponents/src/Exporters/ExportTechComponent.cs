@@ -406,7 +406,7 @@ namespace ArtisanGrasshopper.Components.Exporters
 		private static Metal ParseMetal(string s)
 		{
 			string key = s?.Trim().Replace(" ", "_").ToUpperInvariant();
-			if (Enum.TryParse<Metal>(key, out var result))
+			if (Enum.TryParse<Metal>(key, true, out var result))
 				return result;
 			return Metal.GOLD_YELLOW_18;
 		}

@@ -36,7 +36,11 @@ namespace Artisan.Tests.Exporters2
         {id:'t64', type:'Technical Chart 64', inputs:{'Design Type':'ring', 'Metal 1':'@metal.MetalInfo', 'GemInfo 1':'@stones.GemInfo'}},
         {id:'shank', type:'PartComponent', inputs:{'Part ID':'shank', Geometry:{box:[[0,0,0],[10,2,2]]}, Material:'GOLD_YELLOW_18'}},
         {id:'set', type:'PartComponent', inputs:{'Part ID':'gemset', Geometry:['@big.Gem','@small.Gem']}},
-        {id:'parts', type:'Technical Chart Parts', inputs:{'Design Type':'ring', Parts:['@shank.Part','@set.Part']}}]}");
+        {id:'parts', type:'Technical Chart Parts', inputs:{'Design Type':'ring', Parts:['@shank.Part','@set.Part']}},
+        {id:'pt', type:'Metal Info', inputs:{Geometry:{box:[[0,0,0],[4,4,3]]}, Material:'PLATINUM'}},
+        {id:'wg', type:'Metal Info', inputs:{Geometry:{box:[[0,0,0],[4,4,3]]}, Material:'GOLD_WHITE_14'}},
+        {id:'ptech', type:'Technical Chart', inputs:{Enabled:true, SKU:'R-Pt', Path:'" + dir + @"', 'Metal 1':'@pt.MetalInfo', 'Metal 2':'@wg.MetalInfo'}},
+        {id:'pt64', type:'Technical Chart 64', inputs:{'Metal 1':'@pt.MetalInfo'}}]}");
       string file = Path.Combine(dir, "variants", "R-1.tech");
       Assert.Equal(file, r["tech"]["Exported Path"].Single());
       var tech = Chart(File.ReadAllText(file));
@@ -61,6 +65,11 @@ namespace Artisan.Tests.Exporters2
       Assert.Equal("shank", (string)parts["metals"].Single()["part"]);
       Assert.Equal(metal["weight"], parts["metals"].Single()["weight"]);
       Assert.Equal(tech["gems_melee"].Single()["sizeX"], parts["gems_melee"].Single()["sizeX"]);
+
+      // 48 mm³ of platinum × 20.7 g/cm³, in either chart; white gold described as itself
+      Assert.Equal(0.9936, (double)JObject.Parse((string)r["ptech"]["JSON"].Single())["metals"][0]["weight"], 6);
+      Assert.Equal(0.9936, (double)JObject.Parse((string)r["pt64"]["JSON"].Single())["totalMetalWeightG"], 6);
+      Assert.Contains("White Gold 14K", (string)r["ptech"]["Semantic"].Single());
     }
 
     [Fact]
@@ -131,7 +140,8 @@ namespace Artisan.Tests.Exporters2
         {id:'info', type:'Export Info', inputs:{Enabled:true, Name:'Solitaire', Description:'A ring', StyleID:'R', 'Default SKU':'R-000001', Path:'" + dir + @"'}},
         {id:'ui', type:'Export UI Files', inputs:{Enabled:true, StyleID:'R', Path:'" + dir + @"', Text_Selectors:'{""metal"":[""YG18""]}', 'Page 1':'Stone', 'Page 2':'Band'}},
         {id:'sku', type:'SKU Super Generator', inputs:{StyleID:'R', Path:'" + dir + @"', 'Metal 1':['GOLD_YELLOW_18','GOLD_WHITE_14'], 'Gem 1':'DIAMOND,D,Diamond', 'Panel 1':['1.0,10,One','1.5,15,One and a half']}},
-        {id:'eq', type:'SKU Equals', inputs:{Bundle:'@sku.Bundle', Index:3}}]}");
+        {id:'eq', type:'SKU Equals', inputs:{Bundle:'@sku.Bundle', Index:3}},
+        {id:'wsku', type:'SKU Super Generator', inputs:{Enabled:false, 'Metal 1':['WhiteGold18K','Platinum'], 'Panel 1':'1.0,10,One'}}]}");
       Assert.Equal("Ring in gold with a diamond", File.ReadAllText(Path.Combine(dir, "variants", "R-3.semantic")));
 
       var info = JObject.Parse(File.ReadAllText(Path.Combine(dir, "R_info.json")));
@@ -156,6 +166,7 @@ namespace Artisan.Tests.Exporters2
       Assert.Equal("15-WG14", eq["Variant SKU"].Single());
       Assert.Equal("R-15", eq["Geom SKU Long"].Single());
       Assert.Equal(1, eq["Geom Index"].Single());
+      Assert.Equal(new object[] { "10-WG18", "10-PLT" }, r["wsku"]["Variant SKU"]);   // the code table's codes for alloy names
     }
 
     [Fact]
