@@ -76,6 +76,8 @@ namespace Artisan.Tests.GemsetsCurves
       // Two rows of (10 - 2 * 0.2 + 0.1) / (1 + 0.1) = 8 stones; the point off the surface gives no row.
       Assert.Equal((16, 16, 2), (r["row"]["Gems"].Count, r["row"]["Circles"].Count, r["row"]["Isocurves"].Count));
       Assert.Equal("16 stones", r["row"].Message);
+      Assert.All(Origins(r["row"]["Gems"]).Zip(r["row"]["Meshes"], (o, m) => new Point3d(Box(m).Center.X, Box(m).Center.Y, o.Z).DistanceTo(o)),
+        d => Assert.True(d < 1e-6));                                         // each mesh on its gem
       Assert.Contains(r["row"].Messages, m => m.Key == GH_RuntimeMessageLevel.Warning && m.Value.StartsWith("1 row(s)"));
       Assert.Equal(2.5, r["pr"]["Gem Diameter"].Single());
       Assert.Equal(0.8, r["sr"]["Gem Size"].Single());

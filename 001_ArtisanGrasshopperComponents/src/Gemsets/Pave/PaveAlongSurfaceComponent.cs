@@ -189,9 +189,8 @@ namespace ArtisanGrasshopper.Components.Gemsets.Pave
                         gems.Add(new GH_GemObject(gemObject));
 
                         Rhino.Geometry.Mesh m = gemObject.GetMesh();
-                        // The mesh is duplicated before it is transformed, so the mesh held by the
-                        // gem is not moved.
-                        if (m != null) { m = m.DuplicateMesh(); m.Transform(t); meshes.Add(m); }
+                        // GetMesh is already placed by GemTransform, so it is not moved again.
+                        if (m != null) meshes.Add(m);
                         circles.Add(circle);
                     }
                 }
