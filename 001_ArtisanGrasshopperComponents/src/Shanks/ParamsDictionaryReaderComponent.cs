@@ -272,7 +272,7 @@ namespace ArtisanGrasshopper.Components.Shanks
         private static string NormalizeName(string s) =>
             string.IsNullOrWhiteSpace(s) ? string.Empty : s.Trim().ToUpperInvariant().Replace(" ", "_");
 
-        private static string ToSnake(string name)
+        protected static string ToSnake(string name)
         {
             var sb = new StringBuilder();
             for (int c = 0; c < name.Length; c++)

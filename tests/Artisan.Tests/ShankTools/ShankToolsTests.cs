@@ -71,7 +71,9 @@ namespace Artisan.Tests.ShankTools
         {id:'again', type:'Signet', inputs:{JSON:'@signet.JSON', W:'@w', H:20}},
         {id:'adv', type:'Advanced Signet Ring', inputs:{Diameter:18, Shape:'Round', Material:'GOLD_YELLOW_18', 'Part ID':'shank.side'}},
         {id:'bad', type:'Signet', inputs:{H:0}},
-        {id:'read', type:'Signet Ring Reader', inputs:{Dict:'@signet.JSON'}}]}");
+        {id:'read', type:'Signet Ring Reader', inputs:{Dict:'@signet.JSON'}},
+        {id:'adv17', type:'Advanced Signet Ring', inputs:{Diameter:17, W:11, CutAngle:30}},
+        {id:'aread', type:'Signet Ring Reader', inputs:{Dict:'@adv17.JSON'}}]}");
       var s = r["signet"];
       var box = Box(s["Brep"].Single());
       Assert.Equal(new[] { -10.5, -5, 13 }, new[] { box.Min.Z, box.Min.Y, box.Max.Z }.Select(v => System.Math.Round(v, 5)));  // bottom profile; the plate 10 long, 2 thick over 9 + 2
@@ -92,6 +94,8 @@ namespace Artisan.Tests.ShankTools
       Assert.Contains(r["bad"].Messages, m => m.Value == "The top plate's Width and Height must be positive.");
       Assert.Equal(12.0, r["read"]["Width"].Single());
       Assert.Equal(true, r["read"]["Recess"].Single());
+      Assert.Equal("15/15", r["aread"].Message);                  // an Advanced Signet record reads too
+      Assert.Equal(new object[] { 17.0, 11.0, 30.0 }, new[] { "Ring Diameter", "Width", "Bottom Cut Angle" }.Select(o => r["aread"][o].Single()));
     }
 
     // The band's inner faces: the fourth of each section's four faces, 64 sections around.

@@ -5,7 +5,8 @@ using static ArtisanGrasshopper.Components.Shanks.ParamSpec;
 namespace ArtisanGrasshopper.Components.Readers.Shanks {
     /// <summary>
     /// Reader for the signet shank: the keyed specs below drive the inputs, outputs and the
-    /// "signet_" key prefix through the shared dictionary reader base.
+    /// "signet_" key prefix through the shared dictionary reader base; an Advanced Signet's
+    /// "advanced_signet_" keys are its alternative keys.
     /// </summary>
     public class SignetRingReaderComponent : ParamsDictionaryReaderComponent {
         public SignetRingReaderComponent()
@@ -13,6 +14,7 @@ namespace ArtisanGrasshopper.Components.Readers.Shanks {
 
         internal override ParamSpec[] Specs => SpecList;
         protected override string SchemePrefix => "signet_";
+        protected override System.Collections.Generic.IEnumerable<string> AlternativeKeys(string key) => new[] { "advanced_signet_" + ToSnake(key) };
 
         public override Grasshopper.Kernel.GH_Exposure Exposure => Grasshopper.Kernel.GH_Exposure.secondary;
 
