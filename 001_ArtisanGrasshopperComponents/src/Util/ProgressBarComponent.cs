@@ -50,7 +50,7 @@ namespace ArtisanGrasshopper.Components.Util
             // This scales to a 20-cell bar. For 33.3% the filled count is round(6.66), which is 7
             // cells.
             int filled = (int)Math.Round(barLength * percentage / 100.0);
-            string bar = new string('?', filled) + new string('?', barLength - filled);
+            string bar = new string('█', filled) + new string('░', barLength - filled);
 
             Message = $"{bar} {percentage}%  ({current}/{max})";
             DA.SetData(0, percentage);

@@ -141,7 +141,7 @@ namespace Artisan.Tests.Grasshopper
       Assert.Equal("4,1,3", ((Plane)r["m"]["East"].Single()).Origin.ToString());
       Assert.Equal(new object[] { 4.0, 2.0, 6.0 }, new[] { "Width", "Depth", "Height" }.Select(o => r["m"][o].Single()));
       Assert.Equal(33.3, r["b"]["Percentage"].Single());
-      Assert.EndsWith("33.3%  (1/3)", r["b"].Message);
+      Assert.Equal(new string('█', 7) + new string('░', 13) + " 33.3%  (1/3)", r["b"].Message);
       string Box(object g) => ((Mesh)g).GetBoundingBox(true).ToString();
       Assert.Equal(new[] { "(0,-5,0)-(5,0,3)", "(5.5,-1,0)-(6.5,0,1)" }, r["d"]["Pieces"].Select(Box));
       Assert.Equal(Transform.Translation(-2, -8, -1).ToString(), r["d"]["Transforms"][0].ToString());
