@@ -101,7 +101,7 @@ namespace Artisan.Tests.Server
     {
       // The 3DM exporter's file (a band on Metal 01, a box on Metal 02), then two gems with their data and the alloys added in Rhino.
       string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "artisan-server-" + Guid.NewGuid().ToString("N"));
-      var made = Gh.Solve(@"{components:[{id:'band', type:'Wedding Band', inputs:{'Ring Diameter':17.0}}, {id:'gem', type:'Gem by Carat', inputs:{Carat:[0.5,0.1]}},
+      var made = Gh.Solve(@"{components:[{id:'d', type:'Number Slider', min:10, max:30, value:17.0}, {id:'band', type:'Wedding Band', inputs:{'Ring Diameter':'@d'}}, {id:'gem', type:'Gem by Carat', inputs:{Carat:[0.5,0.1]}},
         {id:'3dm', type:'Exporter 3DM Files', inputs:{Enabled:true, 'Long Geometric SKU':'R-3', Path:'" + dir.Replace("\\", "\\\\") + "', 'Metal 01':'@band.BReps', 'Metal 02':{box:[[-1,-1,9],[1,1,11]]}}}]}");
       string file = (string)made["3dm"]["File Paths"].Single();
       var doc = RhinoDoc.OpenHeadless(file);
@@ -126,7 +126,7 @@ namespace Artisan.Tests.Server
       Assert.Equal(report["metals"].Sum(m => (double)m["weight"]), (double)report["totalMetalWeightG"], 3);
       Assert.Equal("2 1 1", $"{report["totalGemCount"]} {report["gems_certified"].Count()} {report["gems_melee"].Count()}");
       Assert.Equal("EUROPE 53", $"{report["ringSize"]["region"]} {report["ringSize"]["size"]}");
-      Assert.InRange((double)report["ringSize"]["measuredDiameter"], 16.8, 17);
+      Assert.Equal(17, (double)report["ringSize"]["measuredDiameter"], 2);   // the wired diameter, not the 16.92 default
       var glb = SharpGLTF.Schema2.ModelRoot.ParseGLB(new ArraySegment<byte>(Convert.FromBase64String((string)r["GLB"][0])), null);
       Assert.Equal(new[] { "metal_01", "metal_02", "gem_01-diamond", "gem_02-diamond" }, glb.DefaultScene.VisualChildren.Select(n => n.Name));
     }
