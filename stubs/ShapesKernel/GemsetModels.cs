@@ -54,7 +54,7 @@ namespace ShapesKernel.Models
     public partial class BasketProng
     {
         public int Number { get; set; } = 4;
-        public Asset Profile { get; set; } = new Asset();
+        public Asset Profile { get; set; }
         public BasketProngMode Mode { get; set; } = BasketProngMode.Round;
         public BasketProngType ProngType { get; set; } = BasketProngType.Single;
         public bool StraightProng { get; set; }
@@ -66,7 +66,7 @@ namespace ShapesKernel.Models
     public partial class BasketRail
     {
         public bool Enable { get; set; } = true;
-        public Asset Profile { get; set; } = new Asset();
+        public Asset Profile { get; set; }
         public BasketProngMode Mode { get; set; } = BasketProngMode.Round;
         public bool HasGems { get; set; }
     }

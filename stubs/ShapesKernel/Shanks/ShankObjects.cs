@@ -95,7 +95,8 @@ namespace ShapesKernel.Objects
             if (!SeparateBridge && _bridge.Length > 0) { ring.Mesh.Append(_bridge[0].Mesh); _bridge = new Brep[0]; }
             gemsFace = ShankShapes.Seats(_gems, (g?.ProngDiameter ?? 0.6) / 2, g?.InnerHeight ?? 0.5);
             gemset = new Brep[0];
-            cutters = new Brep[0];
+            // A cutter under each gem of the row when its cutters or drill are on.
+            cutters = g != null && (g.Cutters?.Enable == true || g.EnableDrill) ? ShankShapes.Cutters(gems, 1.05, g.DrillHeight) : new Brep[0];
             underBezel = new[] { ShankShapes.FingerCircle(_plane, d) };
             semantics = string.Empty;
             return true;
@@ -111,7 +112,7 @@ namespace ShapesKernel.Objects
         private readonly AdvancedCathedralShank _model;
         private readonly Plane _plane;
         private GemObject[] _gems = new GemObject[0], _bridgeGems = new GemObject[0];
-        private Brep[] _prongs = new Brep[0], _bridge = new Brep[0];
+        private Brep[] _prongs = new Brep[0], _bridge = new Brep[0], _cutters = new Brep[0];
         public AdvancedCathedralShankObject(AdvancedCathedralShank model, Plane plane) { _model = model; _plane = plane; }
         public bool SeparateBridge { get; set; }
 
@@ -136,6 +137,7 @@ namespace ShapesKernel.Objects
                 var sizes = Enumerable.Range(0, perSide).Select(i => m.GemGradient && perSide > 1 ? m.GemSizeStart + (m.GemSizeEnd - m.GemSizeStart) * i / (perSide - 1) : g.GemSize).ToList();
                 _gems = ShankShapes.Sides(_plane, radius, g.GemShape, sizes, g.MinDistance, m.ArmOpening / 2 / radius);
                 _prongs = ShankShapes.Seats(_gems, g.ProngDiameter / 2, g.InnerHeight);
+                if (g.Cutters?.Enable == true || g.EnableDrill) _cutters = ShankShapes.Cutters(_gems, 1.05, g.DrillHeight);
             }
             var top = new Plane(_plane.Origin + _plane.ZAxis * (d / 2), _plane.XAxis, _plane.YAxis);
             _bridge = m.BridgeEnable ? new[] { ShankShapes.Slab(top, m.ArmOpening, m.BridgeWidth, 0, m.BridgeThickness) } : new Brep[0];
@@ -153,7 +155,7 @@ namespace ShapesKernel.Objects
         public GemObject[] Gems() => _gems.Concat(_bridgeGems).ToArray();
         public GemObject[] BridgeGems() => _bridgeGems;
         public Brep[] ProngBreps() => _prongs;
-        public Brep[] CutterBreps() => new Brep[0];
+        public Brep[] CutterBreps() => _cutters;
         public Brep[] BridgeBreps() => _bridge;
     }
 
@@ -193,7 +195,7 @@ namespace ShapesKernel.Objects
             if (!SeparateBridge && _bridge.Length > 0) { band.Mesh.Append(_bridge[0].Mesh); _bridge = new Brep[0]; }
             bridge = _bridge;
             prongs = ShankShapes.Seats(_gems, (g?.ProngDiameter ?? 0.6) / 2, g?.InnerHeight ?? 0.5);
-            cutLines = new Brep[0];
+            cutLines = g != null && (g.Cutters?.Enable == true || g.EnableDrill) ? ShankShapes.Cutters(_gems, 1.05, g.DrillHeight) : new Brep[0];
             sketch = new[] { ShankShapes.FingerCircle(_plane, d) };
             summary = string.Empty;
             return true;
@@ -417,13 +419,15 @@ namespace ShapesKernel.Objects
             ("cutters_shape_factor", "cutters_shape_scale"),
         };
 
-        /// <summary>Renames the keys after the prefix: the first path start of the list that matches, then the gem settings.</summary>
+        /// <summary>Renames the keys after the prefix: the first path start of the list that matches, then the gem settings;
+        /// the finger size's diameter is also the record's "diameter".</summary>
         public static Dictionary<string, object> Rename(Dictionary<string, object> flat, string prefix, params (string from, string to)[] paths)
         {
             var result = new Dictionary<string, object>();
             foreach (var kv in flat)
             {
                 string rest = kv.Key.Substring(prefix.Length);
+                if (rest == "finger_size_diameter") result["diameter"] = kv.Value;
                 foreach (var (from, to) in paths)
                     if (rest.StartsWith(from, StringComparison.Ordinal)) { rest = to + rest.Substring(from.Length); break; }
                 foreach (var gems in new[] { "gems_", "bridge_gems_" })

@@ -136,9 +136,11 @@ namespace ShapesKernel.Objects
                     double f = In(deg), depth = Math.Min(tw.Depth, h / 2);
                     // The strands turn once per pitch of arc; mirrored sides turn the same way away from the top.
                     double t = (tw.Mirror ? Math.Abs(Math.IEEERemainder(a, 2 * Math.PI)) : a) * r / Math.Max(0.2, tw.Pitch) * 2 * Math.PI + phase;
-                    var frame = MeshShapes.OnCircle(_plane, r + h / 2 + f * depth / 2 * Math.Cos(t), a);
+                    // Smooth Inside keeps the inner face on the finger circle; without it the grooves lift it by up to the depth.
+                    double lift = tw.InteriorSmooth ? f * depth / 2 * (1 + Math.Cos(t)) : 0;
+                    var frame = MeshShapes.OnCircle(_plane, r + h / 2 + f * depth / 2 * Math.Cos(t) - lift / 2, a);
                     var centre = frame.Origin + frame.YAxis * (f * w / 4 * Math.Sin(t));
-                    rings.Add(MeshShapes.Outline(OutlineKind.Ellipse, w * (1 - f / 2), h - f * depth, 12).Select(p => centre + frame.YAxis * p.X + frame.ZAxis * p.Y).ToList());
+                    rings.Add(MeshShapes.Outline(OutlineKind.Ellipse, w * (1 - f / 2), h - f * depth + lift, 12).Select(p => centre + frame.YAxis * p.X + frame.ZAxis * p.Y).ToList());
                 }
                 mesh.Append(MeshShapes.Loft(rings, gap <= 0));
             }

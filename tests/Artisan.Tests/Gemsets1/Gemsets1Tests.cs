@@ -89,6 +89,7 @@ namespace Artisan.Tests.Gemsets1
       Assert.All(stones, g => Assert.InRange(g.Plane.Origin.Z, 2 - 1 - 1.2, 2 - 1));
       var record = Record(r["b"]);
       Assert.Equal((6, true, 1.2, "Square"), (record["basket_prong_number"], record["basket_upper_rail_gems_enable"], record["basket_upper_rail_height"], record["basket_upper_rail_mode"]));
+      Assert.Empty(r["rp"].Messages);
       Assert.Equal(new object[] { 6, true, 1.2, true }, new[] { r["rp"]["Number"], r["ru"]["Enabled"], r["ru"]["Height"], r["rb"]["Enabled"] }.Select(o => o.Single()));
       Assert.Contains("with two rails with a profile of Square and a base rail with a profile of Round", (string)r["b"]["Semantic"].Single());
       Assert.Equal(new[] { "gemset.main", "gemset.main.upper_rail", "gemset.main.base_rail", "gemset.main.upper_rail_gems" }, r["b"]["Parts"].Select(p => (string)Part(p)["part"]));

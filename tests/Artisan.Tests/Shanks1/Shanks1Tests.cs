@@ -22,6 +22,9 @@ namespace Artisan.Tests.Shanks1
     private static string Panel(string id, string wire) => C(id, "Panel", $"'Text': '{wire}'");
     private static double Width(object brep) => ((Brep)brep).GetBoundingBox(true).Diagonal.Y;
     private static List<Point3d> Centres(ComponentResult c) => c["Gems"].Cast<GemObject>().Select(g => g.Plane.Origin).ToList();
+    // The record (the Panel p) through the style's reader back into the component, and the rebuilt ring measured.
+    private static string ReadBack(string style) =>
+      C("rr", style + " Reader", "'JSON': '@p'") + ", " + C("c2", style, "'JSON': '@rr.JSON'") + ", " + C("sz", "Estimate Ring Size", "'Ring': '@c2.Breps'");
 
     [Fact]
     public void Job1_Classic_BandGemsRecordSchemeParts_ReadBack()
@@ -29,7 +32,7 @@ namespace Artisan.Tests.Shanks1
       var r = Gh.Solve(Def(Slider("d", 17), Params("top", "Classic - Profile With Enable", "Width=3", "Height=2"),
         Params("gems", "Classic - Gems Parameters", "Enabled=true", "Gem Size=2", "Angle=60", "Min Distance=0.2"),
         C("c", "Classic", "'Ring Diameter': '@d', 'Top Profile': '@top.Classic Profile Params', 'Gems': '@gems.Classic Gems Params'"),
-        Panel("p", "@c.JSON"), C("rd", "Classic Top Reader", "'Classic': '@p'")));
+        Panel("p", "@c.JSON"), C("rd", "Classic Top Reader", "'Classic': '@p'"), ReadBack("Classic")));
       var box = ((Brep)r["c"]["Breps"][0]).GetBoundingBox(true);
       Assert.Equal(17 + 2 * 2, box.Diagonal.X, 1);
       Assert.Equal(3, box.Diagonal.Y, 6);
@@ -46,6 +49,7 @@ namespace Artisan.Tests.Shanks1
       Assert.Equal(2, r["c"]["Parts"].Count);
       Assert.Equal(3.0, r["rd"]["Width"][0]);
       Assert.Equal(2.0, r["rd"]["Height"][0]);
+      Assert.Equal(17, (double)r["sz"]["Diameter"][0], 6);
     }
 
     [Fact]
@@ -55,12 +59,14 @@ namespace Artisan.Tests.Shanks1
         Params("g", "Cathedral - Gems", "Enable=true", "Gem Size=1.5", "Distribution=COUNT", "Number of gems=3"),
         "{ 'id': 'sm', 'type': 'Cathedral - Setting Mode', 'value': 'Scalloped' }", C("gs", "Cathedral - Gem Setting", "'Setting Mode': '@sm'"),
         C("c", "Cathedral", "'Ring Diameter': '@d', 'Shank': '@sh.Shank Params', 'Gems': ['@g.Params', '@gs.Params']"),
-        Panel("p", "@c.JSON"), C("rs", "Cathedral Shank Reader", "'Cathedral': '@p'"), C("rg", "Cathedral Gems Reader", "'Cathedral': '@p'")));
+        Panel("p", "@c.JSON"), C("rs", "Cathedral Shank Reader", "'Cathedral': '@p'"), C("rg", "Cathedral Gems Reader", "'Cathedral': '@p'"), ReadBack("Cathedral")));
       Assert.Equal(3, Width(r["c"]["Breps"][0]), 6);
       // Three gems per side, each past the 6 mm cap.
       var x = Centres(r["c"]).Select(p => p.X).ToList();
       Assert.Equal(new[] { 3, 3 }, new[] { x.Count(v => v > 3), x.Count(v => v < -3) });
       Assert.Equal("PAVE", r["c"]["Gemsetting"][0]);
+      Assert.Equal(6, r["c"]["Cutters"].Count);
+      Assert.Equal(17, (double)r["sz"]["Diameter"][0], 6);
       Assert.Contains(r["c"]["Parts"], p => p.ToString().StartsWith("Part shank.main.bridge: 1 metal"));
       Assert.Equal(new object[] { 3.0, 6.0, true }, new[] { "Top Width", "Cap Distance", "Bridge Enable" }.Select(o => r["rs"][o][0]));
       Assert.Equal(new object[] { "SCALLOPED", "COUNT", 3 }, new[] { "Setting Mode", "Distribution", "Number of gems" }.Select(o => r["rg"][o][0]));
@@ -74,12 +80,14 @@ namespace Artisan.Tests.Shanks1
         Params("g", "Cathedral - Gems", "Enable=true", "Gem Size=1.5", "Distribution=COUNT", "Number of gems=3"),
         Params("bg", "Cathedral - Gems", "Enable=true", "Gem Size=1", "Distribution=COUNT", "Number of gems=2"),
         C("c", "Advanced Cathedral", "'Ring Diameter': '@d', 'Shank': '@sh.Shank Params', 'Gems': '@g.Params', 'Bridge Gems': '@bg.Params'"),
-        Panel("p", "@c.JSON"), C("rs", "Advanced Cathedral Shank Reader", "'Advanced Cathedral Dictionary': '@c.JSON'"), C("rg", "Advanced Cathedral Gems Reader", "'Cathedral': '@p'")));
+        Panel("p", "@c.JSON"), C("rs", "Advanced Cathedral Shank Reader", "'Advanced Cathedral Dictionary': '@c.JSON'"), C("rg", "Advanced Cathedral Gems Reader", "'Cathedral': '@p'"), ReadBack("Advanced Cathedral")));
       // The top station (T = 1) is 3 wide and 2 high over the 8.5 mm radius; the bottom one 1.5 high.
       var box = ((Brep)r["c"]["Breps"][0]).GetBoundingBox(true);
       Assert.Equal(3, box.Diagonal.Y, 6);
       Assert.Equal(-10, box.Min.Z, 6);
       Assert.Equal(8, r["c"]["Gems"].Count);
+      Assert.Equal(6, r["c"]["Cutters"].Count);
+      Assert.Equal(17, (double)r["sz"]["Diameter"][0], 6);
       Assert.Contains(r["c"]["Parts"], p => p.ToString().StartsWith("Part shank.main.bridge_gems: 2 gems"));
       Assert.Equal(new object[] { 6.0, true }, new[] { "Arm Opening", "Bridge Enable" }.Select(o => r["rs"][o][0]));
       Assert.Equal(3, r["rg"]["Number of gems"][0]);
@@ -92,12 +100,14 @@ namespace Artisan.Tests.Shanks1
       var r = Gh.Solve(Def(Slider("d", 17), Params("sh", "Bypass - Shank Params", "Top Width=3", "Cap Distance=5"),
         Params("g", "Bypass - Gems Params", "Enable=true", "Angle=60", "Min Distance=0.2"),
         C("c", "Bypass", "'Ring Diameter': '@d', 'Shank': '@sh.Shank Params', 'Gems': '@g.Gems Params'"),
-        Panel("p", "@c.JSON"), C("rs", "Bypass Shank Reader", "'Bypass': '@p'"), C("rg", "Bypass Gems Reader", "'Bypass': '@p'")));
+        Panel("p", "@c.JSON"), C("rs", "Bypass Shank Reader", "'Bypass': '@p'"), C("rg", "Bypass Gems Reader", "'Bypass': '@p'"), ReadBack("Bypass")));
       // The band stays open by the cap distance at the top: its top is below the 2 mm top height.
       Assert.True(((Brep)r["c"]["Breps"][0]).GetBoundingBox(true).Max.Z < 10.5 - 0.1);
       // 60 degrees on the radius 8.5 + 1.8 - 0.1 hold 6 gems of 1.5 mm: three per arm.
       var x = Centres(r["c"]).Select(p => p.X).ToList();
       Assert.Equal(new[] { 3, 3 }, new[] { x.Count(v => v > 0), x.Count(v => v < 0) });
+      Assert.Equal(6, r["c"]["Cutters"].Count);
+      Assert.Equal(17, (double)r["sz"]["Diameter"][0], 1);  // the open band's sides fall between its sections
       Assert.Equal(new object[] { "006", 3.0, 5.0 }, new[] { "Profile", "Top Width", "Cap Distance" }.Select(o => r["rs"][o][0]));
       Assert.Equal(new object[] { 1.5, 60.0, false }, new[] { "Gem Size", "Angle", "Gem Gradient" }.Select(o => r["rg"][o][0]));
     }

@@ -89,13 +89,16 @@ namespace Artisan.Tests.Shanks2
         + "{ \"id\": \"p\", \"type\": \"Panel\", \"inputs\": { \"Text\": \"@s.JSON\" } },"
         + "{ \"id\": \"rd\", \"type\": \"Twisted Shank Twist Reader\", \"inputs\": { \"Dictionary\": \"@p\" } },"
         + "{ \"id\": \"sr\", \"type\": \"Twisted Shank Reader\", \"inputs\": { \"JSON\": \"@p\" } },"
-        + "{ \"id\": \"s2\", \"type\": \"Twisted Shank\", \"inputs\": { \"JSON\": \"@sr.JSON\" } }");
+        + "{ \"id\": \"s2\", \"type\": \"Twisted Shank\", \"inputs\": { \"JSON\": \"@sr.JSON\" } },"
+        + "{ \"id\": \"sz\", \"type\": \"Estimate Ring Size\", \"inputs\": { \"Ring\": \"@s.Breps\" } }");
       var band = ((Brep)r["s"]["Breps"].Single()).Mesh;
       // A 6 mm cut on the 9 mm finger radius leaves the top open over +-0.33 rad: nothing above within |x| < 9 sin 0.33.
       Assert.DoesNotContain(band.Vertices, v => v.Z > 0 && Math.Abs(v.X) < 2.9);
       Assert.Equal(4, Box(r["s"]["Profiles"][0]).Diagonal.Y, 6);
       Assert.Equal(2, Box(r["s"]["Profiles"][1]).Diagonal.Y, 6);
       Assert.Equal(1.5, r["rd"]["Pitch"][0]);
+      // Smooth Inside (on by default): the twist leaves the finger hole round (to the open band's sections).
+      Assert.Equal(18, (double)r["sz"]["Diameter"][0], 2);
       Assert.Equal(band.Vertices, ((Brep)r["s2"]["Breps"].Single()).Mesh.Vertices);
     }
 
