@@ -31,7 +31,7 @@ namespace Artisan.Tests.Shanks1
     {
       var r = Gh.Solve(Def(Slider("d", 17), Params("top", "Classic - Profile With Enable", "Width=3", "Height=2"),
         Params("gems", "Classic - Gems Parameters", "Enabled=true", "Gem Size=2", "Angle=60", "Min Distance=0.2"),
-        C("c", "Classic", "'Ring Diameter': '@d', 'Top Profile': '@top.Classic Profile Params', 'Gems': '@gems.Classic Gems Params'"),
+        C("c", "Classic", "'Ring Diameter': '@d', 'Top Profile': '@top.Classic Profile Params', 'Gems': '@gems.Classic Gems Params', 'Material': 'GOLD_ROSE_18'"),
         Panel("p", "@c.JSON"), C("rd", "Classic Top Reader", "'Classic': '@p'"), ReadBack("Classic")));
       var box = ((Brep)r["c"]["Breps"][0]).GetBoundingBox(true);
       Assert.Equal(17 + 2 * 2, box.Diagonal.X, 1);
@@ -50,6 +50,7 @@ namespace Artisan.Tests.Shanks1
       Assert.Equal(3.0, r["rd"]["Width"][0]);
       Assert.Equal(2.0, r["rd"]["Height"][0]);
       Assert.Equal(17, (double)r["sz"]["Diameter"][0], 6);
+      Assert.Equal("GOLD_ROSE_18", r["rr"]["Material"][0]);
     }
 
     [Fact]

@@ -425,6 +425,8 @@ namespace ArtisanGrasshopper.Components.Shanks.AdvancedCathedral
             // bridge's side gems.
             string material = null;
             DA.GetData(InMaterial, ref material);
+            // The record (the JSON output) carries the material, as the readers read it.
+            dictionary["material"] = string.IsNullOrWhiteSpace(material) ? "GOLD_WHITE_18" : material.Trim();
             var parts = new PartsBuilder(this, partId, "shank.main", material);
             parts.Metal(null, null, breps, dictionary);
             if (bridgeBreps.Length > 0)

@@ -488,6 +488,8 @@ namespace ArtisanGrasshopper.Components.Shanks.Bypass
                 // when neither gives one.
                 if (string.IsNullOrWhiteSpace(material))
                     material = parsed?.Value<string>("material");
+                // The record (the JSON output) carries the material, as the readers read it.
+                model["material"] = string.IsNullOrWhiteSpace(material) ? "GOLD_WHITE_18" : material.Trim();
 
                 // Parts go under the wired Part ID, or shank.main when none is given.
                 var build = new PartsBuilder(this, partId, "shank.main", material);

@@ -510,6 +510,8 @@ namespace ArtisanGrasshopper.Components.Shanks.Cathedral
             // the bridge — and the gems as an independent setting column.
             string partMaterial = null;
             DA.GetData(InMaterial, ref partMaterial);
+            // The record (the JSON output) carries the material, as the readers read it.
+            json["material"] = string.IsNullOrWhiteSpace(partMaterial) ? "GOLD_WHITE_18" : partMaterial.Trim();
             // With no Part ID, shank.main is the path. The bridge and the gem parts are named
             // under that path.
             PartsBuilder parts = new PartsBuilder(this, partId, "shank.main", partMaterial);

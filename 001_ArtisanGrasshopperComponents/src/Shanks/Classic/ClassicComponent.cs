@@ -488,6 +488,8 @@ namespace ArtisanGrasshopper.Components.Shanks.Classic
 
             string material = null;
             DA.GetData(InMaterial, ref material);
+            // The record (the JSON output) carries the material, as the readers read it.
+            dict["material"] = string.IsNullOrWhiteSpace(material) ? "GOLD_WHITE_18" : material.Trim();
             // With no Part ID the parts go under shank.main.
             var pb = new PartsBuilder(this, partId, "shank.main", material);
             pb.Metal(null, null, breps_list, dict);
