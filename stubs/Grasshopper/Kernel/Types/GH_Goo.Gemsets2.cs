@@ -9,7 +9,7 @@ namespace Grasshopper.Kernel.Types
   {
     public override bool CastFrom(object source)
     {
-      if ((source is IGH_Goo goo ? goo.ScriptVariable() : source) is Mesh m && Brep.CreateFromMesh(m, true) is Brep b) { Value = b; return true; }
+      if (GH_Convert.ToGeometryBase(source) is Mesh m && Brep.CreateFromMesh(m, true) is Brep b) { Value = b; return true; }
       return base.CastFrom(source);
     }
   }

@@ -111,7 +111,7 @@ namespace Grasshopper.Kernel.Types
     /// <summary>Meshes a Brep, Extrusion or SubD that flows into a mesh parameter, as Grasshopper does.</summary>
     public override bool CastFrom(object source)
     {
-      var mesh = (source is IGH_Goo goo ? goo.ScriptVariable() : source) switch
+      var mesh = GH_Convert.ToGeometryBase(source) switch
       {
         Brep b => Mesh.CreateFromBrep(b, MeshingParameters.Default)?[0],
         Extrusion e => Mesh.CreateFromExtrusion(e, MeshingParameters.Default),
