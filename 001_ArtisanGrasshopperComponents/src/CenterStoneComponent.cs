@@ -109,7 +109,8 @@ namespace ArtisanGrasshopper.Components
             // A wired carat of 0 or less counts as unset, so the JSON carat is tried next. A JSON
             // carat of 0 or less also leaves haveCarat false.
             bool haveCarat = DA.GetData(InCarat, ref carat) && carat > 0;               // 0 = not set
-            if (!haveCarat && connector?.TryGetValue("carat", out var carVal) == true)
+            bool sizesWired = Params.Input[InSizeX].SourceCount > 0 && Params.Input[InSizeY].SourceCount > 0 && Params.Input[InSizeZ].SourceCount > 0;
+            if (!haveCarat && !sizesWired && connector?.TryGetValue("carat", out var carVal) == true)
             {
                 carat = Convert.ToDouble(carVal);
                 haveCarat = carat > 0;
@@ -183,18 +184,17 @@ namespace ArtisanGrasshopper.Components
             // Move in Z, along the plane's own Z axis.
             if (moveInZ != 0)
             {
-                // The move runs before the rotation. The rotation pivots on the world origin, so
-                // the order changes where a non-origin plane ends up.
+                // The move runs before the rotation. The rotation pivots on the plane's own
+                // origin and Z axis, so the gem stays where the move put it.
                 plane.Origin += plane.ZAxis * moveInZ;
             }
 
-            // Optional Rotate 90, about the world Z axis.
+            // Optional Rotate 90, about the plane's own Z axis.
             if (rotate90)
             {
-                // This rotates about the world Z axis through the world origin, not about the
-                // plane's own origin. A plane whose origin is away from the world Z axis is
-                // carried around it.
-                Transform rotate = Transform.Rotation(Math.PI / 2.0, Vector3d.ZAxis, Point3d.Origin);
+                // This rotates about the plane's Z axis through the plane's origin, so the gem
+                // turns in place on its plane.
+                Transform rotate = Transform.Rotation(Math.PI / 2.0, plane.ZAxis, plane.Origin);
                 plane.Transform(rotate);
             }
 
