@@ -108,7 +108,8 @@ namespace ArtisanGrasshopper.Components
             if (!DA.GetData(InShape, ref shape) && connector?.TryGetValue("shape", out var shapeVal) == true)
                 shape = shapeVal?.ToString();
             bool haveCarat = DA.GetData(InCarat, ref carat) && carat > 0;               // 0 = not set
-            if (!haveCarat && connector?.TryGetValue("carat", out var carVal) == true)
+            bool sizesWired = Params.Input[InSizeX].SourceCount > 0 && Params.Input[InSizeY].SourceCount > 0 && Params.Input[InSizeZ].SourceCount > 0;
+            if (!haveCarat && !sizesWired && connector?.TryGetValue("carat", out var carVal) == true)
             {
                 carat = Convert.ToDouble(carVal);
                 haveCarat = carat > 0;
