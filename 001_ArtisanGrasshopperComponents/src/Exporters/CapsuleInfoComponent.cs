@@ -224,10 +224,15 @@ namespace ArtisanGrasshopper.Components.Exporters
             {
                 // False means the dialog was cancelled. Only accepted edits record an undo event
                 // and re-solve.
+                var before = Info.ToJObject();
                 if (!Info.ShowEditDialog("Edit Design Info")) return;
 
-                // The undo record is taken after the edit has been applied to Info.
+                // The undo record is taken from the info as it was before the edit, then the edit
+                // is applied again.
+                var after = Info.ToJObject();
+                Info.Load(before);
                 RecordUndoEvent("Edit Design Info");
+                Info.Load(after);
                 ExpireSolution(true);
             }
             catch (Exception ex)
