@@ -115,11 +115,11 @@ namespace ArtisanGrasshopper.Components.Gems
                 ["moveInZ"] = center["move_in_z"] != null ? center.Value<double>("move_in_z") : 0.0,
                 ["rotate90"] = center["rotate_90"] != null ? center.Value<bool>("rotate_90") : false
             };
-            // Sizes are copied when present even when not positive, so a connector can carry sizeX
-            // with carat still taken from size_ct.
-            if (center["size_x"] != null) connector["sizeX"] = center.Value<double>("size_x");
-            if (center["size_y"] != null) connector["sizeY"] = center.Value<double>("size_y");
-            if (center["size_z"] != null) connector["sizeZ"] = center.Value<double>("size_z");
+            // Sizes are copied when present and readable as numbers, even when not positive, so a
+            // connector can carry sizeX with carat still taken from size_ct.
+            if (TryNumber(center, "size_x", out double sizeX)) connector["sizeX"] = sizeX;
+            if (TryNumber(center, "size_y", out double sizeY)) connector["sizeY"] = sizeY;
+            if (TryNumber(center, "size_z", out double sizeZ)) connector["sizeZ"] = sizeZ;
             return connector;
         }
 
@@ -130,6 +130,14 @@ namespace ArtisanGrasshopper.Components.Gems
             // Values that cannot convert to a number, such as text, count as not positive instead
             // of throwing.
             try { return token.Value<double>() > 0.0; } catch (Exception) { return false; }
+        }
+
+        private static bool TryNumber(Newtonsoft.Json.Linq.JToken record, string key, out double value)
+        {
+            value = 0.0;
+            var token = record[key];
+            if (token == null || token.Type == Newtonsoft.Json.Linq.JTokenType.Null) return false;
+            try { value = token.Value<double>(); return true; } catch (Exception) { return false; }
         }
 
         public override bool Read(GH_IO.Serialization.GH_IReader reader) => ReaderIO.Read(this, reader, base.Read);
