@@ -161,9 +161,11 @@ namespace ArtisanGrasshopper.Components.Gems
             // Plane is a struct, so this is a copy and transforming it leaves side A unchanged.
             var sideBPlane = sideAPlane;
             // A half turn about Z through the origin sends x to -x and y to -y. This mirrors the
-            // side angle and tilt to the other flank and also reverses the sign of the vertical
-            // rotation, as the input description says.
+            // side angle and tilt to the other flank but keeps the spin sense, so the vertical
+            // rotation is then turned back by twice its angle to reverse its sign, as the input
+            // description says.
             sideBPlane.Transform(Transform.Rotation(Math.PI, Vector3d.ZAxis, Point3d.Origin));
+            if (Math.Abs(sideRotation) > 0) sideBPlane.Rotate(RhinoMath.ToRadians(-2 * sideRotation), sideBPlane.ZAxis, sideBPlane.Origin);
 
             centerPlane.Transform(planeToWorld);
             sideAPlane.Transform(planeToWorld);
