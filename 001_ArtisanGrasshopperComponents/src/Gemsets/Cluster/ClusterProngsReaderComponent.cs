@@ -86,10 +86,12 @@ namespace ArtisanGrasshopper.Components.Gemsets.Cluster
                 // or numeric strings into the requested type; a value that cannot convert throws
                 // out of SolveInstance.
                 obj = JObject.FromObject(dict);
+                foreach (var prop in new List<JProperty>(obj.Properties()))
+                    if (prop.Value.Type == JTokenType.Null) prop.Remove();
             }
 
-            // The indexer returns null for a missing key, which is the only guard here; a key
-            // holding a non-numeric string still reaches Value<int> and throws.
+            // The indexer returns null for a missing key, and keys holding JSON null were removed
+            // above; a key holding a non-numeric string still reaches Value<int> and throws.
             if (obj["cluster_prongs_number"] != null)
                 DA.SetData(0, (int)obj.Value<int>("cluster_prongs_number"));
             if (obj["cluster_prongs_type"] != null)
