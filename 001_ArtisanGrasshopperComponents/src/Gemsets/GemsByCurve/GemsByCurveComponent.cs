@@ -239,6 +239,7 @@ namespace ArtisanGrasshopper.Components.Gemsets.GemsByCurve
                 {
                     doc.Objects.Delete(tempIds, true);
                 }
+                doc?.Dispose();
             }
         }
 
