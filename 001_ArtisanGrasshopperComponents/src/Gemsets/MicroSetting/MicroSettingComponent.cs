@@ -188,6 +188,7 @@ namespace ArtisanGrasshopper.Components.Gemsets.MicroSetting
             {
                 // Remove the temporary baked gems from the headless doc.
                 headlessDoc.Objects.Delete(afterGemsIds, true);
+                headlessDoc.Dispose();
             }
         }
 
