@@ -104,10 +104,16 @@ namespace ArtisanGrasshopper.Components.Readers.Primary
         {
             try
             {
+                var before = new DesignInfo();
+                CopyInfo(Info, before);
                 // Nothing is recorded and nothing is re-solved when the dialog is cancelled.
                 if (!Info.ShowEditDialog("Edit Info")) return;
+                var edited = new DesignInfo();
+                CopyInfo(Info, edited);
+                CopyInfo(before, Info);
                 // The undo event is recorded before the solution expires.
                 RecordUndoEvent("Edit Info");
+                CopyInfo(edited, Info);
                 ExpireSolution(true);
             }
             catch (Exception ex)
@@ -115,6 +121,13 @@ namespace ArtisanGrasshopper.Components.Readers.Primary
                 RhinoApp.WriteLine($"Info: could not open the edit dialog ({ex.GetType().Name}: {ex.Message}).");
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Could not open the edit dialog: " + ex.Message);
             }
+        }
+
+        private static void CopyInfo(DesignInfo from, DesignInfo to)
+        {
+            to.Name = from.Name; to.Description = from.Description;
+            to.Tags = new List<string>(from.Tags);
+            to.UniqueId = from.UniqueId; to.Date = from.Date;
         }
 
         public override bool Write(GH_IO.Serialization.GH_IWriter writer)
