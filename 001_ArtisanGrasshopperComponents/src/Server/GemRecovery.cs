@@ -241,12 +241,12 @@ namespace ArtisanGrasshopper.Components.Server
             Point3d centerPoint = CurveUtils.PointAtMidCompat(new LineCurve(upperCurve, bottomB));
             Plane plane = new Plane(centerPoint, topPoint - bottomPoint, upperCurve - bottomB);
 
-            // The plane is turned over when the tip lies nearer to it than the upper tip.
+            // The plane is turned over when the upper tip lies below the tip along its normal.
             Point3d tip = b.Vertices[5].Location;
             Point3d upperTip = b.Vertices[14].Location;
             // Reversing the Y axis reverses the normal, so the upper tip ends up on the positive
             // side.
-            if (plane.DistanceTo(tip) < plane.DistanceTo(upperTip))
+            if (plane.DistanceTo(tip) > plane.DistanceTo(upperTip))
             {
                 plane = new Plane(centerPoint, topPoint - bottomPoint, bottomB - upperCurve);
             }
