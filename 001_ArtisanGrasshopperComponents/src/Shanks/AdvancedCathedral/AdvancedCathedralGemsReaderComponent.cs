@@ -305,6 +305,7 @@ namespace ArtisanGrasshopper.Components.Shanks.AdvancedCathedral
             if (obj["advanced_cathedral_gems_cutters_move_middle_in_z"] != null) connector["cuttersMoveMiddleInZ"] = obj.Value<double>("advanced_cathedral_gems_cutters_move_middle_in_z");
             if (obj["advanced_cathedral_gems_cutters_shape_scale"] != null) connector["cuttersShapeScale"] = obj.Value<double>("advanced_cathedral_gems_cutters_shape_scale");
             if (obj["advanced_cathedral_gems_vcutters_enable"] != null) connector["vCuttersEnable"] = obj.Value<bool>("advanced_cathedral_gems_vcutters_enable");
+            if (obj["advanced_cathedral_gems_vcutters_mode"] != null) connector["vCuttersMode"] = obj.Value<string>("advanced_cathedral_gems_vcutters_mode");
             if (obj["advanced_cathedral_gems_vcutters_start_height"] != null) connector["vCuttersStartHeight"] = obj.Value<double>("advanced_cathedral_gems_vcutters_start_height");
             if (obj["advanced_cathedral_gems_vcutters_start_width"] != null) connector["vCuttersStartWidth"] = obj.Value<double>("advanced_cathedral_gems_vcutters_start_width");
             if (obj["advanced_cathedral_gems_vcutters_end_height"] != null) connector["vCuttersEndHeight"] = obj.Value<double>("advanced_cathedral_gems_vcutters_end_height");
