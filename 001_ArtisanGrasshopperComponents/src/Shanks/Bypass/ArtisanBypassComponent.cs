@@ -537,11 +537,10 @@ namespace ArtisanGrasshopper.Components.Shanks.Bypass
                 // t runs from 0 to 1 across the stations. The count of 1 guard avoids a division
                 // by zero, although the caller only passes 2 or more.
                 var t = count == 1 ? 0.0 : (double)i / (count - 1);
-                var dt = 1.0 - t;
-                // Width and height use 1 - t. For example, with count 3, BottomWidth 2 and
-                // TopWidth 4, t = 0, 0.5, 1 gives widths 4, 3, 2.
-                var w = shank.BottomWidth + (shank.TopWidth - shank.BottomWidth) * dt;
-                var h = shank.BottomHeight + (shank.TopHeight - shank.BottomHeight) * dt;
+                // Width and height use t. For example, with count 3, BottomWidth 2 and
+                // TopWidth 4, t = 0, 0.5, 1 gives widths 2, 3, 4.
+                var w = shank.BottomWidth + (shank.TopWidth - shank.BottomWidth) * t;
+                var h = shank.BottomHeight + (shank.TopHeight - shank.BottomHeight) * t;
                 stations.Add(new BypassStation(t, w, h, shank.Profile));
             }
 
