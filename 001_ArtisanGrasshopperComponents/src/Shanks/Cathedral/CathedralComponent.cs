@@ -239,9 +239,10 @@ namespace ArtisanGrasshopper.Components.Shanks.Cathedral
             }
             else
             {
-                // A deserialized model always gets the fingerSize built here. Without a diameter
-                // from the wire or the JSON, that is a CUSTOM size with only its defaults.
-                model.FingerSize = fingerSize;
+                // A deserialized model keeps its own finger size unless a diameter comes from the
+                // wire or the JSON, or it carries none; then it gets the fingerSize built here.
+                if (diameterGiven || model.FingerSize == null)
+                    model.FingerSize = fingerSize;
             }
 
             if (dictShank != null)
