@@ -396,9 +396,9 @@ namespace ArtisanGrasshopper.Components.Shanks.Classic
             DA.GetData(InAdaptiveDesign, ref adaptiveDesign);
             // Adaptive values are applied after all overlays, so HasKey sees every key from the
             // record and the Gems input; a value either of them sets is never replaced.
-            if (adaptiveDesign)
+            if (adaptiveDesign && classic.Gems != null)
             {
-                // This dereferences classic.Gems without a null check, unlike the overlay above.
+                // This runs only when the model has gems, like the overlay above.
                 var adaptive = ShapesKernel.Models.ShankGemsAdaptiveDesign.For(
                     classic.Gems.TypeProng, classic.Gems.GemSize);
                 {
