@@ -243,11 +243,11 @@ namespace ArtisanGrasshopper.Components.Shanks.Eternity
             // Initialize GemGenerator for carat-to-size conversion
             GemGenerator gemGenerator = new GemGenerator();
 
-            // A deserialized model always gets this finger size, replacing its own. With no
-            // diameter from the input or the record, that finger size carries only RegionId
-            // "CUSTOM".
+            // A deserialized model gets this finger size only when a diameter came from the input
+            // or the record, or when it carries none; otherwise it keeps its own. A new model with
+            // no diameter gets a finger size that carries only RegionId "CUSTOM".
             if (eternityModel == null) eternityModel = new ShapesKernel.Models.Eternity(fingerSize, ringShankProfile, topPotMaterialRenderMesh);
-            else eternityModel.FingerSize = fingerSize;
+            else if (gotDiameter || eternityModel.FingerSize == null) eternityModel.FingerSize = fingerSize;
             
             // Apply Gems parameters (only non-null values override the JSON)
             if (gemsParams != null && eternityModel.Gems != null)
