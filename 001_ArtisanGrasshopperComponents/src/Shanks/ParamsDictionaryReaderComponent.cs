@@ -7,6 +7,7 @@ using Newtonsoft.Json.Linq;
 using ShapesKernel.Models;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace ArtisanGrasshopper.Components.Shanks
@@ -152,10 +153,10 @@ namespace ArtisanGrasshopper.Components.Shanks
                 {
                     switch (specs[i].Type)
                     {
-                        case ParamSpec.Kind.Number: { double v = Convert.ToDouble(raw); DA.SetData(i, v); connector[specs[i].Key] = v; break; }
+                        case ParamSpec.Kind.Number: { double v = Convert.ToDouble(raw, CultureInfo.InvariantCulture); DA.SetData(i, v); connector[specs[i].Key] = v; break; }
                         // Going through double lets "2.7" or 2.7 convert; Convert.ToInt32 rounds
                         // half to even, so 2.5 gives 2 and 3.5 gives 4.
-                        case ParamSpec.Kind.Integer: { int v = Convert.ToInt32(Convert.ToDouble(raw)); DA.SetData(i, v); connector[specs[i].Key] = v; break; }
+                        case ParamSpec.Kind.Integer: { int v = Convert.ToInt32(Convert.ToDouble(raw, CultureInfo.InvariantCulture)); DA.SetData(i, v); connector[specs[i].Key] = v; break; }
                         // Numeric values convert as non-zero equals true; text must read "true" or
                         // "false", so "1" fails and is skipped.
                         case ParamSpec.Kind.Boolean: { bool v = Convert.ToBoolean(raw); DA.SetData(i, v); connector[specs[i].Key] = v; break; }
@@ -200,8 +201,8 @@ namespace ArtisanGrasshopper.Components.Shanks
                 {
                     switch (spec.Type)
                     {
-                        case ParamSpec.Kind.Number: connector[spec.Key] = Convert.ToDouble(raw); break;
-                        case ParamSpec.Kind.Integer: connector[spec.Key] = Convert.ToInt32(Convert.ToDouble(raw)); break;
+                        case ParamSpec.Kind.Number: connector[spec.Key] = Convert.ToDouble(raw, CultureInfo.InvariantCulture); break;
+                        case ParamSpec.Kind.Integer: connector[spec.Key] = Convert.ToInt32(Convert.ToDouble(raw, CultureInfo.InvariantCulture)); break;
                         case ParamSpec.Kind.Boolean: connector[spec.Key] = Convert.ToBoolean(raw); break;
                         case ParamSpec.Kind.Text: connector[spec.Key] = raw.ToString(); break;
                         case ParamSpec.Kind.Asset:
