@@ -69,8 +69,8 @@ namespace Artisan.Tests.Shanks2
     [Fact]
     public void Job3_AdvancedPaveShank_BandRowsOnTheFingerCircle()
     {
-      var r = Gh.Solve(@"{ ""components"": [
-        { ""id"": ""p"", ""type"": ""Advanced Pave Shank"", ""inputs"": { ""Ring Diameter"": 18.0 } } ] }")["p"];
+      var r = Solve("{ \"id\": \"d\", \"type\": \"Number Slider\", \"min\": 10, \"max\": 30, \"value\": 18 },"
+        + "{ \"id\": \"p\", \"type\": \"Advanced Pave Shank\", \"inputs\": { \"Ring Diameter\": \"@d\" } }")["p"];
       var band = Box(r["Breps"].First());
       Assert.InRange(band.Diagonal.X, 19, 23);
       var gems = r["Gems"].Cast<GemObject>().ToList();

@@ -90,7 +90,10 @@ namespace ArtisanGrasshopper.Components.Shanks.PaveShank
             // Inputs
             FingerSize fingerSize = new FingerSize
             {
-                RegionId = "CUSTOM"
+                RegionId = "CUSTOM",
+                Diameter = 20.0,
+                Length = 20.0 * Math.PI,
+                Size = (20.0).ToString()
             };
 
             double diameter = 20.0;
