@@ -76,7 +76,7 @@ namespace ArtisanGrasshopper.Components.Shanks.RingCurve
 
             FingerSize size = new FingerSize { RegionId = "CUSTOM" };
             // The diameter counts only when a wire feeds it; with no source, the size keeps only
-            // its region and the curve is built from that.
+            // its region and the curve is built from that unless the JSON carries a finger size.
             if (DA.GetData(InDiameter, ref d) && Params.Input[InDiameter].SourceCount > 0)
             {
                 size.Diameter = d;
@@ -126,7 +126,7 @@ namespace ArtisanGrasshopper.Components.Shanks.RingCurve
             }
 
             // Final enforce
-            ringCurveObj.FingerSize = size;
+            if (Params.Input[InDiameter].SourceCount > 0 || ringCurveObj.FingerSize == null) ringCurveObj.FingerSize = size;
 
             // Compute curve and pass along
             RingCurveObject ringCurveNode = new RingCurveObject(ringCurveObj, Plane.WorldXY);
