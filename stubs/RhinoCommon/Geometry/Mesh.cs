@@ -10,6 +10,13 @@ namespace Rhino.Geometry
     public abstract bool Transform(Transform xform);
     /// <summary>The box of the geometry; exact for vertex-based geometry either way.</summary>
     public abstract BoundingBox GetBoundingBox(bool accurate);
+    /// <summary>The box in the plane's coordinates.</summary>
+    public BoundingBox GetBoundingBox(Plane plane)
+    {
+      var local = Duplicate();
+      local.Transform(Rhino.Geometry.Transform.PlaneToPlane(plane, Plane.WorldXY));
+      return local.GetBoundingBox(true);
+    }
   }
 
   public partial class Mesh : GeometryBase

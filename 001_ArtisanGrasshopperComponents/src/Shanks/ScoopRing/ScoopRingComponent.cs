@@ -94,7 +94,7 @@ namespace ArtisanGrasshopper.Components.Shanks.ScoopRing
 
             // The axis rail, the height of the circle on the Z axis (the finger
             // axis is the Y axis), oriented and placed like the ring.
-            BoundingBox bb = ring.GetBoundingBox(true);
+            BoundingBox bb = ring.GetBoundingBox(plane);
             // The rail radius is the ring's Z extent divided by 1.5. For example, a ring 24 high
             // gives a radius of 16.
             double radius = (bb.Max.Z - bb.Min.Z) / 1.5;
@@ -104,14 +104,14 @@ namespace ArtisanGrasshopper.Components.Shanks.ScoopRing
                 return;
             }
             Circle rail = new Circle(Plane.WorldZX, radius);
-            // The seam is moved to the bottom point (0, 0, -radius), so the rail's normalized
-            // parameters run from the bottom and 0.5 is the top.
-            rail.ClosestParameter(new Point3d(0, 0, -radius), out double seamParameter);
+            // The seam is moved to the top point (0, 0, radius), so the rail's normalized
+            // parameters run from the top and 0.5 is the bottom.
+            rail.ClosestParameter(new Point3d(0, 0, radius), out double seamParameter);
             NurbsCurve railCurve = rail.ToNurbsCurve();
-            // The direction is reversed before the seam change, so parameters are taken along the
+            // The direction is reversed after the seam change, so parameters are taken along the
             // reversed rail.
-            railCurve.Reverse();
             railCurve.ChangeClosedCurveSeam(seamParameter);
+            railCurve.Reverse();
             // The rail is built on the world origin, so it is mapped into the ring plane the same
             // way the ring was placed.
             if (plane != Plane.WorldXY)
