@@ -204,9 +204,9 @@ namespace ArtisanGrasshopper.Components.Shanks.TwistedShank
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Failed to parse JSON: " + e.Message);
                     return;
                 }
-                // The finger size from the inputs replaces the one in the JSON, so the diameter
-                // rule above holds.
-                if (shank != null) shank.FingerSize = fingerSize;
+                // The finger size from the inputs replaces the one in the JSON when a diameter is
+                // given, so the diameter rule above holds; otherwise the model keeps its own.
+                if (shank != null && ((hasDiameter && diameter > 0) || shank.FingerSize == null)) shank.FingerSize = fingerSize;
             }
 
             if (shank == null)
@@ -318,7 +318,7 @@ namespace ArtisanGrasshopper.Components.Shanks.TwistedShank
             record["material"] = string.IsNullOrWhiteSpace(recordMaterial) ? "GOLD_WHITE_18" : recordMaterial;
             // The written diameter is the one actually built with, after the fallbacks, so the
             // JSON output round-trips.
-            record["diameter"] = fingerSize.Diameter;
+            record["diameter"] = shank.FingerSize?.Diameter ?? fingerSize.Diameter;
             DA.SetData(OutJson, new GH_ParamsDictionary(record));
 
             DA.SetData(OutSemantic, ArtisanGrasshopper.Semantics.GetSemantics(shank));
