@@ -152,14 +152,16 @@ namespace ArtisanGrasshopper.Components.Shanks.Wedding
             var diameter = 20.0;
             var diameter2 = 20.0;
 
-            if (ReadDiameter(DA, InDiameter1, record, "ring1_diameter", ref diameter))
+            var hasDiameter1 = ReadDiameter(DA, InDiameter1, record, "ring1_diameter", ref diameter);
+            if (hasDiameter1)
             {
                 fs1.Diameter = diameter;
                 // Length is the circumference, for example 17 mm across gives about 53.41 mm.
                 fs1.Length = diameter * Math.PI;
                 fs1.Size = diameter.ToString();
             }
-            if (ReadDiameter(DA, InDiameter2, record, "ring2_diameter", ref diameter2))
+            var hasDiameter2 = ReadDiameter(DA, InDiameter2, record, "ring2_diameter", ref diameter2);
+            if (hasDiameter2)
             {
                 fs2.Diameter = diameter2;
                 fs2.Length = diameter2 * Math.PI;
@@ -232,10 +234,10 @@ namespace ArtisanGrasshopper.Components.Shanks.Wedding
             }
             else
             {
-                // The finger sizes always replace the model's, even when they are the unfilled
-                // CUSTOM defaults.
-                weddingRings.WeddingRing1.FingerSize = fs1;
-                weddingRings.WeddingRing2.FingerSize = fs2;
+                // A finger size replaces the model's only when a pin or the record gave its
+                // diameter.
+                if (hasDiameter1) weddingRings.WeddingRing1.FingerSize = fs1;
+                if (hasDiameter2) weddingRings.WeddingRing2.FingerSize = fs2;
                 if (metal1.HasValue) weddingRings.WeddingRing1.Metal = material1;
                 else material1 = weddingRings.WeddingRing1.Metal;
                 if (metal2.HasValue) weddingRings.WeddingRing2.Metal = material2;
