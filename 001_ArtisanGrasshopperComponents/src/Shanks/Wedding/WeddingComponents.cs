@@ -139,8 +139,8 @@ namespace ArtisanGrasshopper.Components.Shanks.Wedding
             DA.SetData(2, ring2["material"] != null ? ring2.Value<string>("material") : "GOLD_WHITE_18");
             // Defaults differ per ring: ring 1 falls back to 16.92 and ring 2 to 19.84 when the
             // record has no diameter.
-            DA.SetData(3, ring1["diameter"] != null ? ring1.Value<double>("diameter") : 16.92);
-            DA.SetData(4, ring2["diameter"] != null ? ring2.Value<double>("diameter") : 19.84);
+            DA.SetData(3, ring1["diameter"] != null && ring1["diameter"].Type != JTokenType.Null ? ring1.Value<double>("diameter") : 16.92);
+            DA.SetData(4, ring2["diameter"] != null && ring2["diameter"].Type != JTokenType.Null ? ring2.Value<double>("diameter") : 19.84);
         }
 
         /// <summary>The ring subset of a wedding record: the <paramref name="prefix"/> keys with the prefix stripped.</summary>
