@@ -60,9 +60,10 @@ namespace ArtisanGrasshopper.Components.Util
 
                 if (meshesForLayer.Count == 0) continue;
 
-                // Layer names are dictionary keys, so two visible, unlocked layers with the same
-                // name throw here; only layers that produced at least one mesh are added.
-                layerMeshes.Add(layer.Name, JoinMeshes(meshesForLayer));
+                // Layer names are dictionary keys, so visible, unlocked layers with the same
+                // name share one mesh; only layers that produced at least one mesh are added.
+                if (layerMeshes.TryGetValue(layer.Name, out Mesh existing)) existing.Append(JoinMeshes(meshesForLayer));
+                else layerMeshes.Add(layer.Name, JoinMeshes(meshesForLayer));
             }
 
             // Normalization runs once over all meshes together so every layer gets the same scale,
