@@ -146,7 +146,7 @@ namespace ArtisanGrasshopper.Components.Util
                         var number = Convert.ToInt64(value.Value);
                         // Integers within int range come back as int. Larger ones come back as
                         // double and can lose precision: 2^53 + 1 becomes 2^53.
-                        return number is >= int.MinValue and <= int.MaxValue ? (int)number : (double)number;
+                        return number is >= int.MinValue and <= int.MaxValue ? (object)(int)number : (double)number;
                     }
                     return value.Value;
 
