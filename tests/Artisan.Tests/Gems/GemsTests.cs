@@ -68,13 +68,16 @@ namespace Artisan.Tests.Gems
           ""{\""material\"": \""RUBY\"", \""shape\"": \""OVAL\"", \""size_ct\"": 1.5, \""move_in_z\"": 0.2, \""rotate_90\"": true, \""color\"": \""D\""}"" } },
         { ""id"": ""cs"", ""type"": ""Center Stone"", ""inputs"": { ""JSON"": ""@rd.JSON"", ""Material"": ""@rd.Material"" } },
         { ""id"": ""sol"", ""type"": ""Center Stone for Solitaire Rings"", ""inputs"": { ""JSON"": ""@rd.JSON"", ""Part ID"": ""@rd.Part ID"",
-          ""Distance"": 0.3, ""Setting"": ""bezel"" } } ] }");
+          ""Distance"": 0.3, ""Setting"": ""bezel"" } },
+        { ""id"": ""off"", ""type"": ""Center Stone"", ""inputs"": { ""Plane"": { ""origin"": [5, 0, 0], ""xaxis"": [1, 0, 0], ""yaxis"": [0, 1, 0] }, ""Rotate 90"": true } } ] }");
       Assert.Equal(new object[] { "RUBY", "OVAL", "center_stone" }, new[] { "Material", "Shape", "Part ID" }.Select(o => r["rd"][o].Single()));
       var gem = ((GemObject)r["cs"]["Gem"].Single()).Gem;
       Assert.Equal((GemShape.Oval, GemCompound.Ruby, 1.5), (gem.Shape, gem.Compound, Math.Round(gem.Carat, 9)));
       var placed = (GemObject)r["cs"]["Gem"].Single();
       Assert.Equal(0.2, placed.Plane.Origin.Z, 9);
       Assert.Equal(1, placed.Plane.XAxis.IsParallelTo(Vector3d.YAxis));
+      // Rotate 90 turns the stone in place on a plane away from the world origin.
+      Assert.Equal(new Point3d(5, 0, 0), ((GemObject)r["off"]["Gem"].Single()).Plane.Origin);
       var sol = r["sol"];
       Assert.Equal(gem.SizeY, (double)sol["Width"].Single(), 6);
       Assert.Equal(gem.SizeX, (double)sol["Gem Size X"].Single(), 9);
@@ -93,7 +96,7 @@ namespace Artisan.Tests.Gems
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""b"", ""type"": ""Baguette"", ""inputs"": { ""Length"": 6.0, ""Top Width"": 3.0, ""Bottom Width"": 2.0, ""Angle"": 90.0 } },
         { ""id"": ""c"", ""type"": ""Cabochon"", ""inputs"": { ""Shape"": ""oval"", ""X"": 10.0, ""Y"": 8.0, ""Z"": 3.0 } },
-        { ""id"": ""t"", ""type"": ""Three Stones"", ""inputs"": { } },
+        { ""id"": ""t"", ""type"": ""Three Stones"", ""inputs"": { ""Side Rotation"": 30.0 } },
         { ""id"": ""m"", ""type"": ""Toi et Moi"", ""inputs"": { ""Stone B Shape"": ""PEAR"" } } ] }");
       var baguette = ((Mesh)r["b"]["Mesh"].Single()).GetBoundingBox(true);
       Assert.Equal((6.0, 3.0), (Math.Round(baguette.Diagonal.X, 6), Math.Round(baguette.Diagonal.Y, 6)));
@@ -104,6 +107,10 @@ namespace Artisan.Tests.Gems
       Assert.Equal(12.5, three[0].Z, 9);
       Assert.Equal((5.493, 10.330, -5.493), (Math.Round(three[1].X, 3), Math.Round(three[1].Z, 3), Math.Round(three[2].X, 3)));
       Assert.Equal(3, r["t"]["Gem Meshes"].Count);
+      // Side B is the mirror of side A across the ring's YZ plane, its rotation too.
+      var (a, b) = (((GemObject)r["t"]["Gems"][1]).Plane.XAxis, ((GemObject)r["t"]["Gems"][2]).Plane.XAxis);
+      Assert.Equal(0.5, a.Y, 9);
+      Assert.Equal(new[] { -a.X, a.Y, a.Z }.Select(v => Math.Round(v, 9)), new[] { b.X, b.Y, b.Z }.Select(v => Math.Round(v, 9)));
       Assert.Equal(17.0, Width(r["t"]["Finger Circle"].Single()), 6);
       var pair = r["m"]["Gems"].Cast<GemObject>().ToList();
       Assert.Equal((2.873, -2.873, GemShape.Pear), (Math.Round(pair[0].Plane.Origin.X, 3), Math.Round(pair[1].Plane.Origin.X, 3), pair[1].Gem.Shape));
@@ -154,9 +161,12 @@ namespace Artisan.Tests.Gems
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""cs"", ""type"": ""Center Stone"", ""inputs"": { ""JSON"":
           ""{\""material\"": \""RUBY\"", \""size_ct\"": 1.2, \""size_x\"": 6, \""size_y\"": 6, \""size_z\"": 4}"" } },
+        { ""id"": ""nul"", ""type"": ""Center Stone"", ""inputs"": { ""JSON"": ""{\""size_ct\"": 1.2, \""size_x\"": null}"" } },
         { ""id"": ""t"", ""type"": ""Three Stones"", ""inputs"": { ""Ring Diameter"": 0.0 } } ] }");
       var gem = ((GemObject)r["cs"]["Gem"].Single()).Gem;
       Assert.Equal((GemCompound.Ruby, 6.0, 4.0), (gem.Compound, gem.SizeX, gem.SizeZ));
+      // A null size is skipped: the carat builds the stone.
+      Assert.Equal(1.2, Math.Round(((GemObject)r["nul"]["Gem"].Single()).Gem.Carat, 9));
       Assert.Contains(r["t"].Messages, m => m.Key == GH_RuntimeMessageLevel.Error && m.Value.Contains("Ring Diameter"));
       Assert.Empty(r["t"]["Gems"]);
     }

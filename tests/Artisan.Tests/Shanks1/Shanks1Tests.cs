@@ -60,7 +60,8 @@ namespace Artisan.Tests.Shanks1
         Params("g", "Cathedral - Gems", "Enable=true", "Gem Size=1.5", "Distribution=COUNT", "Number of gems=3"),
         "{ 'id': 'sm', 'type': 'Cathedral - Setting Mode', 'value': 'Scalloped' }", C("gs", "Cathedral - Gem Setting", "'Setting Mode': '@sm'"),
         C("c", "Cathedral", "'Ring Diameter': '@d', 'Shank': '@sh.Shank Params', 'Gems': ['@g.Params', '@gs.Params']"),
-        Panel("p", "@c.JSON"), C("rs", "Cathedral Shank Reader", "'Cathedral': '@p'"), C("rg", "Cathedral Gems Reader", "'Cathedral': '@p'"), ReadBack("Cathedral")));
+        Panel("p", "@c.JSON"), C("rs", "Cathedral Shank Reader", "'Cathedral': '@p'"), C("rg", "Cathedral Gems Reader", "'Cathedral': '@p'"), ReadBack("Cathedral"),
+        C("m", "Cathedral", "'JSON': '{\\'FingerSize\\': {\\'Diameter\\': 19}}'"), C("msz", "Estimate Ring Size", "'Ring': '@m.Breps'")));
       Assert.Equal(3, Width(r["c"]["Breps"][0]), 6);
       // Three gems per side, each past the 6 mm cap.
       var x = Centres(r["c"]).Select(p => p.X).ToList();
@@ -68,6 +69,8 @@ namespace Artisan.Tests.Shanks1
       Assert.Equal("PAVE", r["c"]["Gemsetting"][0]);
       Assert.Equal(6, r["c"]["Cutters"].Count);
       Assert.Equal(17, (double)r["sz"]["Diameter"][0], 6);
+      // A whole model with no diameter wired keeps its own finger size.
+      Assert.Equal(19, (double)r["msz"]["Diameter"][0], 6);
       Assert.Contains(r["c"]["Parts"], p => p.ToString().StartsWith("Part shank.main.bridge: 1 metal"));
       Assert.Equal(new object[] { 3.0, 6.0, true }, new[] { "Top Width", "Cap Distance", "Bridge Enable" }.Select(o => r["rs"][o][0]));
       Assert.Equal(new object[] { "SCALLOPED", "COUNT", 3 }, new[] { "Setting Mode", "Distribution", "Number of gems" }.Select(o => r["rg"][o][0]));
@@ -98,12 +101,15 @@ namespace Artisan.Tests.Shanks1
     [Fact]
     public void Job4_Bypass_ShankGems_Readers()
     {
-      var r = Gh.Solve(Def(Slider("d", 17), Params("sh", "Bypass - Shank Params", "Top Width=3", "Cap Distance=5"),
+      var r = Gh.Solve(Def(Slider("d", 17), Params("sh", "Bypass - Shank Params", "Top Width=3", "Cap Distance=5", "Bottom Width=1.5", "Use Stations=true", "Station Count=3"),
         Params("g", "Bypass - Gems Params", "Enable=true", "Angle=60", "Min Distance=0.2"),
         C("c", "Bypass", "'Ring Diameter': '@d', 'Shank': '@sh.Shank Params', 'Gems': '@g.Gems Params'"),
         Panel("p", "@c.JSON"), C("rs", "Bypass Shank Reader", "'Bypass': '@p'"), C("rg", "Bypass Gems Reader", "'Bypass': '@p'"), ReadBack("Bypass")));
       // The band stays open by the cap distance at the top: its top is below the 2 mm top height.
       Assert.True(((Brep)r["c"]["Breps"][0]).GetBoundingBox(true).Max.Z < 10.5 - 0.1);
+      // The stations run from the bottom width up to the top width.
+      var bottom = ((Brep)r["c"]["Breps"][0]).Mesh.Vertices.Where(v => v.Z < -9.6).ToList();
+      Assert.InRange(bottom.Max(v => v.Y) - bottom.Min(v => v.Y), 1.5, 1.7);
       // 60 degrees on the radius 8.5 + 1.8 - 0.1 hold 6 gems of 1.5 mm: three per arm.
       var x = Centres(r["c"]).Select(p => p.X).ToList();
       Assert.Equal(new[] { 3, 3 }, new[] { x.Count(v => v > 0), x.Count(v => v < 0) });
