@@ -145,8 +145,9 @@ namespace ArtisanGrasshopper.Components.Shanks.Anniversary
                     return;
                 }
 
-                // The resolved ring size always replaces whatever size the parsed shank carried.
-                if (shank != null)
+                // The resolved ring size replaces the parsed shank's own only when a diameter was
+                // given, or when the shank carries none.
+                if (shank != null && ((hasDiameter && diameter > 0) || shank.FingerSize == null))
                     shank.FingerSize = ringSize;
             }
 
