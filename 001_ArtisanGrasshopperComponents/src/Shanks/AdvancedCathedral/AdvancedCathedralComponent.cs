@@ -157,7 +157,7 @@ namespace ArtisanGrasshopper.Components.Shanks.AdvancedCathedral
             // asset.
             if (shank == null)
                 shank = new AdvancedCathedralShank(fingerSize, orgArms);
-            else
+            else if (hasDiameter || shank.FingerSize == null)
                 shank.FingerSize = fingerSize;
 
             if (dictShank != null)
