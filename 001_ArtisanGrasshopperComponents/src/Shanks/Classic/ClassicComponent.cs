@@ -181,7 +181,7 @@ namespace ArtisanGrasshopper.Components.Shanks.Classic
             // assets.
             if (classic == null)
                 classic = new ShapesKernel.Models.Classic(fsTop, ringProfileAsset, externalProfileAsset);
-            else
+            else if (diameterWired || classic.FingerSize == null)
             {
                 // the Ring Diameter sizes the ring; the JSON provides the rest of the design
                 classic.FingerSize = fsTop;
