@@ -59,7 +59,8 @@ namespace ArtisanGrasshopper.Components.Shanks.Wedding
 
               // The default of 20 is kept unless a wire is actually connected; with diameter 20
               // the length becomes 20 * PI, about 62.83, and Size is the text "20".
-              if (DA.GetData(0, ref diameter) && Params.Input[0].SourceCount > 0)
+              var hasDiameter = DA.GetData(0, ref diameter) && Params.Input[0].SourceCount > 0;
+              if (hasDiameter)
               {
                   defaultFingerSize.Diameter = diameter;
                   defaultFingerSize.Length = diameter * Math.PI;
@@ -94,10 +95,10 @@ namespace ArtisanGrasshopper.Components.Shanks.Wedding
               {
                   band = new WeddingBand(asset, Metal.YELLOW_18KT, defaultFingerSize);
               }
-              else
+              else if (hasDiameter || band.Ring.FingerSize == null)
               {
-                  // A band read from JSON still takes its finger size from the diameter input or
-                  // the 20 default, so any finger size stored in the JSON is replaced.
+                  // A band read from JSON takes its finger size from the diameter input when one
+                  // is wired; otherwise it keeps the finger size stored in the JSON.
                   band.Ring.FingerSize = defaultFingerSize;
               }
 
