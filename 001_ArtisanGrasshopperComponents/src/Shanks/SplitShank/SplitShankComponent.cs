@@ -150,8 +150,9 @@ namespace ArtisanGrasshopper.Components.Shanks.SplitShank
                     return;
                 }
 
-                // The diameter resolved above always replaces the one the parsed model carries.
-                if (ring != null) ring.FingerSize = dia;
+                // The diameter resolved above replaces the one the parsed model carries when one was
+                // given, or when the model carries none.
+                if (ring != null && ((dInputWired && diaInput > 0) || ring.FingerSize == null)) ring.FingerSize = dia;
             }
 
             if (ring == null)
