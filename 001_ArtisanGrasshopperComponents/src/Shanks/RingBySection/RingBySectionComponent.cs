@@ -115,10 +115,10 @@ namespace ArtisanGrasshopper.Components.Shanks.RingBySection
                 }
             }
 
-            // The finger size is always overwritten. The Ring Curve input, or the default of 20
-            // when it is absent, wins over any finger size inside the JSON.
+            // The Ring Curve input wins over any finger size inside the JSON; without it the JSON
+            // keeps its own, and the default of 20 serves a model that carries none.
             if (ds == null) ds = new ShapesKernel.Models.RingBySection(fs);
-            else ds.FingerSize = fs;
+            else if (ringCurveValue != null || ds.FingerSize == null) ds.FingerSize = fs;
 
             // The JSON's own ring curve is kept unless a Ring Curve input is present.
             if (ringCurveValue != null)
