@@ -1,5 +1,5 @@
 // Stands in for Grasshopper's GH_Component param managers: the mesh input and integer list defaults
-// (used by the manufacturing components, issue 14).
+// (used by the manufacturing components).
 using System.Collections.Generic;
 using System.Linq;
 using Grasshopper.Kernel.Parameters;

@@ -51,7 +51,7 @@ namespace Artisan.Tests.Grasshopper
       {
         if (unfed.Contains(r.Type)) { Assert.All(r.Outputs, o => Assert.Empty(o.Value)); continue; }
         Assert.Contains(r.Messages, m => m.Key == GH_RuntimeMessageLevel.Error && m.Value.StartsWith("The TorteLor plugin is not loaded"));
-        // Server tools put the licence message in their report (issue 17); the others output nothing.
+        // Server tools put the licence message in their report; the others output nothing.
         Assert.All(r.Outputs, o => Assert.True(o.Value.Count == 0 || ((string)o.Value[0] == "" || ((string)o.Value[0]).Contains("TorteLor plugin is not loaded")) && r.Type.EndsWith("ServerComponent")));
       }
       Assert.Equal("TorteLor license: not found or invalid", results.Single(r => r.Type == "TorteLorSettingsComponent")["License Type"].Single());
