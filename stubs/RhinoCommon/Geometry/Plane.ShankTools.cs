@@ -1,4 +1,4 @@
-// Stands in for Rhino.Geometry.Plane's world YZ plane, which the ring tools section and sweep on (WorldZX is in Plane.Gemsets2.cs).
+// Stands in for Rhino.Geometry.Plane's world YZ plane, which the ring tools section and sweep on (WorldZX is in Plane.WorldZX.cs).
 namespace Rhino.Geometry
 {
   public partial struct Plane

@@ -1,4 +1,4 @@
-// Stands in for Grasshopper's IGH_DataAccess: outputs addressed by their name (inputs: GH_DataAccess.Shanks1.cs).
+// Stands in for Grasshopper's IGH_DataAccess: outputs addressed by their name (inputs: GH_DataAccess.InputsByName.cs).
 using System.Linq;
 
 namespace Grasshopper.Kernel
