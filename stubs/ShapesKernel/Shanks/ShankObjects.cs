@@ -1,4 +1,4 @@
-// Stands in for the maker's jewelry geometry kernel (no registry serves it): the Shanks I objects and
+// Stands in for the maker's jewelry geometry kernel (no registry serves it): the shank objects and
 // serializers. Each shank is a band of the finger diameter (ShankShapes.Band) whose section follows its
 // profiles, with its gems in a row on top (count from gem size, angle or count and minimum distance).
 using System;

@@ -1,4 +1,4 @@
-// Stands in for the maker's jewelry geometry kernel (no registry serves it): the shank II helpers:
+// Stands in for the maker's jewelry geometry kernel (no registry serves it): the band shank helpers:
 // a band of the finger diameter, gems set along the finger circle, prongs beside them and drill cutters under them.
 using System;
 using System.Collections.Generic;

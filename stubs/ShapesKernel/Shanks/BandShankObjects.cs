@@ -1,4 +1,4 @@
-// Stands in for the maker's jewelry geometry kernel (no registry serves it): the shank II objects. Each
+// Stands in for the maker's jewelry geometry kernel (no registry serves it): the band shank objects. Each
 // builds a band of the finger diameter through ShankShapes, sets its gems along the finger circle
 // (GemGenerator sizes) with prongs and cutters, and fills its out values; the serializers flatten the model.
 using System;
@@ -387,7 +387,7 @@ namespace ShapesKernel.Objects
     }
 
     // The record keys of the readers and scheme tables: the flattened model's paths renamed under the prefix.
-    internal static class Shanks2Record
+    internal static class BandShankRecord
     {
         /// <summary>Each flattened key that starts with a path of the list (the first that matches) takes that path's
         /// record name under the prefix; keys no path matches stay out.</summary>
@@ -419,7 +419,7 @@ namespace ShapesKernel.Objects
     {
         public static Dictionary<string, object> ToDictionary(TwoRowsShank m)
         {
-            var d = Shanks2Record.Keyed(m, "two_rows_", Shanks2Record.Rows.Concat(new[] {
+            var d = BandShankRecord.Keyed(m, "two_rows_", BandShankRecord.Rows.Concat(new[] {
                 ("classic_mid_profile_", "shank_mid_"), ("classic_bottom_profile_", "shank_bottom_"), ("classic_external_profile_", "shank_external_"),
                 ("rail_rail_depth", "rail_width"), ("rail_rail_height", "rail_offset"), ("rail_rail_mode", "rail_mode"), ("rail_", "rail_"),
                 ("gems_automatic_prong_diameter", "prongs_automatic_diameter"), ("prong_end_prong_count", "prongs_end_count"),
@@ -433,7 +433,7 @@ namespace ShapesKernel.Objects
     {
         public static Dictionary<string, object> ToDictionary(MultiRowShank m)
         {
-            var d = Shanks2Record.Keyed(m, "multi_row_", Shanks2Record.Rows.Concat(new[] {
+            var d = BandShankRecord.Keyed(m, "multi_row_", BandShankRecord.Rows.Concat(new[] {
                 ("rows_", "rows_"), ("prong_external_diameter", "prongs_diameter"), ("prong_distance", "prongs_edge_offset"), ("prong_end_offset", "prongs_end_offset") }).ToArray());
             d["diameter"] = m.FingerSize.Diameter;
             return d;
@@ -444,7 +444,7 @@ namespace ShapesKernel.Objects
     {
         public static Dictionary<string, object> ToDictionary(Eternity m, string metal)
         {
-            var d = Shanks2Record.Keyed(m, string.Empty, ("gems_", "gems_"), ("prongs_", "prongs_"), ("bezels_", "bezels_"),
+            var d = BandShankRecord.Keyed(m, string.Empty, ("gems_", "gems_"), ("prongs_", "prongs_"), ("bezels_", "bezels_"),
                 ("shank_upper_params_profile_thickness", "shank_upper_thickness"), ("shank_upper_params_height_comfort", "shank_upper_comfort"),
                 ("shank_upper_params_profile_orientation", "shank_upper_orientation"), ("shank_upper_params_", "shank_upper_"),
                 ("shank_lower_params_profile_thickness", "shank_lower_thickness"), ("shank_lower_params_height_comfort", "shank_lower_comfort"),
@@ -467,8 +467,8 @@ namespace ShapesKernel.Objects
         /// <summary>One ring's profile and gems under the prefix, its material token and diameter under the common prefix.</summary>
         internal static Dictionary<string, object> Ring(WeddingRing ring, string prefix, string common)
         {
-            var d = Shanks2Record.Keyed(ring, prefix, ("profile_", "profile_"), ("gems_", "gems_"));
-            d[common + "material"] = Shanks2Record.Token(ring.Metal);
+            var d = BandShankRecord.Keyed(ring, prefix, ("profile_", "profile_"), ("gems_", "gems_"));
+            d[common + "material"] = BandShankRecord.Token(ring.Metal);
             d[common + "diameter"] = ring.FingerSize.Diameter;
             return d;
         }

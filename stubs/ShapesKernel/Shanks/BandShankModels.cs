@@ -1,4 +1,4 @@
-// Stands in for the maker's jewelry geometry kernel (no registry serves it): the shank II models
+// Stands in for the maker's jewelry geometry kernel (no registry serves it): the band shank models
 // (two rows, pave, twisted, anniversary, eternity, wedding, class ring, contour band, matching shank, engraving), plain data.
 using System;
 using System.Collections.Generic;

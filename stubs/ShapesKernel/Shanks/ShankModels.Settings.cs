@@ -1,4 +1,4 @@
-// Stands in for the maker's jewelry geometry kernel (no registry serves it): the members the Shanks I components
+// Stands in for the maker's jewelry geometry kernel (no registry serves it): the members the shank components
 // (Classic, Cathedral, Advanced Cathedral, Bypass, Graduated, Ring Curve, Ring by Section, Split Shank) add to the shank models.
 using System;
 using System.Collections.Generic;
