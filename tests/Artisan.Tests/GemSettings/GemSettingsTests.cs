@@ -8,9 +8,9 @@ using Xunit;
 
 using Artisan.Tests.Grasshopper;
 
-namespace Artisan.Tests.Gemsets1
+namespace Artisan.Tests.GemSettings
 {
-  public class Gemsets1Tests
+  public class GemSettingsTests
   {
     private const string Gem = @"{ ""id"": ""gem"", ""type"": ""Gem"", ""inputs"": { ""Width"": 5.0, ""Plane"": { ""origin"": [0, 0, 2] } } },";
 

@@ -9,9 +9,9 @@ using Rhino;
 using SharpGLTF.Schema2;
 using Xunit;
 
-namespace Artisan.Tests.Exporters1
+namespace Artisan.Tests.Exporters
 {
-  public class Exporters1Tests
+  public class ExportersTests
   {
     private const string Box = "{box:[[0,0,0],[10,20,30]]}";
     private const string Triangle = "{mesh:[[0,0,0],[1,0,0],[0,1,0]], faces:[[0,1,2]]}";

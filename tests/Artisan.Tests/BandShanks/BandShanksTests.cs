@@ -9,9 +9,9 @@ using Xunit;
 using Artisan.Tests.Grasshopper;
 using GrasshopperHost;
 
-namespace Artisan.Tests.Shanks2
+namespace Artisan.Tests.BandShanks
 {
-  public class Shanks2Tests
+  public class BandShanksTests
   {
     private static BoundingBox Box(object g) => ((GeometryBase)g).GetBoundingBox(true);
 

@@ -10,9 +10,9 @@ using Artisan.Tests.Grasshopper;
 using static Artisan.Tests.Grasshopper.Gh;
 using GrasshopperHost;
 
-namespace Artisan.Tests.Shanks1
+namespace Artisan.Tests.Shanks
 {
-  public class Shanks1Tests
+  public class ShanksTests
   {
     // A definition written with ' for ".
     private static string Def(params string[] components) => ("{ 'components': [ " + string.Join(", ", components) + " ] }").Replace('\'', '"');

@@ -10,9 +10,9 @@ using Grasshopper.Kernel;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-namespace Artisan.Tests.Exporters2
+namespace Artisan.Tests.Records
 {
-  public class Exporters2Tests
+  public class RecordsTests
   {
     private static JObject Chart(object json)
     {

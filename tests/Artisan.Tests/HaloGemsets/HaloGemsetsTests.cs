@@ -8,9 +8,9 @@ using Xunit;
 
 using Artisan.Tests.Grasshopper;
 
-namespace Artisan.Tests.Gemsets2
+namespace Artisan.Tests.HaloGemsets
 {
-  public class Gemsets2Tests
+  public class HaloGemsetsTests
   {
     private static Dictionary<string, object> Record(object o) => (Dictionary<string, object>)o;
     private static string Json(object o) => Newtonsoft.Json.JsonConvert.SerializeObject(o).Replace("\"", "\\\"");
