@@ -162,7 +162,7 @@ namespace ArtisanGrasshopper
 
                     // The path is added only after the call returns, so a throw reports an error
                     // entry and no path.
-                    ExportService.ExportToGBL(doc, glbPath);
+                    ExportService.ExportToGLB(doc, glbPath);
                     exportedPaths.Add(glbPath);
                 }
 

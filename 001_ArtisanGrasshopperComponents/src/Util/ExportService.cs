@@ -19,7 +19,7 @@ namespace ArtisanGrasshopper.Components.Util
 {
     public static class ExportService
     {
-        public static bool ExportToGBL(RhinoDoc doc, string outputPath)
+        public static bool ExportToGLB(RhinoDoc doc, string outputPath)
         {
             ModelRoot model = BuildGLBModel(doc);
             // Returns false when no model is built; a model with no meshes still gets saved.
@@ -30,7 +30,7 @@ namespace ArtisanGrasshopper.Components.Util
         }
 
         /// <summary>
-        /// Same per-layer mesh build as ExportToGBL, returned as a base64-encoded GLB instead of being written to disk.
+        /// Same per-layer mesh build as ExportToGLB, returned as a base64-encoded GLB instead of being written to disk.
         /// </summary>
         public static string ExportToGLBBase64(RhinoDoc doc)
         {
