@@ -93,7 +93,7 @@ namespace ArtisanGrasshopper.Components.Gemsets.Cluster
             // The indexer returns null for a missing key, and keys holding JSON null were removed
             // above; a key holding a non-numeric string still reaches Value<int> and throws.
             if (obj["cluster_prongs_number"] != null)
-                DA.SetData(0, (int)obj.Value<int>("cluster_prongs_number"));
+                DA.SetData(0, obj.Value<int>("cluster_prongs_number"));
             if (obj["cluster_prongs_type"] != null)
                 DA.SetData(1, obj.Value<string>("cluster_prongs_type"));
             if (obj["cluster_prongs_int_diameter"] != null)

@@ -156,7 +156,7 @@ namespace ArtisanGrasshopper.Components.Shanks.Classic
             {
                 fsTop.Diameter = diameter;
                 // Length is the inner circumference, for example 17 mm gives about 53.41 mm.
-                fsTop.Length = diameter * 3.14159265358979323846;
+                fsTop.Length = diameter * Math.PI;
                 fsTop.Size = diameter.ToString();
             }
 
