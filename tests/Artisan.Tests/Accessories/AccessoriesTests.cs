@@ -29,7 +29,7 @@ namespace Artisan.Tests.Accessories
     }
 
     [Fact]
-    public void Job1_BailBeadCharmOnAPlane_MilgrainRopeAlongACurve_ReadersRecordsSchemesParts()
+    public void BailBeadCharmOnAPlane_MilgrainRopeAlongACurve_ReadersRecordsSchemesParts()
     {
       string line = @", ""Curve"": { ""polyline"": [[0,0,0],[10.2,0,0]] }", plane = @", ""Plane"": { ""origin"": [0,0,5] }";
       var r = Gh.Solve(@"{ ""components"": [ { ""id"": ""d"", ""type"": ""Number Slider"", ""max"": 10, ""value"": 3 },

@@ -26,7 +26,7 @@ namespace Artisan.Tests.Artistic
     }
 
     [Fact]
-    public void Job2_TextOnCurve_ClosedCurvesAndSolidsFollowTheText()
+    public void TextOnCurve_ClosedCurvesAndSolidsFollowTheText()
     {
       var r = Gh.Solve(@"{ ""components"": [ { ""id"": ""t"", ""type"": ""Text On Curve"", ""inputs"": {
         ""Curve"": { ""polyline"": [[0,0,0],[30,0,0]] }, ""Text"": ""AB C"", ""Height"": 3, ""Thickness"": 0.5, ""Horizontal Align"": ""center"" } } ] }")["t"];
@@ -42,7 +42,7 @@ namespace Artisan.Tests.Artistic
     }
   
     [Fact]
-    public void Job3_RasterToVector_CurvesAroundDarkRegions_ScaledByPixelsPerUnit_Reader()
+    public void RasterToVector_CurvesAroundDarkRegions_ScaledByPixelsPerUnit_Reader()
     {
       string png = Image("trace.png", 40, 30, g =>
       {
@@ -70,7 +70,7 @@ namespace Artisan.Tests.Artistic
       m.Vertices.Where(v => System.Math.Abs(v.X - x) < 1e-4 && System.Math.Abs(v.Y - y) < 1e-4).Max(v => v.Z);
 
     [Fact]
-    public void Job4_Relief_OperationsIntoReliefProject_HeightsFollowTheOperations()
+    public void Relief_OperationsIntoReliefProject_HeightsFollowTheOperations()
     {
       string half = Image("half.png", 8, 8, g => g.FillRectangle(Brushes.Black, 4, 0, 4, 8));
       string white = Image("white.png", 4, 4, g => { });

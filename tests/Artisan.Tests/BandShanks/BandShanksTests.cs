@@ -20,7 +20,7 @@ namespace Artisan.Tests.BandShanks
     private static Dictionary<string, ComponentResult> Solve(string components) => Gh.Solve("{ \"components\": [ " + components.TrimEnd(',') + " ] }");
 
     [Fact]
-    public void Job1_TwoRowsShank_RailGemsProngsCutters_RecordReadBack()
+    public void TwoRowsShank_RailGemsProngsCutters_RecordReadBack()
     {
       var r = Solve("{ \"id\": \"d\", \"type\": \"Number Slider\", \"min\": 10, \"max\": 30, \"value\": 18 },"
         + Params("rail", "Two Rows Shank - Rail Params", "Layout Mode=SIDE_ANGLE", "Start Angle=-30", "End Angle=30", "Row Spacing=0.4")
@@ -42,7 +42,7 @@ namespace Artisan.Tests.BandShanks
     }
 
     [Fact]
-    public void Job2_PaveShank_RowsGemsProngsCutters_RecordReadBack()
+    public void PaveShank_RowsGemsProngsCutters_RecordReadBack()
     {
       var r = Solve("{ \"id\": \"d\", \"type\": \"Number Slider\", \"min\": 10, \"max\": 30, \"value\": 18 },"
         + Params("rows", "Pave Shank - Rows Params", "Count=3", "Lateral Gem Size=1", "Layout Mode=TOP_ANGLE", "Top Angle=60")
@@ -67,7 +67,7 @@ namespace Artisan.Tests.BandShanks
     }
 
     [Fact]
-    public void Job3_AdvancedPaveShank_BandRowsOnTheFingerCircle()
+    public void AdvancedPaveShank_BandRowsOnTheFingerCircle()
     {
       var r = Solve("{ \"id\": \"d\", \"type\": \"Number Slider\", \"min\": 10, \"max\": 30, \"value\": 18 },"
         + "{ \"id\": \"p\", \"type\": \"Advanced Pave Shank\", \"inputs\": { \"Ring Diameter\": \"@d\" } }")["p"];
@@ -79,7 +79,7 @@ namespace Artisan.Tests.BandShanks
     }
 
     [Fact]
-    public void Job4_TwistedShank_BandTwistOpening_RecordReadBack()
+    public void TwistedShank_BandTwistOpening_RecordReadBack()
     {
       var r = Solve("{ \"id\": \"d\", \"type\": \"Number Slider\", \"min\": 10, \"max\": 30, \"value\": 18 },"
         + Params("band", "Twisted Shank - Band Params", "Top Width=4", "Bottom Width=2")
@@ -103,7 +103,7 @@ namespace Artisan.Tests.BandShanks
     }
 
     [Fact]
-    public void Job5_Anniversary_BandStonesBezels_RecordReadBack()
+    public void Anniversary_BandStonesBezels_RecordReadBack()
     {
       var r = Solve("{ \"id\": \"d\", \"type\": \"Number Slider\", \"min\": 10, \"max\": 30, \"value\": 18 },"
         + Params("band", "Anniversary - Band Params", "Bottom Width=2")
@@ -125,7 +125,7 @@ namespace Artisan.Tests.BandShanks
     }
 
     [Fact]
-    public void Job6_Eternity_GemCountFollowsTheDistribution()
+    public void Eternity_GemCountFollowsTheDistribution()
     {
       int Count(string distribution) => Gh.Solve(@"{ ""components"": [
         { ""id"": ""d"", ""type"": ""Panel"", ""value"": """ + distribution + @""" },
@@ -146,7 +146,7 @@ namespace Artisan.Tests.BandShanks
     }
 
     [Fact]
-    public void Job7_Wedding_TwoRingsWithGemsAndWeddingBand()
+    public void Wedding_TwoRingsWithGemsAndWeddingBand()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""on"", ""type"": ""Boolean Toggle"", ""value"": true },
@@ -170,7 +170,7 @@ namespace Artisan.Tests.BandShanks
     }
 
     [Fact]
-    public void Job7_PlainBand_ProfileAndGems_RecordReadBack()
+    public void PlainBand_ProfileAndGems_RecordReadBack()
     {
       var r = Solve("{ \"id\": \"d\", \"type\": \"Number Slider\", \"min\": 10, \"max\": 30, \"value\": 17 },"
         + Params("pr", "Wedding - Profile", "Width=3", "Height=2")
@@ -192,7 +192,7 @@ namespace Artisan.Tests.BandShanks
     }
 
     [Fact]
-    public void Job8_ClassRing_ContourBandBesideItsMother_EngravingOnTheRing()
+    public void ClassRing_ContourBandBesideItsMother_EngravingOnTheRing()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""c"", ""type"": ""Class Ring"", ""inputs"": { ""Ring Diameter"": 18.0 } },

@@ -21,7 +21,7 @@ namespace Artisan.Tests.Exporters
     private static ModelRoot Glb(object base64) => ModelRoot.ParseGLB(new ArraySegment<byte>(Convert.FromBase64String((string)base64)), null);
 
     [Fact]
-    public void Job1_ManufacturingStl_WritesOneTrianglePerFace_KeepsAnExistingFile_Base64IsTheSameBytes()
+    public void ManufacturingStl_WritesOneTrianglePerFace_KeepsAnExistingFile_Base64IsTheSameBytes()
     {
       string dir = NewFolder(), file = Path.Combine(dir, "variants", "R-1.stl");
       string Definition(bool overwrite, string metal) => Json(@"{components:[
@@ -44,7 +44,7 @@ namespace Artisan.Tests.Exporters
     }
 
     [Fact]
-    public void Job2_GlbFilesAndBase64_OneMeshPerFilledInput_InMetres_YUp()
+    public void GlbFilesAndBase64_OneMeshPerFilledInput_InMetres_YUp()
     {
       string dir = NewFolder();
       string metal = "{box:[[0,0,5],[10,20,35]]}";
@@ -67,7 +67,7 @@ namespace Artisan.Tests.Exporters
     }
 
     [Fact]
-    public void Job3_3dmFiles_WritesAFileRhinoReadsBackWithItsLayers()
+    public void RhinoFiles_WritesA3dmFileRhinoReadsBackWithItsLayers()
     {
       string dir = NewFolder();
       var r = Gh.Solve(Json(@"{components:[
@@ -81,7 +81,7 @@ namespace Artisan.Tests.Exporters
     }
 
     [Fact]
-    public void Job4_PartAndPartGeometry_ByPathOrSuffix_GlbPartsNodesAndManifest()
+    public void PartAndPartGeometry_ByPathOrSuffix_GlbPartsNodesAndManifest()
     {
       var r = Gh.Solve(@"{components:[
         {id:'gem', type:'Gem by Carat', inputs:{Carat:0.5}},
@@ -109,7 +109,7 @@ namespace Artisan.Tests.Exporters
     }
 
     [Fact]
-    public void Job5_CapsuleOutput_GlbTechResolvedSemantic_StlInManufacturing_HandMadePartWins()
+    public void CapsuleOutput_GlbTechResolvedSemantic_StlInManufacturing_HandMadePartWins()
     {
       var r = Gh.Solve(@"{components:[
         {id:'main', type:'Center Stone for Solitaire Rings', inputs:{'Size (ct)':1.0}},

@@ -31,7 +31,7 @@ namespace Artisan.Tests.GemSettings
       (Dictionary<string, object>)part.GetType().GetMethod("Describe").Invoke(part, null);
 
     [Fact]
-    public void Job1_Bezel_SectionsRecordSemanticSchemeParts_RecordUnderSection_BadJson()
+    public void Bezel_SectionsRecordSemanticSchemeParts_RecordUnderSection_BadJson()
     {
       var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("h", 2.5), ("w", 0.7), ("on", true), ("six", 6), ("h2", 1.8)) + @"
         { ""id"": ""p"", ""type"": ""Bezel - Parameters"", ""inputs"": { ""Height"": ""@h"", ""Bottom Width"": ""@w"" } },
@@ -58,7 +58,7 @@ namespace Artisan.Tests.GemSettings
     }
 
     [Fact]
-    public void Job2_AdvancedBezel_WallAndRecord_BadJsonStops()
+    public void AdvancedBezel_WallAndRecord_BadJsonStops()
     {
       var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("h", 3.0), ("f", 0.4)) + @"
         { ""id"": ""p"", ""type"": ""Advanced Bezel - Parameters"", ""inputs"": { ""Height"": ""@h"", ""Fillet Radius"": ""@f"" } },
@@ -74,7 +74,7 @@ namespace Artisan.Tests.GemSettings
     }
 
     [Fact]
-    public void Job3_Basket_ProngsRailsAndRailGems_Readers()
+    public void Basket_ProngsRailsAndRailGems_Readers()
     {
       var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("six", 6), ("on", true), ("one", 1.0)) + @"
         { ""id"": ""pr"", ""type"": ""Basket - Prong Parameters"", ""inputs"": { ""Number"": ""@six"" } },
@@ -97,7 +97,7 @@ namespace Artisan.Tests.GemSettings
     }
 
     [Fact]
-    public void Job4_AdvancedBasket_ProngAndRailLists_NoneWarns()
+    public void AdvancedBasket_ProngAndRailLists_NoneWarns()
     {
       var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("a", 0.125), ("b", 0.625), ("triple", "TRIPLE"), ("on", true), ("pct", 60.0)) + @"
         { ""id"": ""p1"", ""type"": ""Advanced Basket - Prong Parameters"", ""inputs"": { ""Position"": ""@b"", ""Mode"": ""@triple"" } },
@@ -116,7 +116,7 @@ namespace Artisan.Tests.GemSettings
     }
 
     [Fact]
-    public void Job5_Peghead_ProngsFromSectionOverRecord_Reader_TooFewProngs()
+    public void Peghead_ProngsFromSectionOverRecord_Reader_TooFewProngs()
     {
       var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("six", 6), ("one", 1), ("on", true)) + @"
         { ""id"": ""rd"", ""type"": ""GemsetPegheadReaderComponent"", ""inputs"": { ""JSON"": ""{\""peghead_height\"": 3.5, \""peghead_number_of_prongs\"": 3}"" } },
@@ -135,7 +135,7 @@ namespace Artisan.Tests.GemSettings
     }
 
     [Fact]
-    public void Job6_Martini_ProngsRailSideBezelsAndStones_Readers()
+    public void Martini_ProngsRailSideBezelsAndStones_Readers()
     {
       var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("h", 5.0), ("on", true), ("two", 2.0)) + @"
         { ""id"": ""pr"", ""type"": ""Martini - Prong Parameters"", ""inputs"": { ""Height"": ""@h"" } },
@@ -157,7 +157,7 @@ namespace Artisan.Tests.GemSettings
     }
 
     [Fact]
-    public void Job7_Tulip_PetalsAndOrnaments_Readers()
+    public void Tulip_PetalsAndOrnaments_Readers()
     {
       var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("six", 6), ("union", "Union"), ("x", "OnXAxis")) + @"
         { ""id"": ""pr"", ""type"": ""Tulip - Prong Parameters"", ""inputs"": { ""Number"": ""@six"" } },
@@ -176,7 +176,7 @@ namespace Artisan.Tests.GemSettings
     }
 
     [Fact]
-    public void Job8_Trellis_CrossedProngsToTheRing_UpperRail_Readers()
+    public void Trellis_CrossedProngsToTheRing_UpperRail_Readers()
     {
       var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("d", 1.2), ("on", true)) + @"
         { ""id"": ""pr"", ""type"": ""Trellis - Prongs Parameters"", ""inputs"": { ""Prongs Diameter"": ""@d"" } },
@@ -195,7 +195,7 @@ namespace Artisan.Tests.GemSettings
     }
 
     [Fact]
-    public void Job9_Cutter_SeatFromParameters_Json()
+    public void Cutter_SeatFromParameters_Json()
     {
       var r = Gh.Solve(@"{ ""components"": [" + Gem + Panels(("ht", 100.0), ("st", 20.0)) + @"
         { ""id"": ""p"", ""type"": ""Cutter - Parameters"", ""inputs"": { ""Height Top"": ""@ht"", ""Size Top"": ""@st"" } },

@@ -16,7 +16,7 @@ namespace Artisan.Tests.Gems
     private static double Width(object geometry) => ((GeometryBase)geometry).GetBoundingBox(true).Diagonal.X;
 
     [Fact]
-    public void Job1_GemByCarat_SizeMeshCurveDictionarySemantic_ShapeByIndexOrName()
+    public void GemByCarat_SizeMeshCurveDictionarySemantic_ShapeByIndexOrName()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""a"", ""type"": ""Gem by Carat"", ""inputs"": { ""Carat"": 1.0, ""Shape"": ""ROUND"", ""Plane"": { ""origin"": [0, 0, 5] } } },
@@ -40,7 +40,7 @@ namespace Artisan.Tests.Gems
     }
   
     [Fact]
-    public void Job2_GemByWidth_GemByXYZ_SolitaireOnTheFingerCircle()
+    public void GemByWidth_GemByXYZ_SolitaireOnTheFingerCircle()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""w"", ""type"": ""Gem"", ""inputs"": { ""Width"": 5.0, ""Shape"": ""EMERALD"" } },
@@ -61,7 +61,7 @@ namespace Artisan.Tests.Gems
     }
   
     [Fact]
-    public void Job3_CenterStone_FedByCenterStoneReader_GemWidthGirdleRecordSchemeParts()
+    public void CenterStone_FedByCenterStoneReader_GemWidthGirdleRecordSchemeParts()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""rd"", ""type"": ""Center Stone Reader"", ""inputs"": { ""JSON"":
@@ -91,7 +91,7 @@ namespace Artisan.Tests.Gems
     }
   
     [Fact]
-    public void Job4_BaguetteMesh_CabochonBrep_ThreeStonesAndToiEtMoiAroundTheRing()
+    public void BaguetteMesh_CabochonBrep_ThreeStonesAndToiEtMoiAroundTheRing()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""b"", ""type"": ""Baguette"", ""inputs"": { ""Length"": 6.0, ""Top Width"": 3.0, ""Bottom Width"": 2.0, ""Angle"": 90.0 } },
@@ -117,7 +117,7 @@ namespace Artisan.Tests.Gems
     }
   
     [Fact]
-    public void Job5_GemUtilities_CollisionsCurveCentreOffsetFlipRotateColour()
+    public void GemUtilities_CollisionsCurveCentreOffsetFlipRotateColour()
     {
       string Gem(string id, double x, double y, double width, string shape = "ROUND") =>
         $@"{{ ""id"": ""{id}"", ""type"": ""Gem"", ""inputs"": {{ ""Width"": {width}, ""Shape"": ""{shape}"", ""Plane"": {{ ""origin"": [{x}, {y}, 0] }} }} }},";
@@ -147,7 +147,7 @@ namespace Artisan.Tests.Gems
     }
   
     [Fact]
-    public void Job6_SemanticFromGems_ListsSizesInMm()
+    public void SemanticFromGems_ListsSizesInMm()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""t"", ""type"": ""Three Stones"", ""inputs"": { ""Side Shape"": ""OVAL"" } },

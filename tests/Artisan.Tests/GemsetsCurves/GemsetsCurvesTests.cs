@@ -17,7 +17,7 @@ namespace Artisan.Tests.GemsetsCurves
     private static List<Point3d> Origins(List<object> gems) => gems.Select(g => ((GemObject)g).Plane.Origin).ToList();
 
     [Fact]
-    public void Job1_Channel_BandGemsAlongTheCurveCuttersRecord()
+    public void Channel_BandGemsAlongTheCurveCuttersRecord()
     {
       var r = Gh.Solve("{components:[" + Panel("w", "3") + Panel("s", "1.5") + Panel("sc", "SCALLOPED") + Panel("f", "false") +
         "{id:'sec',type:'Channel - Section Parameters',inputs:{Width:'@w'}}," +
@@ -42,7 +42,7 @@ namespace Artisan.Tests.GemsetsCurves
     }
 
     [Fact]
-    public void Job2_MicroSetting_CuttersVCuttersChannelRowProngs()
+    public void MicroSetting_CuttersVCuttersChannelRowProngs()
     {
       var r = Gh.Solve("{components:[{id:'t',type:'Boolean Toggle',value:true}," + Panel("len", "2.5") +
         "{id:'g',type:'Gem',inputs:{Width:1.5,Plane:[{origin:[0,0,0]},{origin:[1.7,0,0]},{origin:[3.4,0,0]},{origin:[5.1,0,0]}]}}," +
@@ -59,7 +59,7 @@ namespace Artisan.Tests.GemsetsCurves
     }
 
     [Fact]
-    public void Job3_Pave_PaveAlongSurface_TheirReaders()
+    public void Pave_PaveAlongSurface_TheirReaders()
     {
       var r = Gh.Solve("{components:[{id:'t',type:'Boolean Toggle',value:true}," + Panel("pj", "{\\\"pave_gem_diameter\\\": 2.5}") + Panel("sj", "{\\\"gemSize\\\": 0.8}") +
         "{id:'pave',type:'Pave',inputs:{Surfaces:{mesh:[[0,0,0],[10,0,0],[10,6,0],[0,6,0]],faces:[[0,1,2,3]]},Cutters:true}}," +
@@ -84,7 +84,7 @@ namespace Artisan.Tests.GemsetsCurves
     }
 
     [Fact]
-    public void Job4_GemsOnCurve_GemsProngsCutters_TooShortCurve()
+    public void GemsOnCurve_GemsProngsCutters_TooShortCurve()
     {
       var r = Gh.Solve("{components:[{id:'t',type:'Boolean Toggle',value:true}," + Panel("s", "1.5") + Panel("i", "INDIVIDUAL") +
         "{id:'gp',type:'Gems on Curve - Gem Params',inputs:{'Gem Size':'@s'}},{id:'pp',type:'Gems on Curve - Prong Params',inputs:{Enabled:'@t','Prong Type':'@i'}}," +
@@ -100,7 +100,7 @@ namespace Artisan.Tests.GemsetsCurves
     }
 
     [Fact]
-    public void Job5_GemsByNetwork_GemsOn2Curves_TaperedBaguettes()
+    public void GemsByNetwork_GemsOn2Curves_TaperedBaguettes()
     {
       var r = Gh.Solve("{components:[" + Panel("half", "0.5") + Panel("tw", "2") +
         "{id:'net',type:'Gems by Network',inputs:{Curves:[{polyline:[[0,0,0],[10,0,0]]},{polyline:[[0,0,0],[0,10,0]]},{polyline:[[-10,0,0],[0,0,0]]}]}}," +

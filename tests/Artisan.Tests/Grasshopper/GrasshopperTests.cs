@@ -12,7 +12,7 @@ namespace Artisan.Tests.Grasshopper
   public class GrasshopperTests
   {
     [Fact]
-    public void Job1_HostLoadsGha_ListsComponents_ReordersTabsOnCanvas()
+    public void HostLoadsGha_ListsComponents_ReordersTabsOnCanvas()
     {
       string output = Gh.RunHost(true);
       Assert.Contains("Loaded Artisan for Grasshopper", output);
@@ -24,7 +24,7 @@ namespace Artisan.Tests.Grasshopper
     }
 
     [Fact]
-    public void Job2_WithoutTorteLor_EveryComponentReportsLicence()
+    public void WithoutTorteLor_EveryComponentReportsLicence()
     {
       var literal = new System.Collections.Generic.Dictionary<System.Type, JToken>
       {
@@ -62,7 +62,7 @@ namespace Artisan.Tests.Grasshopper
     }
 
     [Fact]
-    public void Job3_DefaultValues_RingSizeDiameter_ValueLists()
+    public void DefaultValues_RingSizeDiameter_ValueLists()
     {
       var lists = Gh.Loader.Proxies.Where(p => !p.BuiltIn && typeof(GH_ValueList).IsAssignableFrom(p.Type)).Select(p => p.Type.Name).ToList();
       var r = Gh.Solve("{components:[" + string.Concat(lists.Select(l => $"{{id:'{l}',type:'{l}'}},")) +
@@ -84,7 +84,7 @@ namespace Artisan.Tests.Grasshopper
     private const string Selector = "{{id:'{0}',type:'Selector',inputs:{{type:'{0}',name:'N',ui_index:{1},page_index:0,Panel:['v1,S1,One','bad line']}}}},";
 
     [Fact]
-    public void Job4_SelectorHubJson_UiIndexChecked_SkuCombinerWritesFile()
+    public void SelectorHubJson_UiIndexChecked_SkuCombinerWritesFile()
     {
       string Hub(int a, int b) => "{components:[" + string.Format(Selector, "GEM", a) + string.Format(Selector, "METAL", b) +
         "{id:'hub',type:'Selector Hub',inputs:{S1:'@GEM.Selector','Selector 2':'@METAL.Selector'}}]}";
@@ -111,7 +111,7 @@ namespace Artisan.Tests.Grasshopper
     }
 
     [Fact]
-    public void Job5_DictionaryQuery_StringInList_Counter_GhPathAndFileName()
+    public void DictionaryQuery_StringInList_Counter_GhPathAndFileName()
     {
       var r = Gh.Solve("{components:[{id:'d',type:'Dictionary Query',inputs:{Dictionary:{a:1,b:'x'},Key:'b'}}," +
         "{id:'miss',type:'Dictionary Query',inputs:{Dictionary:{a:1},Key:'z'}}," +
@@ -129,7 +129,7 @@ namespace Artisan.Tests.Grasshopper
     }
 
     [Fact]
-    public void Job6_PlaneTranslate_Magnets_ProgressBar_DistributeAndCopies()
+    public void PlaneTranslate_Magnets_ProgressBar_DistributeAndCopies()
     {
       var r = Gh.Solve("{components:[{id:'t',type:'Plane Translate',inputs:{Plane:{origin:[1,0,0],xaxis:[0,1,0],yaxis:[-1,0,0]},X:2,Z:1}}," +
         "{id:'m',type:'Magnets',inputs:{Geometry:[{box:[[0,0,0],[4,2,6]]}]}}," +

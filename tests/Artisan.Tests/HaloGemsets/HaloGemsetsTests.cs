@@ -16,7 +16,7 @@ namespace Artisan.Tests.HaloGemsets
     private static string Json(object o) => Newtonsoft.Json.JsonConvert.SerializeObject(o).Replace("\"", "\\\"");
 
     [Fact]
-    public void Job1_Halo_GemsAroundTheCentreGem_Magnets_Record_Readers()
+    public void Halo_GemsAroundTheCentreGem_Magnets_Record_Readers()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""g"", ""type"": ""Gem by Carat"", ""inputs"": { ""Carat"": 1.0, ""Shape"": ""ROUND"" } },
@@ -63,7 +63,7 @@ namespace Artisan.Tests.HaloGemsets
       Assert.Empty(r["bad"]["Breps"]);
     }
     [Fact]
-    public void Job2_HiddenHalo_ParamsChannelsGemsOffTheProngs_Record_Readers()
+    public void HiddenHalo_ParamsChannelsGemsOffTheProngs_Record_Readers()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""g"", ""type"": ""Gem by Carat"", ""inputs"": { ""Carat"": 1.0 } },
@@ -101,7 +101,7 @@ namespace Artisan.Tests.HaloGemsets
     }
 
     [Fact]
-    public void Job4_Trilogy_BezelSet_EastWest_Halo_Individual_ASettingOnEachGem_Readers()
+    public void Trilogy_BezelSet_EastWest_Halo_Individual_ASettingOnEachGem_Readers()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""t"", ""type"": ""Three Stones"", ""inputs"": { } },
@@ -139,7 +139,7 @@ namespace Artisan.Tests.HaloGemsets
     }
 
     [Fact]
-    public void Job3_Cluster_GemsRailsProngsAndCentreProngs_Readers()
+    public void Cluster_GemsRailsProngsAndCentreProngs_Readers()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""g"", ""type"": ""Gem by Carat"", ""inputs"": { ""Carat"": 1.0 } },
@@ -163,7 +163,7 @@ namespace Artisan.Tests.HaloGemsets
     }
 
     [Fact]
-    public void Job5_TrilogyTrellis_ProngsDownToTheRing_Rails_Record()
+    public void TrilogyTrellis_ProngsDownToTheRing_Rails_Record()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""t"", ""type"": ""Three Stones"", ""inputs"": { } },
@@ -182,7 +182,7 @@ namespace Artisan.Tests.HaloGemsets
     }
 
     [Fact]
-    public void Job6_Azure_CuttersMinimumWallAndCutSolid()
+    public void Azure_CuttersMinimumWallAndCutSolid()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""a"", ""type"": ""Gem by Carat"", ""inputs"": { ""Carat"": 0.1, ""Plane"": { ""origin"": [0, 0, 0] } } },

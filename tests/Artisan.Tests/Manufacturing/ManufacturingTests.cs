@@ -13,7 +13,7 @@ namespace Artisan.Tests.Manufacturing
     private const string OpenBox = "{mesh:[[0,0,0],[1,0,0],[0,1,0],[1,1,0],[0,0,1],[1,0,1],[0,1,1],[1,1,1]], faces:[[0,2,3,1],[0,1,5,4],[2,6,7,3],[0,4,6,2],[1,3,7,5]]}";
 
     [Fact]
-    public void Job1_SprueSingle_InnerTree_InnerBranch_MultipleCopies_ExternalTree()
+    public void SprueSingle_InnerTree_InnerBranch_MultipleCopies_ExternalTree()
     {
       var r = Artisan.Tests.Grasshopper.Gh.Solve(@"{components:[
         {id:'single', type:'Sprue Single', inputs:{Enable:true, 'Base Point':'1,2,0', Height:4}},
@@ -34,7 +34,7 @@ namespace Artisan.Tests.Manufacturing
     }
 
     [Fact]
-    public void Job2_SprueExternalFrame_SprueCurve()
+    public void SprueExternalFrame_SprueCurve()
     {
       var r = Artisan.Tests.Grasshopper.Gh.Solve(@"{components:[
         {id:'frame', type:'Sprue External Frame', inputs:{Enable:true, Pieces:[{box:[[0,0,0],[10,4,2]]},{box:[[12,0,0],[20,4,2]]}]}},
@@ -49,7 +49,7 @@ namespace Artisan.Tests.Manufacturing
     }
 
     [Fact]
-    public void Job3_SprueHelix_Spiral_ClusterTree_Tree_PlacePiecesAndCountCollisions()
+    public void SprueHelix_Spiral_ClusterTree_Tree_PlacePiecesAndCountCollisions()
     {
       const string piece = "{box:[[0,0,0],[2,2,2]]}";
       var r = Artisan.Tests.Grasshopper.Gh.Solve(@"{components:[
@@ -70,7 +70,7 @@ namespace Artisan.Tests.Manufacturing
     }
 
     [Fact]
-    public void Job4_RingResizer_OneRingPerDiameter_WithIdsAndSprues()
+    public void RingResizer_OneRingPerDiameter_WithIdsAndSprues()
     {
       var r = Artisan.Tests.Grasshopper.Gh.Solve(@"{components:[
         {id:'resize', type:'Ring Resizer', inputs:{Enable:true, Ring:{box:[[-9,-1,-9],[9,1,9]]}, From:16, To:[17,18], Names:['N',''], Id:true, Sprue:true}},
@@ -96,7 +96,7 @@ namespace Artisan.Tests.Manufacturing
     }
 
     [Fact]
-    public void Job5_AutomaticRepair_ClosesAHole()
+    public void AutomaticRepair_ClosesAHole()
     {
       var r = Artisan.Tests.Grasshopper.Gh.Solve("{components:[{id:'repair', type:'Automatic Repair', inputs:{Enable:true, Geometry:[" + OpenBox + "]}}]}");
       Assert.True(((Mesh)r["repair"]["Mesh"].Single()).IsClosed);

@@ -26,7 +26,7 @@ namespace Artisan.Tests.Records
         {id:'small', type:'Gem by Carat', inputs:{Carat:0.1}},";
 
     [Fact]
-    public void Job1_TechnicalChart_MetalWeightFromDensity_CertifiedAndMelee_64AndPartsAlike()
+    public void TechnicalChart_MetalWeightFromDensity_CertifiedAndMelee_64AndPartsAlike()
     {
       string dir = NewFolder();
       var r = Gh.Solve(@"{components:[" + Gems + @"
@@ -87,7 +87,7 @@ namespace Artisan.Tests.Records
     }
 
     [Fact]
-    public void Job2_ExportScheme_GlobalAndBuilders_IntoSections_ByPartId_Base64Alike()
+    public void ExportScheme_GlobalAndBuilders_IntoSections_ByPartId_Base64Alike()
     {
       string dir = NewFolder();
       const string schemes = "['@cs.JSON','@classic.JSON','@eternity.JSON','@wedding.JSON','@side.Scheme']";
@@ -132,7 +132,7 @@ namespace Artisan.Tests.Records
     }
 
     [Fact]
-    public void Job3_SemanticInfoUiFiles_SkuNumbersVariants_SkuEqualsReadsTheBundle()
+    public void SemanticInfoUiFiles_SkuNumbersVariants_SkuEqualsReadsTheBundle()
     {
       string dir = NewFolder();
       var r = Gh.Solve(@"{components:[
@@ -170,7 +170,7 @@ namespace Artisan.Tests.Records
     }
 
     [Fact]
-    public void Job4_DesignJsonAndCapsuleInfo_WriteInfoSchemaConfigurator_MissingFieldReported_InfoKeptThroughWriteRead()
+    public void DesignJsonAndCapsuleInfo_WriteInfoSchemaConfigurator_MissingFieldReported_InfoKeptThroughWriteRead()
     {
       string dir = NewFolder(), ghFile = Path.Combine(dir, "ring.gh");
       const string info = "{\"name\":\"Solitaire\",\"description\":\"A ring\",\"tags\":[\"ring\"],\"unique_id\":\"u-1\",\"date\":\"2024-01-02\"}";

@@ -36,7 +36,7 @@ namespace Artisan.Tests.Rhino
     }
 
     [Fact]
-    public void Job1_LoadingThePlugin_StartsTheServer_BridgeGetsItsInitializeReply()
+    public void LoadingThePlugin_StartsTheServer_BridgeGetsItsInitializeReply()
     {
       int port = TestServer.FreePort();
       using (var host = new RhinoHostProcess(Plugin, _appData, port))
@@ -49,7 +49,7 @@ namespace Artisan.Tests.Rhino
     }
 
     [Fact]
-    public void Job2_ConnectClaude_Enter_RegistersBridgeWithEndpoint_SecondRunKeepsKeysAndBak()
+    public void ConnectClaude_Enter_RegistersBridgeWithEndpoint_SecondRunKeepsKeysAndBak()
     {
       WriteConfig("{\"theme\":\"dark\",\"mcpServers\":{\"other\":{\"command\":\"x\"}}}");
       string first = RhinoHostProcess.Run(Plugin, _appData, "ArtisanMcpConnectClaude", "");
@@ -69,7 +69,7 @@ namespace Artisan.Tests.Rhino
     }
 
     [Fact]
-    public void Job3_ConnectClaude_RemoveYes_RemovesEntry_AgainSaysNotRegistered()
+    public void ConnectClaude_RemoveYes_RemovesEntry_AgainSaysNotRegistered()
     {
       WriteConfig("{\"theme\":\"dark\",\"mcpServers\":{\"TorteLor\":{\"command\":\"x\"}}}");
       string output = RhinoHostProcess.Run(Plugin, _appData, "ArtisanMcpConnectClaude", "Remove=Yes", "", "ArtisanMcpConnectClaude", "Remove=Yes", "");
@@ -80,7 +80,7 @@ namespace Artisan.Tests.Rhino
     }
 
     [Fact]
-    public void Job4_NoClaudeFolder_NotInstalledAndFailure_CancelWritesNothing()
+    public void NoClaudeFolder_NotInstalledAndFailure_CancelWritesNothing()
     {
       string output = RhinoHostProcess.Run(Plugin, _appData, "ArtisanMcpConnectClaude", "");
       Assert.Contains("Claude Desktop does not seem to be installed (folder not found: " + Claude + ")", output);
@@ -93,7 +93,7 @@ namespace Artisan.Tests.Rhino
     }
 
     [Fact]
-    public void Job5_ArtisanMcpStart_StartsAStoppedServer()
+    public void ArtisanMcpStart_StartsAStoppedServer()
     {
       int port = TestServer.FreePort();
       var busy = new TcpListener(IPAddress.Loopback, port);
@@ -126,7 +126,7 @@ namespace Artisan.Tests.Rhino
     }
 
     [Fact]
-    public void Job6_LoadingTheSkin_NameIconAndMenuHidden()
+    public void LoadingTheSkin_NameIconAndMenuHidden()
     {
       string output = RhinoHostProcess.Run(RhinoHostProcess.Built("004_ArtisanSkin", "ArtisanSkin.rhs"), _appData);
       Assert.Contains("Application name: Artisan", output);

@@ -14,7 +14,7 @@ namespace Artisan.Tests.Server
   public class ServerTests
   {
     [Fact]
-    public void Job4_OpenRouter_PostsChatRequest_OutputsReplyAndRawJson()
+    public void OpenRouter_PostsChatRequest_OutputsReplyAndRawJson()
     {
       string sent = null;
       int status = 200;
@@ -46,7 +46,7 @@ namespace Artisan.Tests.Server
     }
 
     [Fact]
-    public void Job2_RepairServer_ClosesObjAndUploadsStl_ReportsBeforeAndAfter()
+    public void RepairServer_ClosesObjAndUploadsStl_ReportsBeforeAndAfter()
     {
       using var server = new TestServer(_ => (405, ""));
       server.Files["/box.obj"] = System.Text.Encoding.ASCII.GetBytes(OpenBoxObj);
@@ -72,7 +72,7 @@ namespace Artisan.Tests.Server
         ["inputs"] = new JObject { ["File URL"] = file.StartsWith("http") ? file : server.Url.Replace("/mcp", file), ["Output URL"] = server.Url.Replace("/mcp", "/out.stl"), ["Options"] = options } }) }.ToString();
 
     [Fact]
-    public void Job1_ExportStlServer_MeshesTheExported3dm_PutsTheStl_ReportsWeightAndGlb()
+    public void ExportStlServer_MeshesTheExported3dm_PutsTheStl_ReportsWeightAndGlb()
     {
       string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "artisan-server-" + Guid.NewGuid().ToString("N"));
       var made = Gh.Solve(@"{components:[{id:'3dm', type:'Exporter 3DM Files', inputs:{Enabled:true, 'Long Geometric SKU':'R-1', Path:'" + dir.Replace("\\", "\\\\")
@@ -97,7 +97,7 @@ namespace Artisan.Tests.Server
     }
 
     [Fact]
-    public void Job3_StandardizeTechServer_ReportsWeightsGemCountsAndRingSize_WithGlb()
+    public void StandardizeTechServer_ReportsWeightsGemCountsAndRingSize_WithGlb()
     {
       // The 3DM exporter's file (a band on Metal 01, a box on Metal 02), then two gems with their data and the alloys added in Rhino.
       string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "artisan-server-" + Guid.NewGuid().ToString("N"));

@@ -11,7 +11,7 @@ namespace Artisan.Tests.ShankTools
     private static BoundingBox Box(object g) => ((GeometryBase)g).GetBoundingBox(true);
 
     [Fact]
-    public void Job1_RingExtrude_BrepCurvesMagnets_AndItsReader()
+    public void RingExtrude_BrepCurvesMagnets_AndItsReader()
     {
       var r = Solve(@"{components:[
         {id:'ring', type:'Ring Extrude', inputs:{Diameter:18, TopL:3, SideL:2, BottomL:1.5, TopT:6, BottomT:2}},
@@ -29,7 +29,7 @@ namespace Artisan.Tests.ShankTools
     }
 
     [Fact]
-    public void Job2_SilhouetteRing_ProfileParametricCurve_AndItsReader()
+    public void SilhouetteRing_ProfileParametricCurve_AndItsReader()
     {
       var r = Solve(@"{components:[
         {id:'profile', type:'Silhouette Ring', inputs:{Diameter:18}},
@@ -63,7 +63,7 @@ namespace Artisan.Tests.ShankTools
     }
 
     [Fact]
-    public void Job3_Signet_AdvancedSignet_BrepCurvesRecordSchemeParts_AndTheSignetReader()
+    public void Signet_AdvancedSignet_BrepCurvesRecordSchemeParts_AndTheSignetReader()
     {
       var r = Solve(@"{components:[
         {id:'signet', type:'Signet', inputs:{Diameter:18, W:12, H:10, HPos:2, Recess:true, T:1, InnerH:0.5}},
@@ -102,7 +102,7 @@ namespace Artisan.Tests.ShankTools
     private static readonly string Inner = string.Join(",", Enumerable.Range(0, 64).Select(k => 4 * k + 3));
 
     [Fact]
-    public void Job4_ScoopRing_RingLinerRemovedAndCurves_AndItsReader()
+    public void ScoopRing_RingLinerRemovedAndCurves_AndItsReader()
     {
       var r = Solve(@"{components:[
         {id:'ring', type:'Ring Extrude', inputs:{Diameter:18, BottomL:2}},
@@ -134,7 +134,7 @@ namespace Artisan.Tests.ShankTools
     }
 
     [Fact]
-    public void Job5_RingCylinder_CutByRingSize_EstimateRingSize()
+    public void RingCylinder_CutByRingSize_EstimateRingSize()
     {
       var r = Solve(@"{components:[
         {id:'cyl', type:'Ring Cylinder', inputs:{Diameter:17, Extrusion:20}},

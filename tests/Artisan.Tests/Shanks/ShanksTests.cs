@@ -27,7 +27,7 @@ namespace Artisan.Tests.Shanks
       C("rr", style + " Reader", "'JSON': '@p'") + ", " + C("c2", style, "'JSON': '@rr.JSON'") + ", " + C("sz", "Estimate Ring Size", "'Ring': '@c2.Breps'");
 
     [Fact]
-    public void Job1_Classic_BandGemsRecordSchemeParts_ReadBack()
+    public void Classic_BandGemsRecordSchemeParts_ReadBack()
     {
       var r = Gh.Solve(Def(Slider("d", 17), Params("top", "Classic - Profile With Enable", "Width=3", "Height=2"),
         Params("gems", "Classic - Gems Parameters", "Enabled=true", "Gem Size=2", "Angle=60", "Min Distance=0.2"),
@@ -54,7 +54,7 @@ namespace Artisan.Tests.Shanks
     }
 
     [Fact]
-    public void Job2_Cathedral_ShankGemsSettingModeList_Readers()
+    public void Cathedral_ShankGemsSettingModeList_Readers()
     {
       var r = Gh.Solve(Def(Slider("d", 17), Params("sh", "Cathedral - Shank Params", "Top Width=3", "Cap Distance=6", "Bridge Enable=true"),
         Params("g", "Cathedral - Gems", "Enable=true", "Gem Size=1.5", "Distribution=COUNT", "Number of gems=3"),
@@ -77,7 +77,7 @@ namespace Artisan.Tests.Shanks
     }
 
     [Fact]
-    public void Job3_AdvancedCathedral_StationsBridgeGems_Readers()
+    public void AdvancedCathedral_StationsBridgeGems_Readers()
     {
       var r = Gh.Solve(Def(Slider("d", 17), Slider("t0", 0), Slider("t1", 1), Slider("w0", 2), Slider("w1", 3), Slider("h0", 1.5), Slider("h1", 2),
         Params("sh", "Advanced Cathedral - Shank Params", "Arm Opening=6", "Bridge Enable=true").Replace("} }", ", 'Station Positions': ['@t0', '@t1'], 'Station Widths': ['@w0', '@w1'], 'Station Heights': ['@h0', '@h1'] } }"),
@@ -99,7 +99,7 @@ namespace Artisan.Tests.Shanks
     }
 
     [Fact]
-    public void Job4_Bypass_ShankGems_Readers()
+    public void Bypass_ShankGems_Readers()
     {
       var r = Gh.Solve(Def(Slider("d", 17), Params("sh", "Bypass - Shank Params", "Top Width=3", "Cap Distance=5", "Bottom Width=1.5", "Use Stations=true", "Station Count=3"),
         Params("g", "Bypass - Gems Params", "Enable=true", "Angle=60", "Min Distance=0.2"),
@@ -120,7 +120,7 @@ namespace Artisan.Tests.Shanks
     }
 
     [Fact]
-    public void Job5_Graduated_ShankGems_Readers()
+    public void Graduated_ShankGems_Readers()
     {
       var r = Gh.Solve(Def(Slider("d", 16), Params("sh", "Graduated - Shank Params", "Top Width=3", "Top Height=2", "Bridge=true"),
         Params("g", "Graduated - Gems Params", "Enable=true", "Center Stone Size=6", "Number Of Stones=3", "Size Start=2", "Size End=1", "Distance=0.3"),
@@ -136,7 +136,7 @@ namespace Artisan.Tests.Shanks
     }
 
     [Fact]
-    public void Job6_RingCurve_FourTypes_Advanced_ProfileGlobalGems()
+    public void RingCurve_FourTypes_Advanced_ProfileGlobalGems()
     {
       var types = new[] { "CLOSE", "OPEN", "BYPASS", "SHAPE" };
       var r = Gh.Solve(Def(types.SelectMany(t => new[] { Params("p" + t, "Ring Curve - Parameters", "Type=" + t, "Opening Length=4"),
@@ -161,7 +161,7 @@ namespace Artisan.Tests.Shanks
     }
 
     [Fact]
-    public void Job7_SplitShank_CurveGems_Readers()
+    public void SplitShank_CurveGems_Readers()
     {
       var r = Gh.Solve(Def(Slider("d", 17), Params("sc", "Split Shank - Curve Params", "Opening Length=3", "Split Width=2", "Split Start=0.3"),
         Params("sg", "Split Shank - Gems Params", "Enable=true", "Top Size=1.2", "Spacing=0.2"),

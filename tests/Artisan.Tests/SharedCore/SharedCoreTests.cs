@@ -13,7 +13,7 @@ namespace Artisan.Tests.SharedCore
   public class SharedCoreTests
   {
     [Fact]
-    public void Job1_GlobalReader_FlagsModeAndManufacturer()
+    public void GlobalReader_FlagsModeAndManufacturer()
     {
       var r = Gh.Solve(@"{ ""components"": [ { ""id"": ""g"", ""type"": ""Global Reader"", ""inputs"": { ""JSON"":
         ""{\""generate_glb\"": false, \""generate_stl\"": true, \""generate_taxonomy\"": false, \""computation_mode\"": \""MANUFACTURING\"", \""manufacturer_id\"": \""M7\""}"" } } ] }")["g"];
@@ -23,7 +23,7 @@ namespace Artisan.Tests.SharedCore
     }
 
     [Fact]
-    public void Job2_BezelReader_KeysMaterialPartIdDefaults_BadJsonErrors()
+    public void BezelReader_KeysMaterialPartIdDefaults_BadJsonErrors()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""b"", ""type"": ""Bezel Reader"", ""inputs"": { ""JSON"": ""{\""material\"": \""GOLD_ROSE_18\"", \""bezel_height\"": 1.5, \""halo_x\"": 1}"",
@@ -38,7 +38,7 @@ namespace Artisan.Tests.SharedCore
     }
 
     [Fact]
-    public void Job3_ShankReader_ClassicReader_StyleMaterialDiameterSections()
+    public void ShankReader_ClassicReader_StyleMaterialDiameterSections()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""s"", ""type"": ""Shank Reader"", ""inputs"": { ""JSON"": ""{\""style\"": \""CLASSIC\"", \""material\"": \""GOLD_ROSE_18\"", \""classic_top_width\"": 3, \""cathedral_top_width\"": 2.5}"" } },
@@ -50,7 +50,7 @@ namespace Artisan.Tests.SharedCore
     }
 
     [Fact]
-    public void Job4_CustomReader_SliderToggleValueList()
+    public void CustomReader_SliderToggleValueList()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""s"", ""type"": ""Number Slider"", ""min"": 1, ""max"": 5, ""value"": 2.5 },
@@ -68,7 +68,7 @@ namespace Artisan.Tests.SharedCore
     }
 
     [Fact]
-    public void Job5_InfoRoundTrip_CapsuleInputNests_ComputationMode()
+    public void InfoRoundTrip_CapsuleInputNests_ComputationMode()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""i"", ""type"": ""Info"", ""inputs"": { ""Name"": ""Solitaire"", ""Tags"": [""ring"", ""gold""], ""Date"": "" 2024-05-01 "" } },
@@ -82,7 +82,7 @@ namespace Artisan.Tests.SharedCore
     }
 
     [Fact]
-    public void Job7_SemanticsOfAModel_ParamsDictionaryShownAsJson()
+    public void SemanticsOfAModel_ParamsDictionaryShownAsJson()
     {
       var bezel = new Bezel { Parameters = { Height = 1.5, Profile = { Semantic = "a rounded top" } }, Cutters = { Enable = true, Profile = { Semantic = "a drop" } } };
       Assert.Equal("Bezel with a height of 1.50mm, a base 0.60mm wide, a wall at 0 degrees and a seat 0.20mm wide, with a profile of a rounded top,"
@@ -94,7 +94,7 @@ namespace Artisan.Tests.SharedCore
     }
 
     [Fact]
-    public void Job6_ProfileByName_UnknownNameWarns_AssetSelectorById()
+    public void ProfileByName_UnknownNameWarns_AssetSelectorById()
     {
       var r = Gh.Solve(@"{ ""components"": [
         { ""id"": ""ring"", ""type"": ""Ring Profile by Name"", ""inputs"": { ""Profile Name"": "" half-round"" } },
