@@ -123,14 +123,9 @@ namespace ArtisanGrasshopper.Components.Gems
             return connector;
         }
 
-        static bool Positive(Newtonsoft.Json.Linq.JToken record, string key)
-        {
-            var token = record[key];
-            if (token == null || token.Type == Newtonsoft.Json.Linq.JTokenType.Null) return false;
-            // Values that cannot convert to a number, such as text, count as not positive instead
-            // of throwing.
-            try { return token.Value<double>() > 0.0; } catch (Exception) { return false; }
-        }
+        // Values that cannot convert to a number, such as text, count as not positive instead of
+        // throwing.
+        static bool Positive(Newtonsoft.Json.Linq.JToken record, string key) => TryNumber(record, key, out double value) && value > 0.0;
 
         private static bool TryNumber(Newtonsoft.Json.Linq.JToken record, string key, out double value)
         {

@@ -318,7 +318,7 @@ namespace ArtisanGrasshopper.Components.Shanks.TwistedShank
             record["material"] = string.IsNullOrWhiteSpace(recordMaterial) ? "GOLD_WHITE_18" : recordMaterial;
             // The written diameter is the one actually built with, after the fallbacks, so the
             // JSON output round-trips.
-            record["diameter"] = shank.FingerSize?.Diameter ?? fingerSize.Diameter;
+            record["diameter"] = shank.FingerSize.Diameter;
             DA.SetData(OutJson, new GH_ParamsDictionary(record));
 
             DA.SetData(OutSemantic, ArtisanGrasshopper.Semantics.GetSemantics(shank));
